@@ -1,0 +1,9 @@
+namespace Demands.Tablet.DTO
+{
+    /// <summary>
+    /// DTO для планшетов
+    /// </summary>
+    public abstract class TabletDTO
+    {
+    }
+}

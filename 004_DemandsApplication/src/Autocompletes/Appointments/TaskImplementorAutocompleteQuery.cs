@@ -1,0 +1,6 @@
+namespace Demands.Application.Autocompletes.Appointments;
+
+public class TaskImplementorAutocompleteQuery : AppointmentAutocompleteQuery
+{
+   
+}

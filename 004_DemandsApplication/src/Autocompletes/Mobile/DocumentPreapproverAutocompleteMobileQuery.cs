@@ -1,0 +1,16 @@
+using Demands.Core.Model.Organization;
+using Demands.Application.Mobile;
+using Demands.Application.Autocompletes.Appointments;
+
+namespace Demands.Application.Autocompletes.Mobile;
+
+public class DocumentPreapproverAutocompleteMobileQuery : DocumentPreapproverAutocompleteQuery
+{
+	/// <summary>
+	/// Mobile variant: preapprover appointments are returned as mobile data objects.
+	/// </summary>
+	protected override object Convert(Appointment entity)
+	{
+		return entity.ToMobileDTO();
+	}
+}

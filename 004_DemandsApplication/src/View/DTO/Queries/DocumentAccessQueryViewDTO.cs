@@ -1,0 +1,13 @@
+using Demands.Application.Services.News;
+using Demands.Common;
+using Demands.Core.Infrastructure.Authorization;
+using Demands.Core.Model.Identity;
+
+namespace Demands.Application.View.DTO.Queries;
+
+/// <summary>
+/// Adds no members of its own; it differs from the base type only by its type.
+/// </summary>
+public class DocumentAccessQueryViewDTO : DocumentQueryViewDTO
+{
+}

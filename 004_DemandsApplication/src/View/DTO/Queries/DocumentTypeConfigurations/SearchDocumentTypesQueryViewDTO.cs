@@ -1,0 +1,8 @@
+namespace Demands.Application.View.DTO.Queries.DocumentTypeConfigurations;
+
+/// <summary>
+/// Has no parameters of its own.
+/// </summary>
+public class SearchDocumentTypesQueryViewDTO : QueryViewDTO
+{
+}

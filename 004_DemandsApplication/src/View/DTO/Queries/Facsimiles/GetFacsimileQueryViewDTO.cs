@@ -1,0 +1,8 @@
+namespace Demands.Application.View.DTO.Queries.Facsimiles;
+
+/// <summary>
+/// Has no members of its own.
+/// </summary>
+public class GetFacsimileQueryViewDTO : QueryViewDTO
+{
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Demands.Application.Public;
+using Demands.Application.View.DTO.User;
+using Demands.Core.Model.Extensions;
+using Demands.Services;
+using Demands.Services.Documents.Kinds;
+
+namespace Demands.Application.View
+{
+    public interface IAppLinkViewService
+    {
+        List<UserViewDTO.AppLinkViewDTO> GetAll(IUserService userService);
+    }
+}

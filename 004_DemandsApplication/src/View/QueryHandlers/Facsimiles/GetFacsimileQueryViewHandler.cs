@@ -1,0 +1,41 @@
+using Demands.Application.Core.QueryHandlers.GroupTokens;
+using Demands.Application.Requests;
+using Demands.Application.View.DTO.Facsimilies;
+using Demands.Application.View.DTO.Queries.Facsimiles;
+using Demands.Core.Configurations;
+using Demands.Core.Model.Facsimilies;
+using Demands.Services;
+using AutoMapper;
+using Demands.Core.Model.Organization.OrgGroups;
+using System.Linq.Expressions;
+using Demands.Core.Model.Definitions;
+using Demands.Core.Model.Organization.OrgGroups.Tokens;
+using Demands.Application.View.DTO.OrgGroups;
+using Demands.Application.View.DTO.OrgGroups.Tokens.DefinitionBased;
+using Microsoft.Extensions.Primitives;
+using Demands.Core.Model.Facsimilies.Definitions;
+
+namespace Demands.Application.View.QueryHandlers.Facsimiles
+{
+    /// <summary>
+    /// Holds the sensitive information settings and the current user service. They are supplied
+    /// through the constructor.
+    /// </summary>
+    public sealed class GetFacsimileQueryViewHandler :
+        QueryHandler<GetFacsimileQueryViewDTO>
+    {
+        private readonly SensitiveInformationConfiguration _sensitiveInformation;
+        private readonly IUserService _userService;
+
+        /// <summary>
+        /// Both dependencies come from dependency injection. The class is sealed, so it cannot be
+        /// extended by inheritance.
+        /// </summary>
+        public GetFacsimileQueryViewHandler(SensitiveInformationConfiguration sensitiveInformation,
+            IUserService userService)
+        {
+            _sensitiveInformation = sensitiveInformation;
+            _userService = userService;
+        }
+    }
+}

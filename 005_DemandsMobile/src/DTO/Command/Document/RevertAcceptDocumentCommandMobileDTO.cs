@@ -1,0 +1,17 @@
+using Demands.Mobile.DTO.Signatures.Approvements;
+
+namespace Demands.Mobile.DTO.Command.Document
+{
+    /// <summary> Отменить команду согласования документа </summary>
+    public class RevertAcceptDocumentCommandMobileDTO : DocumentCommandMobileDTO
+    {
+        /// <summary> Слот согласования </summary>
+        public ApprovementSlotMobileDTO Slot { get; set; }
+
+        /// <summary> Комментарий к отмене согласования </summary>
+        public string Comment { get; set; }
+
+        /// <summary> Имя команды документа </summary>
+        public override string CommandTypeName => "RevertAcceptDocumentCommand";
+    }
+}

@@ -1,0 +1,9 @@
+namespace Demands.Mobile.DTO.Queries
+{
+    /// <summary>
+    /// Query for document details.
+    /// </summary>
+    public class GetDetailsDocumentQueryMobileDTO : DocumentQueryMobileDTO
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Demands.Mobile.DTO.Queries
+{
+    /// <summary>
+    /// Query for a discussion with attachments.
+    /// </summary>
+    public class GetDiscussionWithAttachmentsQueryMobileDTO : DocumentQueryMobileDTO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using Demands.Core.Model.Profiles;
+
+namespace Demands.Services.Profiles.Contexts.Builders;
+
+partial class SuccessorProfileContextBuilder : IProfileContextBuilder
+{
+}

@@ -1,0 +1,9 @@
+namespace Demands.Services.Templates;
+
+public class RegistrationConfirmationTemplate : Template
+{
+    /// <summary>
+    /// Link placed in the registration confirmation.
+    /// </summary>
+    public string Url { get; set; }
+}

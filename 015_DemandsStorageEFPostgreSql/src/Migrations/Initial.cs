@@ -1,0 +1,14 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+
+#nullable disable
+
+namespace Demands.Storage.EF.PostgreSql.Migrations
+{
+    [DbContext(typeof(PostgreSqlDemandsContext))]
+    [Migration("20220701204921_Initial")]
+    public partial class Initial : Migration
+    {
+    }
+}
