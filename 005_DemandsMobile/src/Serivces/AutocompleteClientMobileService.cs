@@ -204,7 +204,7 @@ public class AutocompleteClientMobileService : ClientMobileService
 
     /// <summary>
     /// Adds each id as its own repeated key. For example, "term=a" with itemIds [g1, g2] becomes
-    /// "term=a&amp;itemIds=g1&amp;itemIds=g2".
+    /// "term=a&amp;itemsIds=g1&amp;itemsIds=g2".
     /// </summary>
     private static string AddItemIds(string query, List<Guid> idsToRemove = null, List<Guid> itemIds = null)
     {
@@ -212,7 +212,7 @@ public class AutocompleteClientMobileService : ClientMobileService
         if (itemIds != null)
         {
             var additionalParameters = string.Join("&", itemIds.Select(x =>
-                $"{HttpUtility.UrlEncode("itemIds")}={HttpUtility.UrlEncode(x.ToString())}"));
+                $"{HttpUtility.UrlEncode("itemsIds")}={HttpUtility.UrlEncode(x.ToString())}"));
 
             query = string.Join("&", query, additionalParameters);
         }

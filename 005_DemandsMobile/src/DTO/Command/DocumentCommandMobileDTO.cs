@@ -18,6 +18,11 @@ namespace Demands.Mobile.DTO.Command
         /// </summary>
         public string RequestName => GetType().Name;
         public Guid ProfileId { get; set; }
+        /// <summary>
+        /// Written first by the JSON converter itself, so it is not serialized as a member.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public string Type => GetType().Name;
 
         public ProfileMobileDTO Profile { get; set; }
         public string CommandTitle { get; set; }

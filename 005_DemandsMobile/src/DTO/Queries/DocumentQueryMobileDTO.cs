@@ -11,5 +11,10 @@ namespace Demands.Mobile.DTO.Queries
         public Guid DocumentId { get; set; }
 
         public Guid DocumentTypeId { get; set; }
+        /// <summary>
+        /// Written first by the JSON converter itself, so it is not serialized as a member.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public string Type => GetType().Name;
     }
 }

@@ -1,0 +1,8 @@
+namespace Demands.Request;
+
+/// <summary>
+/// A request that changes state.
+/// </summary>
+public interface ICommandDTO : IRequestDTO
+{
+}

@@ -1,0 +1,8 @@
+namespace Demands.Request;
+
+/// <summary>
+/// A command on one document.
+/// </summary>
+public interface IDocumentCommandDTO : ICommandDTO, IDocumentRequestDTO
+{
+}

@@ -1,0 +1,8 @@
+namespace Demands.Request;
+
+/// <summary>
+/// A query on one document.
+/// </summary>
+public interface IDocumentQueryDTO : IQueryDTO, IDocumentRequestDTO
+{
+}

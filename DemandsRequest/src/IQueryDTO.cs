@@ -1,0 +1,8 @@
+namespace Demands.Request;
+
+/// <summary>
+/// A request that only reads.
+/// </summary>
+public interface IQueryDTO : IRequestDTO
+{
+}
