@@ -9,7 +9,6 @@ using Demands.Core.Model;
 using Demands.Printing.DinkToDPF;
 using Demands.Services.Attachments;
 using Aspose.Email;
-using Aspose.Email.Clients;
 using Demands.Services.Templates;
 
 

@@ -1,6 +1,5 @@
 using Demands.Application.Tablet;
 using Demands.Common;
-using Demands.Printing.Attachments;
 using Demands.Printing.Barcodes;
 using Demands.Printing.Specifications;
 using Demands.Printing.Templates;
@@ -14,7 +13,6 @@ using System.Text.Unicode;
 using Demands.Application.Api;
 using Demands.Printing.Watermarks;
 using Demands.Services;
-using Demands.Services.Attachments.EmailHelpers;
 
 namespace Demands.Printing
 {

@@ -2,7 +2,6 @@ using Demands.Services.Attachments;
 using System.Threading.Tasks;
 using Aspose.Pdf.Facades;
 using Demands.Common;
-using Demands.Printing.Attachments;
 using System;
 using System.Collections.Generic;
 using System.IO;

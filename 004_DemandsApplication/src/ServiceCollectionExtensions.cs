@@ -7,7 +7,7 @@ using Application.View;
 using Application.View.DTO.DocumentTypeConfigurations;
 using Application.View.DTO.Registries;
 using Extensions;
-using Mobile.DTO.Documents;
+using Demands.Mobile.DTO.Documents;
 using Microsoft.Extensions.DependencyInjection;
 
 /// <summary>

@@ -74,7 +74,7 @@ internal static class SubstitutionExtensions
     /// <param name="userService">Пользовательский сервис</param>
     /// <param name="responsibles">Ответственные за администрирование</param>
     /// <returns>Ошибка валидации отсутствующего</returns>
-    public static string? GetAbsenteeValidationError(Employee absentee, IUserService userService, IReadOnlySet<Appointment> responsibles)
+    public static string? GetAbsenteeValidationError(this Employee absentee, IUserService userService, IReadOnlySet<Appointment> responsibles)
     {
         if (userService.IsRoleAdmin())
         {
@@ -105,7 +105,7 @@ internal static class SubstitutionExtensions
     /// <param name="userService">Пользовательский сервис</param>
     /// <param name="responsibles">Ответственные за администрирование</param>
     /// <returns>Ошибка валидации замещающего</returns>
-    public static string? GetSubstituteValidationError(Employee substitute, Appointment substitutedAppointment, IUserService userService, IReadOnlySet<Appointment> responsibles)
+    public static string? GetSubstituteValidationError(this Employee substitute, Appointment substitutedAppointment, IUserService userService, IReadOnlySet<Appointment> responsibles)
     {
         if (userService.IsRoleAdmin())
         {
@@ -159,7 +159,7 @@ internal static class SubstitutionExtensions
     /// <param name="userService">Пользовательский сервис</param>
     /// <param name="responsibles">Ответственные за администрирование</param>
     /// <returns>Ошибка валидации замещающего</returns>
-    public static string? GetSubstituteValidationError(Employee substitute, IUserService userService, IReadOnlySet<Appointment> responsibles)
+    public static string? GetSubstituteValidationError(this Employee substitute, IUserService userService, IReadOnlySet<Appointment> responsibles)
     {
         if (userService.IsRoleAdmin())
         {

@@ -8,6 +8,7 @@ using Demands.Services.OrgStructure;
 using Demands.Services;
 using OrgStructure.Model;
 using Solo.Toolbox.Extensions;
+using OrgUnitLevel = OrgStructure.Model.OrgUnitLevel;
 
 namespace Demands.Services.OrgStructure
 {

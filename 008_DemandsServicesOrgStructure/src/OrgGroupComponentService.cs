@@ -24,7 +24,7 @@ namespace Demands.Services.OrgStructure;
 /// types and tokens to model queries and model holders back to domain employees, units and
 /// appointments.
 /// </summary>
-public class OrgGroupComponentService : IOrgGroupComponentService
+public partial class OrgGroupComponentService : IOrgGroupComponentService
 {
     /// <summary>
     /// Each token group returns at most this many tokens; the search asks for more so that excluded

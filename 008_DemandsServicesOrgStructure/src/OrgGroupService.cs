@@ -18,7 +18,7 @@ namespace Demands.Services.OrgStructure;
 /// Persists org groups to the org-structure store and keeps the cached domain view's groups and
 /// compositions in step with each change.
 /// </summary>
-public class OrgGroupService : IOrgGroupService
+public partial class OrgGroupService : IOrgGroupService
 {
     private readonly ILogger<OrgGroupService>  _logger;
     private readonly ITokensToQueryConverter   _tokensToQueryConverter;

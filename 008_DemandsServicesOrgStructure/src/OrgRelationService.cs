@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Organization.OrgGroups;
-using Demands.Services.OrgStructure.Public;
 using OrgStructure;
 using OrgStructure.Model;
 using OrgGroup = Demands.Core.Model.Organization.OrgGroups.OrgGroup;
@@ -24,7 +23,7 @@ namespace Demands.Services.OrgStructure;
 /// call re-fetches the organization and its adapted view rather than caching either, so each lookup
 /// reflects the view as it stands at call time.
 /// </summary>
-public class OrgRelationService : BaseService, IOrgRelationService
+public partial class OrgRelationService : BaseService, IOrgRelationService
 {
     /// <summary>
     /// Indexes the view's type map directly, so the caller must pass an id that exists.

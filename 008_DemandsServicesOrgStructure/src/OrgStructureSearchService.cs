@@ -13,10 +13,11 @@ using OrgUnit = Demands.Core.Model.Organization.OrgUnit;
 using Employee = Demands.Core.Model.Organization.Employee;
 using Entity = Demands.Core.Model.Entity;
 using Model = OrgStructure.Model;
+using OrgUnitLevel = OrgStructure.Model.OrgUnitLevel;
 
 namespace Demands.Services.OrgStructure;
 
-public class OrgStructureSearchService : BaseService, IOrgStructureSearchService
+public partial class OrgStructureSearchService : BaseService, IOrgStructureSearchService
 {
     private Organization Org => OrgStructureOrganization.Get();
 

@@ -3,6 +3,7 @@ using Demands.Services.Exceptions;
 using OrgStructure.Model;
 using OrgStructure;
 using Solo.Toolbox.Extensions;
+using OrgUnitLevel = OrgStructure.Model.OrgUnitLevel;
 using OrgUnit = Demands.Core.Model.Organization.OrgUnit;
 using Appointment = Demands.Core.Model.Organization.Appointment;
 

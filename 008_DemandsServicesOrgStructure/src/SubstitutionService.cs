@@ -8,7 +8,7 @@ using Appointment = Demands.Core.Model.Organization.Appointment;
 
 namespace Demands.Services.OrgStructure;
 
-public sealed class SubstitutionService : BaseService, ISubstitutionService
+public sealed partial class SubstitutionService : BaseService, ISubstitutionService
 {
     private readonly ILogger<SubstitutionService> _logger;
     private readonly IUserService _userService;

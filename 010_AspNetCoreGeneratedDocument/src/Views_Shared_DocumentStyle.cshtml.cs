@@ -10,7 +10,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     #nullable restore
 #line 1 "/Views/Shared/DocumentStyle.cshtml"
-using Demands.Documents;
 
 #line default
 #line hidden

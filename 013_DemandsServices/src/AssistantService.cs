@@ -1,8 +1,6 @@
 using System;
 using Demands.Common;
 using Demands.Core;
-using Demands.Core.Context;
-using Demands.Core.Data.DataServices;
 using Demands.Core.Model;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;

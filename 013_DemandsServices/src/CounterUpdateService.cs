@@ -6,7 +6,6 @@ using Demands.Core.Data.DTO;
 using Demands.Core.Model;
 using Demands.Core.Model.Organization;
 using Demands.Services.Jobs;
-using Demands.Services.Documents;
 using Demands.Services.Public;
 
 namespace Demands.Services

@@ -1,15 +1,12 @@
-using Demands.Common.Exceptions;
 using Demands.Core.Data.DTO;
 using Demands.Core.Data.DTO.Commands;
 using Demands.Core.Data.DTO.Discussion;
 using Demands.Core.Data.Extensions;
 using Demands.Core.Data.Interfaces;
-using Demands.Core.Exceptions;
 using Demands.Core.Model;
 using Demands.Core.Model.Commands;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Discussion;
-using Demands.Core.Model.Files;
 using Demands.Core.Model.Profiles;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,12 +1,7 @@
 using Demands.Core.Data.API;
-using Demands.Core.Data.DAL;
 using Demands.Core.Data.DTO.Changes;
-using Demands.Core.Data.Tables;
 using Demands.Core.Model;
 using Demands.Core.Model.Commands;
-using Demands.Core.Model.Document;
-using Demands.Core.Services.API;
-using Demands.Core.Services.Context;
 using Demands.Services.Public;
 using Solo.Toolbox.Common;
 

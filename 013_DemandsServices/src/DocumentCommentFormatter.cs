@@ -1,7 +1,5 @@
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
-using Demands.Core.Services.API;
-using Demands.Core.Services.DTO;
 
 namespace Demands.Services;
 

@@ -1,4 +1,5 @@
 using Demands.Core.Model;
+using Demands.Core.Model.DocumentTypes;
 using Solo.Toolbox.Extensions;
 using System;
 using System.Collections.Generic;
@@ -11,7 +12,7 @@ using Demands.Services.Utils;
 
 namespace Demands.Services
 {
-    public class DocumentTextFormatter : IDocumentTextFormatter
+    public partial class DocumentTextFormatter : IDocumentTextFormatter
     {
         /// <summary>
         /// Matches a link tag whose text is a document number: two digits, a month part 0–12 with

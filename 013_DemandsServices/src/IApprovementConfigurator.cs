@@ -4,7 +4,6 @@ using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Organization;
-using Solo.Plugin.Extensions;
 
 namespace Demands.Services;
 

@@ -1,7 +1,6 @@
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Services.Profiles;
-using Demands.Services.Storage;
 using System;
 using System.Collections.Generic;
 using System.Linq;

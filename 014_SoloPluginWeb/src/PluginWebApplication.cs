@@ -1,8 +1,6 @@
 using Demands.Core;
 using Demands.Web;
-using Demands.Web.Extensions;
 using Microsoft.AspNetCore.Builder;
-using Solo.Plugin.Extensions;
 
 namespace Solo.Plugin.Web;
 

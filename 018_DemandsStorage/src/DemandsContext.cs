@@ -8,13 +8,10 @@ using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Demands.Storage.Mappings;
-using Demands.Core.Data.DTO.General;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using Solo.Toolbox;
 using Demands.Storage.Model.Discussion;
-using Demands.Core.Data.Attributes;
 using Solo.Toolbox.Extensions;
-using Demands.Core.Data.DTO.Workflows;
 
 namespace Demands.Storage
 {

@@ -38,7 +38,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Net.Http.Headers;
-using Cyriren.Mdm.Client.Extensions;
 using Serilog;
 using Solo.Connect;
 using Solo.Butler.Endpoints;

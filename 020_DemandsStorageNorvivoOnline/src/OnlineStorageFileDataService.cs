@@ -3,7 +3,6 @@ using Demands.Core.Configurations;
 using Demands.Core.Data.Interfaces;
 using Demands.Core.Model;
 using Demands.Services.Exceptions;
-using Demands.Services.FileKeyValidator;
 using Microsoft.Extensions.Logging;
 using NovaStore = OnlineStorage;
 

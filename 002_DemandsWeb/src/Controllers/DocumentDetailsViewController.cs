@@ -9,7 +9,6 @@ using Demands.Application.View.DTO.Queries;
 using Demands.Application.View.DTO.Queries.Documents;
 using Demands.Application.View.DTO.Signatures;
 using Demands.Web.Common;
-using Demands.Logging.Extensions;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Primitives;
 using Serilog;

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Command.Documents;
 using Demands.Application.View.DTO.Queries;
-using Demands.Logging.Extensions;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

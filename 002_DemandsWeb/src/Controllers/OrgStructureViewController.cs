@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Demands.Application.View.DTO.Search;
-using Demands.Services.OrgStructure.OrgStructureEditor.DTO.Filters;
 using Demands.Web.Common.Filters;
 
 namespace Demands.Web.Controllers

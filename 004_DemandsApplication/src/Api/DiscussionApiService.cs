@@ -10,7 +10,6 @@ using Demands.Core.Model;
 using Demands.Core.Model.Discussion;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Organization;
-using Demands.Core.Model.Profile;
 using Demands.DTO;
 using Demands.DTO.Discussion;
 using Demands.DTO.DocumentDetails;

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Demands.Core;
 using Demands.Core.Model.Search;
 using Demands.DTO.Search;
-using Demands.Resources;
+using Demands.Core.Model;
 using Demands.Services;
 using Demands.Services.Extensions;
 using Demands.Services.Search;

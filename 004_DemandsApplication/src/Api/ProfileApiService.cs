@@ -1,6 +1,5 @@
 using Demands.Application.Public.Api;
 using Demands.Core.Model.Profiles;
-using Demands.Core.Properties;
 using Demands.DTO.Employee;
 using Demands.Services;
 

@@ -5,7 +5,6 @@ using Demands.Services.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Demands.Core.Logging.Enrichers;
 using System.Threading;
 
 namespace Demands.Application.Autocompletes

@@ -1,5 +1,4 @@
 using Demands.Application.View.DTO.Push;
-using Demands.Services.External;
 using Demands.Services.Jobs.Push;
 using Microsoft.Extensions.Logging;
 

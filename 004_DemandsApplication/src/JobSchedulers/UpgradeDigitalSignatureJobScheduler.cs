@@ -2,7 +2,6 @@ using Demands.Core.Data;
 using Demands.Core.Data.API;
 using Demands.Core.Data.DTO;
 using Demands.Core.Data.DTO.Changes;
-using Demands.Core.Logging;
 using Demands.Core.Model;
 using Demands.Core.Model.Signatures;
 using Demands.Services;

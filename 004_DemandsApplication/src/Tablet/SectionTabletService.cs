@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Demands.Core.Model;
-using Demands.Core.Model.Documents.Tokens;
 using Demands.Core.Model.Search;
-using Demands.Core.Model.Search.Tokens;
-using Demands.Core.Model.User;
 using Demands.Core.Data.Interfaces;
-using Demands.Services.Documents;
 using Demands.Services.Search;
 
 namespace Demands.Application.Tablet

@@ -31,13 +31,13 @@ namespace Demands.Application.Tablet
 
         public static DocumentCommandTabletDTO ToTabletDTO(this DocumentCommand self) =>
             (DocumentCommandTabletDTO)Service<DTOConverter>.GetInstance()
-                .GetByObjectType(DTOConverterMark.Default, self.GetType()).Single()
+                .GetByObjectType(DTOConverterMark.Tablet, self.GetType()).Single()
                 .ConvertToDTO(self);
 
         public static DocumentCommand FromTabletDTO(this DocumentCommandTabletDTO self, Document document)
         {
             var command = (DocumentCommand)Service<DTOConverter>.GetInstance()
-                .GetByDTOType(DTOConverterMark.Default, self.GetType()).Single()
+                .GetByDTOType(DTOConverterMark.Tablet, self.GetType()).Single()
                 .ConvertFromDTO(self, document);
             command.Document = document;
 
@@ -50,6 +50,6 @@ namespace Demands.Application.Tablet
         private static IDTOConverter GetConverter<TEntity, TTabletDTO>()
             where TTabletDTO : TabletDTO =>
             Service<DTOConverter>.GetInstance()
-                .Get(DTOConverterMark.Default, typeof(TEntity), typeof(TTabletDTO)).Single();
+                .Get(DTOConverterMark.Tablet, typeof(TEntity), typeof(TTabletDTO)).Single();
     }
 }

@@ -6,8 +6,6 @@ using Demands.Core.Model.Profiles;
 using Demands.Services;
 using Demands.Services.Extensions;
 using Demands.Services.Profiles;
-using Demands.Services.Processes;
-using Demands.Services.Templates.Extensions;
 
 namespace Demands.Application.Tablet
 {

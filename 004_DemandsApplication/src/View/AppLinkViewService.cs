@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Demands.Services;
 using Demands.Core.Configurations;
-using Demands.Core.Model.OrgStructure;
 using Demands.Core.Model.Signatures;
 using Demands.Application.View.DTO.User;
 

@@ -15,9 +15,7 @@ using Demands.Core.Configurations;
 using Demands.Core.Model;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Privilege;
 using Demands.Application.Public.View;
-using Demands.Services.Security;
 
 namespace Demands.Application.View
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Demands.Application.View.DTO.Exceptions;
 using Demands.Core;
 using Demands.Core.Model;
-using Demands.Core.Model.Attachments;
 using Demands.Core.Model.Discussion;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
@@ -11,8 +9,6 @@ using Demands.Core.Model.Profiles;
 using Demands.Application.View.DTO.Queries.Discussion;
 using Demands.Application.View.QueryHandlers.Discussion;
 using Demands.Services;
-using Demands.Services.DTOs.Exceptions;
-using Demands.Core.Transliteration;
 
 namespace Demands.Application.View;
 

@@ -3,7 +3,6 @@ using Demands.Application.Public;
 using Demands.Application.View.DTO.User;
 using Demands.Core.Model.Extensions;
 using Demands.Services;
-using Demands.Services.Documents.Kinds;
 
 namespace Demands.Application.View
 {

@@ -5,7 +5,6 @@ using Demands.Application.View.DTO.DocumentLists;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Model.Types.Configurations;
 using Demands.Core.Model.Extensions;
 
 namespace Demands.Application.View

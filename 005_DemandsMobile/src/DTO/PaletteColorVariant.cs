@@ -10,6 +10,11 @@ namespace Demands.Mobile.DTO
         Neutral,
         Success,
         Warning,
-        Danger
+        Danger,
+        Primary800,
+        Blue800,
+        Gray800,
+        Red800,
+        Error
     }
 }

@@ -32,6 +32,22 @@ namespace Demands.Mobile.DTO
         Person = 25,
         ExclamationMarkInsideCircle = 26,
         Download = 27,
-        Shield = 28
+        Shield = 28,
+        ArrorwLeft = ArrowLeft,
+        Empty = 29,
+        Envelope = 30,
+        EnvelopeCheck = 31,
+        EnvelopeOffline = 32,
+        NoteCheck = 33,
+        NoteList = 34,
+        NoteOffline = 35,
+        PenSign = 36,
+        PlusSquare = 37,
+        Send = 38,
+        Speaker = 39,
+        SquareEdit = 40,
+        Unlock = 41,
+        Upload = 42,
+        UserCheck = 43
     }
 }

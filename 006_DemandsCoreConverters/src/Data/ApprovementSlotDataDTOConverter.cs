@@ -7,7 +7,6 @@ using Demands.Core.Model.Signatures;
 using Demands.Core.Data.DTO.Signatures;
 using Demands.Core.Model;
 using Demands.Core.Model.Organization;
-using Demands.Core.Service;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace Demands.Core.Converters.Data

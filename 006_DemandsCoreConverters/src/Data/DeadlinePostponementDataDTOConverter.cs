@@ -4,7 +4,6 @@ using Demands.Common;
 using Demands.Core.Data.DTO.Signatures;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Service;
 
 namespace Demands.Core.Converters.Data;
 

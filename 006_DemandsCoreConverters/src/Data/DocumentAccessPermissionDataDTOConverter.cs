@@ -3,7 +3,6 @@ using Demands.Common;
 using Demands.Core.Data.DTO;
 using Demands.Core.Model;
 using Demands.Core.Model.Organization;
-using Demands.Core.Service;
 
 namespace Demands.Core.Converters.Data
 {

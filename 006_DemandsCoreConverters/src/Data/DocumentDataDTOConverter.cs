@@ -1,6 +1,7 @@
 using AutoMapper;
 using Demands.Core.Data.DTO;
 using Demands.Core.Model;
+using Demands.Core.Model.DocumentTypes;
 using Demands.Core.Model.Commands;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
@@ -14,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Profile = Demands.Core.Model.Profiles.Profile;
 
 namespace Demands.Core.Converters.Data {
     public class DocumentDataDTOConverter : AutomapperDataDTOConverter<Document, DocumentDataDTO> {

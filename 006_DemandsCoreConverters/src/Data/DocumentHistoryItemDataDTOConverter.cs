@@ -8,6 +8,7 @@ using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Services;
 using System.Linq;
+using Profile = Demands.Core.Model.Profiles.Profile;
 
 namespace Demands.Core.Converters.Data
 {

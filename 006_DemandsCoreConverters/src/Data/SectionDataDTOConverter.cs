@@ -4,7 +4,6 @@ using Demands.Core.Model.Organization;
 using Demands.Core.Data.DTO.Search;
 using System.Collections.Generic;
 using System.Linq;
-using Demands.Core.Model.Scratches;
 using Demands.Core.Model.Search;
 using Demands.Services.Search;
 

@@ -4,6 +4,7 @@ using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Signatures;
 using Demands.Core.Data.DTO.Signatures;
 using Demands.Core.Model.Organization;
+using Profile = Demands.Core.Model.Profiles.Profile;
 
 namespace Demands.Core.Converters.Data
 {

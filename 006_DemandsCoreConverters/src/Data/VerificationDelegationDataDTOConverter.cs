@@ -4,7 +4,6 @@ using AutoMapper;
 using Demands.Core.Data.DTO.Signatures;
 using Demands.Core.Model.Signatures;
 using Demands.Core.Model.Organization;
-using Demands.Core.Converters.Organization;
 
 namespace Demands.Core.Converters.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using AutoMapper;
-using Demands.Core.Converters.Organization;
 using Demands.Core.Data.DTO.Signatures;
 using Demands.Core.Model.Signatures;
 

@@ -1,7 +1,6 @@
 using Demands.Application;
 using Demands.Application.Mobile;
 using Demands.Core.Data.DTO;
-using Demands.Core.Model.Documents.Fields;
 using Demands.Mobile.DTO;
 
 namespace Demands.Core.Converters.DocumentFields

@@ -1,7 +1,5 @@
 using Demands.Application;
 using Demands.Application.Mobile;
-using Demands.Application.Wrappers;
-using Demands.Core.Model.Documents.Fields;
 using Demands.Mobile.DTO;
 
 namespace Demands.Core.Converters.DocumentFields

@@ -1,6 +1,5 @@
 using Demands.Application;
 using Demands.Core.Data.DTO;
-using Demands.Core.Model.Documents.Fields;
 using Demands.Application.View.DTO;
 using Demands.Mobile.DTO;
 using Demands.DTO;

@@ -1,18 +1,10 @@
 using System;
 using Demands.Application;
-using Demands.Utils;
 using System.Collections.Generic;
-using Demands.Application.Wrappers;
-using Demands.Documents;
 using Demands.Core;
 using Demands.Core.Model.Documents;
-using Demands.Core.Model.Documents.Fields;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Contractors;
-using Demands.Mobile.DTO.Registries;
-using Demands.Scanner;
-using Demands.Core.Model.Documents.Forms;
-using Demands.Core.Repository;
 using Demands.Core.Converters.Public.DocumentFields;
 
 

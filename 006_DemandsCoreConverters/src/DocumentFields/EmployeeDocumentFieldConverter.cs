@@ -1,6 +1,5 @@
 using Demands.Application;
 using Demands.Application.Mobile;
-using Demands.Baubeschreibung;
 using Demands.Core.Model.Organization;
 using Demands.Mobile.DTO.Employee;
 

@@ -1,6 +1,5 @@
 using Demands.Application;
 using Demands.Application.Mobile;
-using Demands.Core.Model.Documents.Fields;
 using Demands.Core.Model.Organization;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Employee;

@@ -1,5 +1,4 @@
 using Demands.Core.Model.Registries;
-using Demands.Scanner;
 
 namespace Demands.Core.Converters.DocumentFields
 {

@@ -7,6 +7,7 @@ using Demands.Services;
 using Demands.Storage;
 using System;
 using System.Collections.Generic;
+using Mapper = Demands.Storage.Mapper;
 
 namespace Demands.Core.Converters.Mobile
 {

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Demands.Core.Model.Signatures;
-using Demands.Mobile.DTO.Signatures.Interfaces;
 using Demands.Mobile.DTO.Signatures.Implementations;
 
 namespace Demands.Core.Converters.Mobile

@@ -6,6 +6,7 @@ using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Discussion;
 
 using System;
+using DiscussionMessageReceiverType = Demands.Mobile.DTO.Discussion.DiscussionMessageReceiverType;
 
 namespace Demands.Core.Converters.Mobile
 {

@@ -1,5 +1,6 @@
 using AutoMapper;
 using Demands.Core.Model;
+using Demands.Core.Model.DocumentTypes;
 using Demands.Mobile.DTO.Documents;
 using Demands.Services.Types;
 

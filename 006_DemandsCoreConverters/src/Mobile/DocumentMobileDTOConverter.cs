@@ -57,7 +57,7 @@ namespace Demands.Core.Converters.Mobile
 			dto.SecurityClassification = (Demands.Mobile.DTO.SecurityClassification)Enum.Parse(typeof(Demands.Mobile.DTO.SecurityClassification), self.SecurityClassification.ToString());
 			dto.SecurityClassificationNumber = self.SecurityClassificationNumber;
 			dto.Request = self.Request.ToMobileDTO();
-			dto.State = self.State;
+			dto.State = (Demands.Mobile.DTO.Documents.DocumentState)self.State;
 			dto.Deadline = deadLine;
 			dto.CreateDate = self.CreateDate;
 			dto.Author = self.AuthorProfile.Appointment.ToMobileDTO();

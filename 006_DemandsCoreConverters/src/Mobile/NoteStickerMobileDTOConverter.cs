@@ -1,6 +1,7 @@
 using Demands.Core.Model.Documents;
 using Demands.Services.NoteStickers;
 using Demands.Mobile.DTO;
+using Demands.Application.Mobile;
 using Demands.Core.Model.Extensions;
 
 namespace Demands.Core.Converters.Mobile

@@ -4,6 +4,7 @@ using Demands.Application.Mobile;
 using Demands.Core.Model.Profiles;
 using Demands.Mobile.DTO.User;
 using Demands.Services.Profiles;
+using Profile = Demands.Core.Model.Profiles.Profile;
 
 namespace Demands.Core.Converters.Mobile
 {

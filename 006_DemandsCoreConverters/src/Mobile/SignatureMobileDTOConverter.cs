@@ -8,9 +8,9 @@ namespace Demands.Core.Converters.Mobile
     /// Maps signatures both ways. When mapping back from the app, the scratch list, digital and
     /// procuration parts are ignored, so those members always keep their server-side values.
     /// </summary>
-    public class SignatureMobileDTOConverter : AutomapperMobileDTOConverter<Signature, SignatureMobileDTO>
+    public class SignatureMobileDTOConverter : AutomapperMobileDTOConverter<Model.Signatures.Signature, SignatureMobileDTO>
     {
-        protected override void ConfigureFromDTO(IMappingExpression<SignatureMobileDTO, Signature> config)
+        protected override void ConfigureFromDTO(IMappingExpression<SignatureMobileDTO, Model.Signatures.Signature> config)
         {
             base.ConfigureFromDTO(config);
 

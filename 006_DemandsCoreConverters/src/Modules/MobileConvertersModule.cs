@@ -4,7 +4,6 @@ using Demands.Core.Converters.Mobile.Command;
 using Demands.Core.Converters.Mobile.Contractors;
 using Demands.Core.Converters.Mobile.Employee;
 using Demands.Core.Converters.Mobile.Signature;
-using Demands.Core.Converters.Mobile.Signature.AcquaintanceTasks;
 using Demands.Core.Converters.Mobile.Signature.ImplementationTasks;
 using Demands.Core.Model;
 using Demands.Core.Model.Commands.Documents;
@@ -32,6 +31,7 @@ using Demands.Mobile.DTO.Signatures.Implementations;
 using Demands.Mobile.DTO.Signatures.Verifications;
 using Demands.Mobile.DTO.User;
 using Microsoft.Extensions.DependencyInjection;
+using SecurityClassification = Demands.Core.Model.SecurityClassification;
 
 namespace Demands.Core.Converters.Modules;
 
@@ -114,7 +114,7 @@ public class MobileConvertersModule : IModule
         batch.RegisterMobileAutomapping<Procuration, ProcurationInfoMobileDTO>(new ProcurationInfoMobileDTOConverter());
         // This pair with this converter type is already registered in the approval-sheet section
         // above.
-        batch.RegisterMobileAutomapping<EmpowermentSlot, EmpowermentSlotMobileDTO>(new EmpowermentSlotMobileDTOConverter());
+        // batch.RegisterMobileAutomapping<EmpowermentSlot, EmpowermentSlotMobileDTO>(new EmpowermentSlotMobileDTOConverter());
 
         //Задачи на реализацию
         batch.RegisterMobileAutomapping<ImplementationDelegation, SignatureSlotMobileDTO>(new ImplementationDelegationSignatureSlotMobileDTOConverter());

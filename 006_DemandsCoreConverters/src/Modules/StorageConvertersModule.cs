@@ -1,10 +1,16 @@
 using Demands.Common;
+using Demands.Core.Converters.Records;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace Demands.Core.Converters.Modules;
 
 /// <summary>
-/// Declares no members of its own, so it adds no storage conversions.
+/// Maps the stored records to the data contracts and back: every record configuration of Records/.
 /// </summary>
 public class StorageConvertersModule : IModule
 {
+    public void RegisterServices(IServiceCollection batch)
+    {
+        batch.RegisterConfigurations(typeof(AutomapperRecordConfiguration<,>));
+    }
 }

@@ -1,6 +1,7 @@
 using Demands.Core.Configurations;
 using Demands.Core.Model.Organization;
 using OrgStructure.Model;
+using OrgUnit = OrgStructure.Model.OrgUnit;
 
 namespace Demands.Services.OrgStructure.OrgStructureEditor;
 

@@ -2,9 +2,7 @@ using Demands.Application.View.DTO;
 using Demands.Core;
 using Demands.Core.Configurations;
 using Demands.Core.Model;
-using Demands.Services.DTO;
 using Demands.Services.OrgStructure.OrgStructureEditor.DTO;
-using Demands.Services.OrgStructure.Public.OrgStructureEditor;
 using Demands.Services.Public;
 using OrgStructure.Model;
 

@@ -11,6 +11,7 @@ using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Search;
 using Demands.Services.Extensions;
+using Demands.Services.Jobs;
 using Demands.Services.Jobs.Push;
 using Demands.Services.Profiles;
 using Demands.Services.Search;

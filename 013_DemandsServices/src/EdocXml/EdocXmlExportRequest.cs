@@ -2,7 +2,6 @@ using Demands.Core.Model;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Model.Xml.Edoc;
 using System.Collections.Generic;
 
 namespace Demands.Services.EdocXml;

@@ -17,7 +17,7 @@ public class DeclensionCorrectionService(DeclensionCache declensionCache)
 		var dataDTO = correction.ToDataDTO();
 
 		ChangeStorage.Add(
-			new DTO.Changes.SaveDeclensionCorrectionChange
+			new Demands.Core.Data.DTO.Changes.SaveDeclensionCorrectionChange
 			{
 				DeclensionCorrection = dataDTO,
 			});

@@ -36,7 +36,7 @@ public class ProfileService : IProfileService
             .Select(x => x.RealEmployee)
             .Distinct()
             .SelectMany(GetMyAggregatedProfiles)
-            .Where(x => x.Profiles.IntersectBy(profiles, p => p.Id).Any())
+            .Where(x => x.Profiles.IntersectBy(profiles.Select(p => p.Id), p => p.Id).Any())
             .ToList();
     }
 

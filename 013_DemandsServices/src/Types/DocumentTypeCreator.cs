@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Demands.Core;
 using Demands.Core.Data.Extensions;
 using Demands.Core.Data.Interfaces;
-using Demands.Core.Exceptions;
 using Demands.Core.Model.DocumentTypeConfigurations;
 using Demands.Core.Model.DocumentTypes;
 using Demands.Services.DocumentParts;

@@ -5,7 +5,6 @@ using Demands.Core.Data.API;
 using Demands.Core.Data.DTO;
 using Microsoft.Extensions.Logging;
 using System.Globalization;
-using Solo.Plugin.Extensions;
 
 namespace Demands.Storage.Patches
 {

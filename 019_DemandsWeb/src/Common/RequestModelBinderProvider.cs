@@ -1,4 +1,3 @@
-using Demands.Application.Documents.Validators;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Command;
 using Demands.Application.View.DTO.DocumentTypeConfigurations;

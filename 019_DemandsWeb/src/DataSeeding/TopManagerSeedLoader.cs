@@ -1,7 +1,4 @@
 using System.Linq.Expressions;
-using ContractorPerson.Data;
-using ContractorPerson.Data.Mapping;
-using ContractorPerson.Model;
 using Demands.Core.Data.Interfaces;
 using Demands.Core.Model.Organization.OrgGroups;
 using Demands.Core.Model.Search;

@@ -1,6 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Demands.Application.CommandDispatching;
-using Demands.Application.ProfileReducing;
 using Demands.Application.Requests;
 using Demands.Core;
 using Demands.Core.Model.Search;

@@ -1,8 +1,6 @@
 using System.Reflection;
 using Demands.Application;
-using Demands.Application.DocumentTypeConfigurations;
 using Demands.Application.Mobile.CommandHandlers.Documents;
-using Demands.Application.Mobile.Notifications;
 using Demands.Application.Mobile.Services;
 using Demands.Application.Requests;
 using Demands.Application.View.CommandHandlers;

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.RateLimiting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Configuration;
-using ExecutionContext = Demands.Common.ExecutionContext;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Demands.Web.Modules

@@ -5,7 +5,6 @@ using Demands.Common;
 using Demands.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Solo.Toolbox.Pipeline;
 
 namespace Demands.Web.Modules
 {

@@ -1,16 +1,11 @@
 using System;
-using JsonISODateOffsetConverter;
 using Demands.Common;
 using Demands.Core;
 using Demands.Infrastructure.Public;
 using Demands.Request;
 using Demands.Services.OrgStructure;
 using Demands.Web.Common;
-using Demands.Web.Common.Binders;
-using Demands.Web.Common.CheckModel;
 using Demands.Web.Common.Filters;
-using Demands.Web.Common.Middleware;
-using Demands.Web.Controllers.Queries.Documents;
 using Hangfire;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http.Features;
@@ -28,7 +23,6 @@ using Newtonsoft.Json.Serialization;
 using Serilog;
 using Microsoft.Extensions.Hosting;
 using Swashbuckle.AspNetCore.SwaggerGen;
-using SessionConfig = Demands.Core.SessionLogging.SessionConfig;
 
 namespace Demands.Web.Modules
 {

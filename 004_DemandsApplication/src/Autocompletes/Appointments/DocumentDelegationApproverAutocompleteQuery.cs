@@ -1,7 +1,6 @@
 using Demands.Core;
 using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Organization;
-using Demands.Core.Statics;
 using Demands.Services;
 using Demands.Services.Actions.Documents;
 

@@ -5,7 +5,6 @@ using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Organization;
 using Demands.Services;
 using Demands.Services.Actions.Documents;
-using Expression = Demands.Core.Model.Expressions.Expression;
 
 namespace Demands.Application.Autocompletes.Appointments;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Demands;
 using Demands.Application.Autocompletes;
-using Demands.Core.Data.API.Filtering;
 using Demands.Core.Model.Organization;
 
 namespace Demands.Application.Autocompletes.Appointments;

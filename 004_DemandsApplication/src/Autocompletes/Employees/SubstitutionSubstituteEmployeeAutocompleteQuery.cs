@@ -1,11 +1,7 @@
-using Demands.Application.Substitutions;
 using Demands.Core;
 using Demands.Core.Model.Organization;
-using Demands.Core.Orders;
-using Demands.Core.Statics;
 using Demands.Services;
 using Demands.Services.Extensions;
-using Demands.Services.OrderProcessing;
 using Demands.Services.PostNames;
 
 namespace Demands.Application.Autocompletes.Employees;

@@ -14,6 +14,7 @@ using Demands.Mobile.DTO.Queries;
 using Demands.Services;
 using Demands.Services.LanguageUtils;
 using Gender = Demands.Mobile.DTO.Employee.Gender;
+using DocumentState = Demands.Core.Model.DocumentState;
 
 namespace Demands.Application.Mobile.QueryHandlers
 {

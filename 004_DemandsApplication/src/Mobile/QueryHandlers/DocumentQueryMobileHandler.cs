@@ -3,7 +3,6 @@ using Demands.Common;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Profiles;
 using Demands.Mobile.DTO.Queries;
-using Demands.Common.Public;
 using Demands.Core.Model;
 using Demands.Mobile.DTO.Documents;
 using Demands.Services;

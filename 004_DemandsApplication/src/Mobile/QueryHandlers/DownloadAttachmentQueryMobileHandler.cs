@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Demands.Common;
-using Demands.Common.Public;
 using Demands.Core.Configurations;
 using Demands.Core.Model;
 using Demands.Core.Model.Documents;

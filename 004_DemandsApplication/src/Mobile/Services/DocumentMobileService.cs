@@ -14,6 +14,7 @@ using Demands.Core.Model.Signatures;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model;
 using Demands.Common;
+using DocumentState = Demands.Core.Model.DocumentState;
 
 namespace Demands.Application.Mobile.Services
 {

@@ -2,8 +2,6 @@ using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Signatures;
-using Demands.EnumerableExtensions;
-using Demands.Mobile.DTO.Common;
 using Demands.Mobile.DTO.Documents;
 using Demands.Mobile.DTO.Employee;
 using Demands.Mobile.DTO.Signatures;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Demands.Application.Autocompletes.Settings;
 using Demands.Application.View.DTO.Command;
 using Demands.Application.View.DTO.Command.Assistants;
 using Demands.Application.View.DTO.Command.Facsimiles;
@@ -19,7 +18,6 @@ using Demands.Application.View.DTO.Queries.Substitutions;
 using Demands.Application.View.DTO.Queries.Users;
 using Demands.Application.View.DTO.Settings;
 using Demands.Core;
-using Demands.Core.Exceptions;
 using Demands.Core.Model.Organization;
 
 namespace Demands.Application.View.DTO

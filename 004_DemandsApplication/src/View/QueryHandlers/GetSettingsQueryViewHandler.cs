@@ -142,7 +142,7 @@ public sealed class GetSettingsQueryViewHandler : QueryHandler<GetSettingsQueryV
     /// </summary>
     private bool IsFacsimileCollector()
     {
-        var facsimileCollectorGroup = _orgGroupService.Get(OrgGroups.FacsimileCollectorsId);
+        var facsimileCollectorGroup = _orgGroupService.Get(Demands.Core.Model.WellKnown.OrgGroups.FacsimileCollectorsId);
         var employee = _userService.User.AggregatedProfile.MainProfile.Employee;
         // A missing group means nobody is a collector, and the composition is not requested.
         return (facsimileCollectorGroup != null) &&

@@ -16,6 +16,10 @@ namespace Demands.Mobile.DTO.User
         /// <summary>
         /// Полный доступ от имени профиля
         /// </summary>
-        Full
+        Full,
+        // Names the server's converter uses for the same three modes.
+        None = Null,
+        ReadOnlyImpersonator = Readonly,
+        Impersonator = Full
     }
 }

@@ -1,19 +1,12 @@
 using System;
 using System.Linq.Expressions;
 using AutoMapper;
-using Demands.Core.Queries;
 using Demands.Common;
 using Demands.Services;
 using Solo.Butler;
-using Demands.Core.Operations.Discussion;
-using Demands.Core.Model.Discussion.Builder;
 using Demands.Core.Model.Profiles;
-using Demands.Core.Utils;
 using Demands.Core.Data.DTO.Discussion;
 using Demands.Core.Model.Discussion;
-using Demands.Core.Converters.Operations;
-using Demands.Core.Converters.Organization;
-using Demands.Core.Converters.Profiles;
 using Profile = Demands.Core.Model.Profiles.Profile;
 
 namespace Demands.Core.Converters.Data.Discussion {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using Demands.Common.Public;
 using Demands.Core.Converters.Public;
-using Demands.Core.Converters.Public.Mobile.Command;
 using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Extensions;
 using Demands.Mobile.DTO.Command.Document;

@@ -1,7 +1,5 @@
 using AutoMapper;
-using Demands.Common.Public;
 using Demands.Core.Converters.Public;
-using Demands.Core.Converters.Public.Mobile.Command;
 using Demands.Core.Model.Commands.Documents;
 using Demands.Mobile.DTO.Command.Document;
 

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Demands.Core.Converters.Mobile;
-using Demands.Core.Model.Commands.Delegation;
 using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Profiles;

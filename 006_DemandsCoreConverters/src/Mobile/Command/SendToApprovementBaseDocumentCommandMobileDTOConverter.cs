@@ -1,6 +1,5 @@
 using AutoMapper;
 
-using Demands.Common.Public.Extensions;
 using Demands.Core.Model.Commands.Documents;
 using Demands.Mobile.DTO.Command.Document;
 

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Demands.Core.Model.Contractors;
 using Demands.Mobile.DTO.Documents.Contractors;
-using Solo.Plugin.Extensions;
 
 namespace Demands.Core.Converters.Mobile.Contractors
 {

@@ -1,12 +1,9 @@
 using AutoMapper;
 using Demands.Common;
-using Demands.Core.Converters.Mobile.Files;
-using Demands.Core.Converters.Mobile.Public;
 using Demands.Core.Model;
 using Demands.Core.Model.Contractors;
 using Demands.Core.Model.Extensions;
 using Demands.Mobile.DTO.Documents.Contractors;
-using Demands.Mobile.DTO.Documents.Files;
 
 namespace Demands.Core.Converters.Mobile.Contractors
 {

@@ -3,7 +3,6 @@ using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Model.Signatures.PrintStampElements;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Signatures;
 using MobileImplementationState = Demands.Mobile.DTO.Signatures.Implementations.ImplementationState;

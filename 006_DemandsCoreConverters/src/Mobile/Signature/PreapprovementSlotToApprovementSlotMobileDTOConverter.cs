@@ -29,7 +29,7 @@ namespace Demands.Core.Converters.Mobile.Signature
                 Owner = slot.Owner.ToMobileDTO(),
                 StartDate = slot.StartDate,
                 Purpose = slot.ApprovementSlot.Purpose,
-                ApprovementState = slot.PreapprovementState,
+                ApprovementState = (Demands.Mobile.DTO.Signatures.Approvements.ApprovementState)slot.PreapprovementState,
                 Responsible = slot.Owner.ToMobileDTO(),
                 Signature = slot.Signature.ToMobileDTO()
             };

@@ -6,7 +6,6 @@ using Demands.Core.Model.Organization;
 using Demands.DTO.DocumentDetails;
 using Demands.Application.Api;
 using Demands.Services;
-using Demands.Services.AggregateQueries;
 using Solo;
 using System.Linq.Expressions;
 

@@ -1,5 +1,6 @@
 using Demands.Core.Converters.PublicApi;
 using Demands.Core.Model;
+using Demands.Core.Model.DocumentTypes;
 using Demands.DTO.DocumentDetails;
 using AutoMapper;
 

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Demands.Core.Model.Organization;
-using Demands.Core.Service;
 using Demands.DTO.Employee;
 using Demands.Services;
 using Demands.Services.PostNames;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Extensions;
-using Demands.Core.Service;
 using Demands.DTO.Employee;
 using Demands.Services;
 using System;

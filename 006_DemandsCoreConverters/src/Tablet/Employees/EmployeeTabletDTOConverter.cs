@@ -1,7 +1,6 @@
 using System;
 using AutoMapper;
 using Demands.Core.Model.Organization;
-using Demands.Core.Model.View.Headers.EmployeeHeaderViewModel;
 using Demands.Services;
 using Demands.Tablet.DTO.Employee;
 

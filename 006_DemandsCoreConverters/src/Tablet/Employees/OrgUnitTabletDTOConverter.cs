@@ -2,7 +2,6 @@ using System;
 using AutoMapper;
 using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Organization;
-using Demands.Core.Model.View.Headers.OrgUnitHeaderViewModel;
 using Demands.Services;
 using Demands.Tablet.DTO.Employee;
 

@@ -2,7 +2,6 @@ using AutoMapper;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Command;
 using Demands.Application.View.DTO.DocumentDetails;
-using Demands.Application.View.DTO.Profiles;
 using Demands.Core.Model;
 
 namespace Demands.Core.Converters.View.Documents;

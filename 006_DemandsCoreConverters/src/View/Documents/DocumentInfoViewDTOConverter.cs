@@ -2,6 +2,7 @@ using AutoMapper;
 using Demands.Application.View.DTO.DocumentDetails;
 using Demands.Core.Converters;
 using Demands.Core.Model;
+using Demands.Core.Model.DocumentTypes;
 using Demands.Services.Types;
 
 namespace Demands.Core.Converters.View.Documents;

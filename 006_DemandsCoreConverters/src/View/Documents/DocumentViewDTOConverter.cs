@@ -1,16 +1,11 @@
 using System.Linq;
 using AutoMapper;
 using Demands.Application.View.DTO;
-using Demands.Application.View.DTO.Actions;
 using Demands.Application.View.DTO.DocumentDetails;
 using Demands.Core.Model;
-using Demands.Core.Model.Actions;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
-using Demands.Core.Model.Helpers;
 using Demands.Core.Model.Organization;
-using Demands.Core.scripting;
-using Demands.Core.View;
 using Demands.Services;
 using Demands.Services.LanguageUtils;
 using DocumentExtensions = Demands.Core.Model.Extensions.DocumentExtensions;

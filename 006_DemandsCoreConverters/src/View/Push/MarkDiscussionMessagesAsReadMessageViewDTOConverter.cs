@@ -3,26 +3,12 @@ using AutoMapper;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.DocumentLists;
 using Demands.Application.View.DTO.Push;
-using Demands.Core.Configuration.Base;
 using Demands.Core.Model.Documents;
-using Demands.Core.Model.SecondParty;
-using Demands.Core.View;
 using Demands.Core.Model.Discussion;
-using Demands.Services.Logging;
-using Demands.Core.Converters.View.Profile;
-using Solo.Toolbox.Serialization.Converters;
 using Demands.Core.Converters;
 using Demands.Core.Configuration;
 using Demands.Core.Converters.View;
 using Demands.Core.Model.Registries;
-using Demands.Core.Model.Settings;
-using Demands.Core.Model.Different;
-using Demands.Core.Model.Common;
-using Demands.Core.Model.Configuration;
-using Demands.Core.Model.Analytics;
-using Demands.Core.View.OperationResult;
-using Solo.Plugin.Extensions;
-using Solo.Toolbox.Serialization;
 using Demands.Services.Jobs.Push;
 
 namespace Demands.Core.Converters.View.Push

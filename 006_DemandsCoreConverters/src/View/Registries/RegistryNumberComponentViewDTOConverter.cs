@@ -2,27 +2,14 @@ using AutoMapper;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Discussion;
 using Demands.Application.View.DTO.Signatures;
-using Demands.Core.Converters.View.Profile;
 using Demands.Core.Model.Discussion;
 using Demands.Core.Model.Signatures;
-using Demands.Application.View.DTO.Documents;
-using Solo.Toolbox.Serialization.Converters;
 using Demands.Core.Converters;
 using Demands.Core.Configuration;
 using Demands.Core.Converters.View;
 using Demands.Core.Model.Registries;
-using Demands.Core.Model.Settings;
-using Demands.Core.Model.SecondParty;
 using Demands.Core.Model.Documents;
-using Demands.Core.Model.Common;
-using Demands.Core.Model.Configuration;
-using Demands.Core.Model.Different;
-using Demands.Core.Model.Analytics;
-using Demands.Core.View.OperationResult;
-using Solo.Plugin.Extensions;
-using Solo.Toolbox.Serialization;
 using Demands.Application.View.DTO.Registries;
-using Demands.Core.Converters.SearchConditions;
 
 namespace Demands.Core.Converters.View.Registries
 {

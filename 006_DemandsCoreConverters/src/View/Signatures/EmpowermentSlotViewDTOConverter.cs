@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Demands.Application.View.DTO.Signatures;
 using Demands.Core.Model.Signatures;
-using Demands.Core.Services;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Organization;

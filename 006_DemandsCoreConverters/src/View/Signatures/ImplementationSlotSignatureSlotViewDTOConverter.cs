@@ -11,7 +11,6 @@ using Demands.Core.Model;
 using Demands.Core.Model.Extensions;
 using Demands.Core.Model.Signatures;
 using Demands.Application.View;
-using Demands.Application.View.Extensions;
 using Demands.Application.View.DTO.DocumentLists;
 using Demands.Application.View.DTO.Signatures;
 using Demands.Core.Model.Profiles;

@@ -1,6 +1,5 @@
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.User;
-using Demands.Common.Public;
 using Demands.Core.Model.Profiles;
 using Microsoft.Extensions.DependencyInjection;
 

@@ -115,26 +115,26 @@ public class ProfileHistoryItemViewDTOConverter : AutomapperViewDTOConverter<Pro
                 icon.Name = GetIconName(StatusIcon.DocumentPen);
                 icon.AttentionType = AttentionType.None;
                 break;
-            case nameof(SendDiscussionMessage):
+            case "SendDiscussionMessage":
                 icon.Name = GetIconName(StatusIcon.CommentsAlt);
                 icon.AttentionType = AttentionType.None;
                 break;
-            case nameof(MulticastAnnouncement):
+            case "MulticastAnnouncement":
                 icon.Name = GetIconName(StatusIcon.Envelope);
                 icon.AttentionType = AttentionType.None;
                 break;
             
             
             // All these workflow steps render alike: a sent paper with no attention mark.
-            case nameof(CollectSenderWetSignature):
-            case nameof(CollectWetSignatureAcquaintance):
-            case nameof(CollectWetSignatureRatification):
-            case nameof(DistributeOrderAcquaintance):
+            case "CollectSenderWetSignature":
+            case "CollectWetSignatureAcquaintance":
+            case "CollectWetSignatureRatification":
+            case "DistributeOrderAcquaintance":
             case nameof(StartImplementationCommand):
             case nameof(StartVerificationCommand):
-            case nameof(DistributeOrder):
-            case nameof(RegisterOrder):
-            case nameof(AdditionalAgreementsTransfer):
+            case "DistributeOrder":
+            case "RegisterOrder":
+            case "AdditionalAgreementsTransfer":
                 icon.Name = GetIconName(StatusIcon.PaperSend);
                 icon.AttentionType = AttentionType.None;
                 break;

@@ -2,7 +2,6 @@ using Demands.Application.View.DTO.Search;
 using Demands.Common;
 using Demands.Core;
 using Demands.Core.Configurations;
-using Demands.Core.Extensions;
 using Demands.Services;
 using Demands.Services.Extensions;
 using OrgStructure.Contracts.DTO;

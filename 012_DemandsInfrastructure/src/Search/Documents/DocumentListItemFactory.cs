@@ -6,7 +6,6 @@ using Demands.Core.Model;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Signatures;
 using Demands.Services;
-using Demands.Services.Security;
 using Demands.Core;
 using Demands.Services.Search;
 using Microsoft.Extensions.Logging;

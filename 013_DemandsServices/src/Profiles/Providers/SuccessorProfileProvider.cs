@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Demands.Core.Model.Common.Tables;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
-using Demands.Core.Model.Users;
 using Demands.Services;
 using Demands.Services.Extensions;
 

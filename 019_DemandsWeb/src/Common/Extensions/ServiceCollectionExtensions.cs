@@ -6,7 +6,7 @@ using Solo.Toolbox.Extensions;
 
 namespace Demands.Web.Common.Extensions
 {
-	public static class ServiceCollectionExtensions
+	public static partial class ServiceCollectionExtensions
 	{
 		public static void AddConfigurations(this IServiceCollection self, IConfiguration configuration)
 		{

@@ -4,7 +4,7 @@ using Demands.Core.Model.Extensions;
 
 namespace Demands.Web.Common.Security;
 
-public class DemandsIdentity : GenericIdentity
+public partial class DemandsIdentity : GenericIdentity
 {
     public User User { get; }
 

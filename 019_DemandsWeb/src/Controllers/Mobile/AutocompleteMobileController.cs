@@ -1,7 +1,6 @@
 using Demands.Application.Autocompletes;
 using Demands.Application.Autocompletes.Mobile;
 using Demands.Application.Autocompletes.Appointments;
-using Demands.Application.Autocompletes.Discussion;
 using Demands.Application.Autocompletes.Employees;
 using Demands.Application.View.DTO;
 using Demands.Core;

@@ -1,3 +1,10 @@
+using Demands.Core.Model.Commands.Documents;
+using Demands.Core.Model.Documents;
+using Demands.Core.Model.Extensions;
+using Demands.Mobile.DTO.Command.Document;
+using Demands.Services;
+using Demands.Services.Extensions;
+
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 
 /// <summary>

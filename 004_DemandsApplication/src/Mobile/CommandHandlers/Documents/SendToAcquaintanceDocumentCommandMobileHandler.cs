@@ -1,3 +1,14 @@
+using Demands.Core;
+using Demands.Core.Model.Commands.Documents;
+using Demands.Core.Model.Documents;
+using Demands.Core.Model.Extensions;
+using Demands.Core.Model.Profiles;
+using Demands.Mobile.DTO.Command.Document;
+using Demands.Services;
+using Demands.Services.Actions.Documents;
+using Demands.Services.Extensions;
+using Demands.Services.Profiles;
+
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 
 /// <summary>

@@ -1,3 +1,8 @@
+using Demands.Core.Model.Commands.Documents;
+using Demands.Core.Model.Documents;
+using Demands.Mobile.DTO.Command.Document;
+using Demands.Services;
+
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 
 /// <summary>

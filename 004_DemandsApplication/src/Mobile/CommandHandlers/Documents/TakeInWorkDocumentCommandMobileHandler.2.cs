@@ -11,7 +11,6 @@ using Demands.Services;
 using Demands.Services.Actions.Documents;
 using Demands.Services.Extensions;
 using Demands.Services.Profiles;
-using MobileDTOExtensions = Demands.Application.Mobile.Extensions.MobileDTOExtensions;
 
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 

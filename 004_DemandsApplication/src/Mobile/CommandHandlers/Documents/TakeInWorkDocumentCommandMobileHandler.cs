@@ -1,3 +1,6 @@
+using Demands.Core.Model.Documents;
+using Demands.Services;
+
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 
 /// <summary>

@@ -7,12 +7,10 @@ using Demands.Core.Model.Commands.Documents;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Profiles;
 using Demands.Mobile.DTO.Command.Document;
-using Demands.Mobile.DTO.Identity;
 using Demands.Services;
 using Demands.Services.Actions.Documents;
 using Demands.Services.Extensions;
 using Demands.Services.Profiles;
-using MobileDTOExtensions = Demands.Application.Mobile.Extensions.MobileDTOExtensions;
 
 namespace Demands.Application.Mobile.CommandHandlers.Documents;
 

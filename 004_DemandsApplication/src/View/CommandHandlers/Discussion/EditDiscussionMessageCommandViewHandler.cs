@@ -2,7 +2,6 @@ using Demands.Application.Requests;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Command.Discussion;
 using Demands.Application.View.DTO.Discussion;
-using Demands.Application.View.DTO.Discussion.Sources;
 using Demands.Application.View.QueryHandlers.Discussion;
 using Demands.Core.Model.Discussion;
 using Demands.Core.Model.Profiles;

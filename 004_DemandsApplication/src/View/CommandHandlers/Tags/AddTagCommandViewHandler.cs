@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Demands.Application.Mappers;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Command.Tags;
 using Demands.Core.Model.Documents;

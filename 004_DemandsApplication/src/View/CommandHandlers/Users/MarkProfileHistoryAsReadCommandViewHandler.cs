@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Demands.Application.Mappers;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Command.Users;
 using Demands.Core.Data.API;

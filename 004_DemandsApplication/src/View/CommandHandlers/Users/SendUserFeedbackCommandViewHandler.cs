@@ -1,4 +1,3 @@
-using Demands.Application.Mappers;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Command.Users;
 using Demands.Services;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Demands.Application.Mappers;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Command.Users;
 using Demands.Core.Data.API;

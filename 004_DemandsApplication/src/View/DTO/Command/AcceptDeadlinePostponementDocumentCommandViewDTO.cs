@@ -1,4 +1,3 @@
-using Demands.Application.Services.Signatures;
 using Demands.Application.View.DTO.Signatures;
 using Demands.Core.Model;
 using Demands.Core.Model.Commands.Documents;

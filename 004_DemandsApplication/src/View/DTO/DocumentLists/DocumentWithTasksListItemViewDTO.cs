@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Demands.Core.Model.ExecutionControl;
 
 namespace Demands.Application.View.DTO.DocumentLists;
 

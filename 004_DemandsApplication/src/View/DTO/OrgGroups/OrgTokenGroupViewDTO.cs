@@ -1,4 +1,3 @@
-using Demands.Application.View.DTO.Search.Tokens;
 using System.Collections.Generic;
 using Demands.Application.View.DTO.Search;
 

@@ -1,7 +1,4 @@
-using Demands.Application.Services.News;
 using Demands.Common;
-using Demands.Core.Infrastructure.Authorization;
-using Demands.Core.Model.Identity;
 
 namespace Demands.Application.View.DTO.Queries;
 

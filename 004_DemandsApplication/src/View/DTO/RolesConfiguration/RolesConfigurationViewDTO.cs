@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Demands.Application.Autocompletes.Employees;
-using Demands.Application.Autocompletes.Settings;
 using Demands.Application.View.DTO.Employees;
 using Newtonsoft.Json;
 

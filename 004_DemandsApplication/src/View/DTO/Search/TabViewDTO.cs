@@ -6,7 +6,7 @@ namespace Demands.Application.View.DTO.Search
     /// Adds no members, so it serializes exactly like SearchQueryViewDTO; it exists as a separate
     /// type for converter lookup.
     /// </summary>
-    public class TabViewDTO : SearchQueryViewDTO
+    public partial class TabViewDTO : SearchQueryViewDTO
     {
 
     }

@@ -9,7 +9,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Demands.Application.View.QueryHandlers.Documents;
 using Demands.Core.Model.Profiles;
 using Demands.Services.Events;
 

@@ -1,11 +1,10 @@
+using Demands.Application.View.DTO;
 using Demands.Application.Requests;
 using Demands.Application.View.CommandHandlers.DocumentTypeConfigurations;
 using Demands.Application.View.DTO.Queries.DocumentTypeConfigurations;
 using Demands.Application.View.DTO.Search;
 using Demands.Core.Model.DocumentTypes;
-using Demands.Core.Model.Persons;
 using Demands.Core.Model.Profiles;
-using Demands.Services.Data.Search;
 using Demands.Services.Types;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,19 +1,12 @@
-using Demands.Application.Core.QueryHandlers.GroupTokens;
 using Demands.Application.Requests;
-using Demands.Application.View.DTO.Facsimilies;
 using Demands.Application.View.DTO.Queries.Facsimiles;
 using Demands.Core.Configurations;
-using Demands.Core.Model.Facsimilies;
 using Demands.Services;
 using AutoMapper;
 using Demands.Core.Model.Organization.OrgGroups;
 using System.Linq.Expressions;
-using Demands.Core.Model.Definitions;
-using Demands.Core.Model.Organization.OrgGroups.Tokens;
 using Demands.Application.View.DTO.OrgGroups;
-using Demands.Application.View.DTO.OrgGroups.Tokens.DefinitionBased;
 using Microsoft.Extensions.Primitives;
-using Demands.Core.Model.Facsimilies.Definitions;
 
 namespace Demands.Application.View.QueryHandlers.Facsimiles
 {

@@ -7,7 +7,6 @@ using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Services;
 using Demands.Services.Exceptions;
-using Solo.Plugin.Extensions;
 
 namespace Demands.Application.View.QueryHandlers.Roles
 {

@@ -2,7 +2,6 @@ using Demands.Application.Requests;
 using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Queries.Search;
 using Demands.Services;
-using Solo.Plugin.Extensions;
 
 namespace Demands.Application.View.QueryHandlers.SearchQueries
 {

@@ -1,3 +1,4 @@
+using Demands.Application.View.DTO;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.DocumentLists;
 using Demands.Application.View.DTO.Queries.Sections;
@@ -5,7 +6,6 @@ using Demands.Application.View.DTO.Search;
 using Demands.Services;
 using Demands.Services.Extensions;
 using Demands.Services.Search;
-using Solo.Plugin.Extensions;
 using System.Threading.Tasks;
 
 namespace Demands.Application.View.QueryHandlers.Sections

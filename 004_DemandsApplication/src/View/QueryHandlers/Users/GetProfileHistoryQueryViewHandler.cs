@@ -1,3 +1,4 @@
+using Demands.Application.View.DTO;
 using Demands.Application.Requests;
 using Demands.Application.View.DTO.Queries.Users;
 using Demands.Application.View.DTO.User;

@@ -37,6 +37,31 @@ namespace Demands.Mobile.DTO.Signatures.Implementations
         /// На исполнении
         /// </summary>
         [Display(Name = "На исполнении")]
-        Pending = 6
+        Pending = 6,
+        /// <summary>
+        /// Поручение назначено исполнителю, исполнение не завершено
+        /// </summary>
+        [Display(Name = "Назначено")]
+        SlotAssigned = 7,
+        /// <summary>
+        /// Поручение и все делегирования по нему исполнены
+        /// </summary>
+        [Display(Name = "Исполнено")]
+        SlotAndDelegationsDone = 8,
+        /// <summary>
+        /// Поручение возвращено на доработку
+        /// </summary>
+        [Display(Name = "Возвращено на доработку")]
+        SlotAssignedTaskReturn = 9,
+        /// <summary>
+        /// Делегирование исполнено
+        /// </summary>
+        [Display(Name = "Делегирование исполнено")]
+        DelegationDone = 10,
+        /// <summary>
+        /// Состояние не определено
+        /// </summary>
+        [Display(Name = "Не определено")]
+        Unknown = 11
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using AutoMapper;
-using Demands.Core.Converters.Mobile.All.BadgeTypes;
 using Demands.Core.Converters.Mobile.Employee;
-using Demands.Core.Converters.Mobile.Signature.Implementors;
 using Demands.Core.Model.Documents;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Signatures.Implementations;

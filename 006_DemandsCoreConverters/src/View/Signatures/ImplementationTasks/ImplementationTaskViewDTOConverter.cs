@@ -6,15 +6,12 @@ using Demands.Core.Converters;
 using Demands.Core.Converters.View;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Registries;
-using Demands.Core.Model.SecondParty;
 using Demands.Application.View.DTO.Discussion;
 using Demands.Application.View.DTO.Signatures;
-using Demands.Core.Model.Different;
 using Demands.Application.View.DTO.DocumentLists;
 using Demands.Application.View.DTO.Employees;
 using Demands.Core.Model;
 using Demands.Application.View.DTO.Registries;
-using Demands.Core.View;
 
 namespace Demands.Core.Converters.View.Signatures.ImplementationTasks
 {

@@ -15,7 +15,6 @@ using Demands.Services;
 using Demands.Services.Extensions;
 using Demands.Services.Search;
 using Cyriren.SearchEngine;
-using Cyriren.SearchEngine.Query;
 
 namespace Demands.Infrastructure.Search.Documents.Components;
 

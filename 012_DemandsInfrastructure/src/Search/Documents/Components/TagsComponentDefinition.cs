@@ -1,4 +1,3 @@
-using Demands.Core.Helpers;
 using Demands.Core.Model;
 using Demands.Services.Search;
 using Cyriren.SearchEngine;

@@ -1,6 +1,5 @@
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
-using Demands.Core.Model.Users;
 using Demands.Services.Extensions;
 
 namespace Demands.Services.Profiles.Contexts.Builders;

@@ -3,7 +3,6 @@ using Demands.Application;
 using Demands.Core;
 using Demands.Core.Model;
 using Demands.Infrastructure.DataSeeding;
-using Demands.Infrastructure.DataSeeding.Loaders.Demo;
 using Demands.Services;
 using Demands.Services.OrgStructure;
 using Demands.Services.Public;

@@ -6,6 +6,7 @@ using Demands.Core;
 using Demands.Core.Model;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Demands.Services;
 using Demands.Services.Public;
 
 namespace Demands.Web.Common.Startup.Tasks;

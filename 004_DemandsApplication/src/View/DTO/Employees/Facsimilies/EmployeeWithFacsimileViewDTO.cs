@@ -3,7 +3,7 @@ namespace Demands.Application.View.DTO.Employees.Facsimilies;
 /// <summary>
 /// Pairs an employee with their facsimile.
 /// </summary>
-public class EmployeeWithFacsimileViewDTO : ViewDTO
+public partial class EmployeeWithFacsimileViewDTO : ViewDTO
 {
     public EmployeeViewDTO Employee { get; set; }
 

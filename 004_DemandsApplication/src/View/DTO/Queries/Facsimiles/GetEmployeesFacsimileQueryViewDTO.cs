@@ -5,6 +5,6 @@ namespace Demands.Application.View.DTO.Queries.Facsimiles;
 /// <summary>
 /// Has no members of its own.
 /// </summary>
-public class GetEmployeesFacsimileQueryViewDTO : QueryViewDTO
+public partial class GetEmployeesFacsimileQueryViewDTO : QueryViewDTO
 {
 }

@@ -1,0 +1,32 @@
+using Demands.Application.View.DTO.Employees;
+using Demands.Core.Model.Commands.Documents;
+
+namespace Demands.Application.View.DTO.Command.Documents;
+
+/// <summary>
+/// A command that edits a document's own fields. CustomFields holds the values of the fields the
+/// document type adds, by field name, typed per the document type when bound.
+/// </summary>
+public abstract class EditBaseDocumentCommandViewDTO<TCommand> : DocumentCommandViewDTO<TCommand>
+	where TCommand : EditBaseDocumentCommand
+{
+	public Dictionary<string, object> CustomFields { get; set; } = new();
+}
+
+/// <summary>Types shared by the document edit commands.</summary>
+public static class EditBaseDocumentCommandViewDTO
+{
+	/// <summary>One approver of the document's route as the edit form shows it.</summary>
+	public class DocumentApproverViewDTO : ViewDTO
+	{
+		public AppointmentViewDTO Appointment { get; set; }
+
+		public string Purpose { get; set; }
+
+		public int Order { get; set; }
+
+		public bool IsReadOnly { get; set; }
+
+		public bool IsOrderReadOnly { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+using Demands.Application.View.DTO.Command;
+
+namespace Demands.Application.View.DTO.Command.Users;
+
+public class MarkProfileHistoryAsReadCommandViewDTO : CommandViewDTO
+{
+}

@@ -1,0 +1,8 @@
+using Demands.Application.View.DTO.Command;
+
+namespace Demands.Application.View.DTO.Command.Users;
+
+public class SubscribeToNotificationsCommandViewDTO : CommandViewDTO
+{
+	public string NotificationAgentInstanceId { get; set; }
+}

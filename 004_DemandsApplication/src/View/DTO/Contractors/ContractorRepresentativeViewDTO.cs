@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.Contractors;
+
+public class ContractorRepresentativeViewDTO : ViewDTO
+{
+}

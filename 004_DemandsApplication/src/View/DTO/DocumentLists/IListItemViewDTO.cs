@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.DocumentLists;
+
+public interface IListItemViewDTO
+{
+}

@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.DocumentTypeConfigurations;
+
+public class DocumentTypeConfigurationViewDTO : BaseDocumentTypeConfigurationViewDTO
+{
+}

@@ -1,0 +1,6 @@
+namespace Demands.Application.View.DTO.Employees;
+
+public class ProcurationInfoViewDTO : ViewDTO
+{
+	public Guid Id { get; set; }
+}

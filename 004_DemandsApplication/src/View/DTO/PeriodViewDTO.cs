@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO;
+
+public class PeriodViewDTO : ViewDTO
+{
+}

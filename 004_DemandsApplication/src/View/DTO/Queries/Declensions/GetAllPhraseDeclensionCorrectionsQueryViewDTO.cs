@@ -1,0 +1,7 @@
+using Demands.Application.View.DTO.Queries;
+
+namespace Demands.Application.View.DTO.Queries.Declensions;
+
+public class GetAllPhraseDeclensionCorrectionsQueryViewDTO : QueryViewDTO
+{
+}

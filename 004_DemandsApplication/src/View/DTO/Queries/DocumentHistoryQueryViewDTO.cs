@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.Queries;
+
+public class DocumentHistoryQueryViewDTO : DocumentQueryViewDTO
+{
+}

@@ -1,0 +1,6 @@
+namespace Demands.Application.View.DTO.Signatures;
+
+public class BaseSignatureSlotViewDTO : ViewDTO
+{
+	public Guid Id { get; set; }
+}

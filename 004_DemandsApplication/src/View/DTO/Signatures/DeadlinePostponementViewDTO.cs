@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.Signatures;
+
+public class DeadlinePostponementViewDTO : ViewDTO
+{
+}

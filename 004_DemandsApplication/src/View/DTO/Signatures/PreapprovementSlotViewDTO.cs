@@ -1,0 +1,6 @@
+namespace Demands.Application.View.DTO.Signatures;
+
+public class PreapprovementSlotViewDTO : BaseSignatureSlotViewDTO
+{
+
+}

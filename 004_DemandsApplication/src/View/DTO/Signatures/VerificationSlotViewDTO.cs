@@ -1,0 +1,6 @@
+namespace Demands.Application.View.DTO.Signatures;
+
+public class VerificationSlotViewDTO : BaseSignatureSlotViewDTO
+{
+	public Guid? ImplementationTaskId { get; set; }
+}

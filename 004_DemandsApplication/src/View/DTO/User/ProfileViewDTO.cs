@@ -1,0 +1,5 @@
+namespace Demands.Application.View.DTO.User;
+
+public class ProfileViewDTO : ViewDTO
+{
+}

@@ -1,0 +1,27 @@
+using AutoMapper;
+using Demands.Application.View.DTO.Push;
+using Demands.Services.Jobs.Push;
+
+namespace Demands.Core.Converters.View.Push
+{
+    /// <summary>
+    /// Turns a notification job into the push message sent to its receiver; each kind gives the
+    /// link the message opens (<see cref="GetUrl"/>, null for none). Pushes go one way only.
+    /// </summary>
+    public abstract class PushMessageViewDTOConverter<TJob, TMessageViewDTO> : AutomapperViewDTOConverter<TJob, TMessageViewDTO>
+        where TJob : NotificationJob
+        where TMessageViewDTO : PushMessageViewDTO
+    {
+        protected static DemandsConfiguration DemandsConfig => Service<DemandsConfiguration>.GetInstance();
+
+        protected override bool OnlyConvertToDTO => true;
+
+        protected override void ConfigureToDTO(IMappingExpression<TJob, TMessageViewDTO> config)
+        {
+            base.ConfigureToDTO(config);
+            config.ForMember(x => x.Url, x => x.MapFrom((job, dto) => GetUrl(job, dto)));
+        }
+
+        protected abstract string GetUrl(TJob job, TMessageViewDTO dto);
+    }
+}

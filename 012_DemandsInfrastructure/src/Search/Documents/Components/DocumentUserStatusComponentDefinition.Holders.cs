@@ -1,0 +1,84 @@
+using Demands.Core.Model;
+using Demands.Core.Model.Documents;
+using Demands.Core.Model.Signatures;
+using Cyriren.SearchEngine;
+
+namespace Demands.Infrastructure.Search.Documents.Components
+{
+    /// <summary>
+    /// Holders of the statuses read from the document's participants (appointment ids).
+    /// </summary>
+    public partial class DocumentUserStatusComponentDefinition
+    {
+        /// <summary>Participants who have done their implementation work (some of it may be refused).</summary>
+        private HoldersList GetImplementedHolders(DocumentDetails details)
+        {
+            return details.Document.GetLocalContexts()
+                .Where(x => x.Value.ImplementationProgress is ImplementationProgress.Implemented or ImplementationProgress.ImpelementedAndRefused)
+                .Select(x => x.Key)
+                .ToArray();
+        }
+
+        /// <summary>The author, once the document is no longer his draft.</summary>
+        private HoldersList GetSentHolders(DocumentDetails details)
+        {
+            var document = details.Document;
+            var author = document.AuthorProfile?.Appointment;
+            if (author == null || document.State.In(DocumentState.Draft, DocumentState.Created))
+            {
+                return HoldersList.Empty;
+            }
+
+            return new[] { author.Id };
+        }
+
+        /// <summary>Empowerment (coordination) participants who have not signed all their slots yet.</summary>
+        private HoldersList GetEmpowermentStartedHolders(DocumentDetails details)
+        {
+            return details.Document.GetLocalContexts()
+                .Where(x => x.Value.CoordinationProgress == EmpowermentProgress.None)
+                .Select(x => x.Key)
+                .ToArray();
+        }
+
+        /// <summary>Empowerment (coordination) participants who have signed all their slots.</summary>
+        private HoldersList GetEmpowermentFinishedHolders(DocumentDetails details)
+        {
+            return details.Document.GetLocalContexts()
+                .Where(x => x.Value.CoordinationProgress == EmpowermentProgress.Passed)
+                .Select(x => x.Key)
+                .ToArray();
+        }
+
+        /// <summary>Everyone holding a control seat of the document.</summary>
+        private HoldersList GetControlStartedHolders(DocumentDetails details)
+        {
+            return details.Document.ImplementationControl
+                .Where(x => x.Owner != null)
+                .Select(x => x.Owner.Id)
+                .Distinct()
+                .ToArray();
+        }
+
+        /// <summary>Members of the approvement slots whose approval has started.</summary>
+        private HoldersList GetApprovementStartedHolders(DocumentDetails details)
+        {
+            return details.Document.StartedApprovement()
+                .SelectMany(x => x.GetMembers())
+                .Where(x => x != null)
+                .Select(x => x.Id)
+                .Distinct()
+                .ToArray();
+        }
+
+        /// <summary>Who sent the document for acquaintance that is still awaited.</summary>
+        private HoldersList GetOnAcquaintanceHolders(DocumentDetails details)
+        {
+            return details.Document.Acquaintance
+                .Where(x => x.AcquaintanceState == AcquaintanceState.Waiting && x.Sender != null)
+                .Select(x => x.Sender.Id)
+                .Distinct()
+                .ToArray();
+        }
+    }
+}

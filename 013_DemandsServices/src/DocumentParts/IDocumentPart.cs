@@ -1,0 +1,9 @@
+namespace Demands.Services.DocumentParts;
+
+public interface IDocumentPart
+{
+}
+
+public interface IDocumentPart<T> : IDocumentPart
+{
+}

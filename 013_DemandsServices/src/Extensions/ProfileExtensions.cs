@@ -1,0 +1,14 @@
+using Demands.Core.Model.Documents;
+using Demands.Core.Model.Profiles;
+
+namespace Demands.Services.Extensions;
+
+public static class ProfileExtensions
+{
+    /// <summary>Throws when the profile may not see the document.</summary>
+    public static void EnsureAccess(this Profile self, Document document)
+    {
+        if (self == null || document == null || !document.HasAccess(self))
+            throw new UnauthorizedAccessException($"Профиль {self?.Id} не имеет доступа к документу {document?.Id}");
+    }
+}

@@ -1,0 +1,41 @@
+using Demands.Core.Model.Organization;
+
+namespace Demands.Services;
+
+/// <summary>Employees of the organisation as the org structure holds them.</summary>
+public interface IEmployeeService
+{
+    Employee GetEmployee(Guid employeeId);
+
+    bool TryGetEmployee(Guid id, out Employee employee);
+
+    bool TryGetEmployeeByExternalId(string externalId, out Employee employee);
+
+    List<Employee> GetEmployees(IEnumerable<Guid> employeeIds);
+
+    Employee GetByEmail(string email);
+
+    List<Employee> GetAll();
+
+    Employee GetBossByEmployee(Guid employeeId);
+
+    Employee GetBossByOrgUnit(Guid departmentId);
+
+    List<Employee> GetByOrgUnit(Guid departmentId);
+
+    bool IsInVacation(Guid employeeId);
+
+    Employee GetByExternalId(string externalId);
+
+    Employee GetByDomainLogin(string domainLogin);
+
+    Task AddDigitalSignature(Employee employee, EmployeeDigitalSignature signature);
+
+    Task RemoveDigitalSignature(Employee employee, EmployeeDigitalSignature signature);
+
+    Task SaveFacsimileAsync(Employee employee, Facsimile facsimile);
+
+    Task RemoveFacsimileAsync(Employee employee);
+
+    bool IsRegistered(Employee employee);
+}

@@ -1,0 +1,9 @@
+using Demands.Core.Model.Documents;
+
+namespace Demands.Services.Jobs.Push;
+
+/// <summary>A notification about one document.</summary>
+public interface IDocumentNotification
+{
+    Document Document { get; }
+}

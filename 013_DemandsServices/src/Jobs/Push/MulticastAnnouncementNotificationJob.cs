@@ -1,0 +1,7 @@
+namespace Demands.Services.Jobs.Push;
+
+/// <summary>Notification of an announcement (a document) sent to many receivers.</summary>
+public class MulticastAnnouncementNotificationJob : DocumentChangedNotificationJob
+{
+    public override string Type => "MulticastAnnouncement";
+}

@@ -1,0 +1,23 @@
+namespace Demands;
+
+public static class StreamExtensions
+{
+    /// <summary>All bytes from the current position to the end of the stream.</summary>
+    public static byte[] ReadFully(this Stream self)
+    {
+        if (self is MemoryStream memory && memory.Position == 0)
+            return memory.ToArray();
+
+        using var buffer = new MemoryStream();
+        self.CopyTo(buffer);
+        return buffer.ToArray();
+    }
+
+    /// <summary>All bytes from the current position to the end of the stream.</summary>
+    public static async Task<byte[]> ReadFullyAsync(this Stream self, CancellationToken ct = default)
+    {
+        using var buffer = new MemoryStream();
+        await self.CopyToAsync(buffer, ct);
+        return buffer.ToArray();
+    }
+}

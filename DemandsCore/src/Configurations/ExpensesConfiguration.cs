@@ -1,0 +1,10 @@
+using Solo.Toolbox.Configurations;
+
+namespace Demands.Core.Configurations;
+
+/// <summary>
+/// Settings of expenses.
+/// </summary>
+public class ExpensesConfiguration : ICustomConfiguration
+{
+}

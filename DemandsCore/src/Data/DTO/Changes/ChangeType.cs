@@ -1,0 +1,8 @@
+namespace Demands.Core.Data.DTO.Changes;
+
+public enum ChangeType
+{
+    Add,
+    Update,
+    Remove
+}

@@ -1,0 +1,6 @@
+namespace Demands.Core.Model.Commands.Documents;
+
+/// <summary>Clarifies the expense item of a demand. Callers only name this command (history icons); its fields are the document type's.</summary>
+public class ClarifyExpenseItemDemandCommand : DocumentCommand
+{
+}

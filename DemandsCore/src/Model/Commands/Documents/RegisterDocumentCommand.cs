@@ -1,0 +1,7 @@
+namespace Demands.Core.Model.Commands.Documents;
+
+/// <summary>Registers the document (gives it a number).</summary>
+public class RegisterDocumentCommand : DocumentCommand
+{
+    public string Comment { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Demands.Core.Model.Commands.Documents;
+
+/// <summary>Registers the return of an outgoing correspondence. Callers only name this command (history icons); its fields are the document type's.</summary>
+public class RegisterReturnCorrespondenceCommand : DocumentCommand
+{
+}

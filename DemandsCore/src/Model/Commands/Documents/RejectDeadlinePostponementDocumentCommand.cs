@@ -1,0 +1,13 @@
+using Demands.Core.Model.Signatures;
+
+namespace Demands.Core.Model.Commands.Documents;
+
+/// <summary>The decision maker rejects a deadline postponement.</summary>
+public class RejectDeadlinePostponementDocumentCommand : DocumentCommand
+{
+    public ImplementationSlot ImplementationSlot { get; set; }
+
+    public ImplementationDelegation ImplementationDelegation { get; set; }
+
+    public string Comment { get; set; }
+}

@@ -1,0 +1,19 @@
+using Demands.Core.Model.Organization;
+
+namespace Demands.Core.Model.Signatures;
+
+/// <summary>A request to the owner to read the document; signing it means "acquainted".</summary>
+public class AcquaintanceSlot : SignatureSlot
+{
+    public AcquaintanceState AcquaintanceState { get; set; }
+
+    /// <summary>Who sent the document for acquaintance.</summary>
+    public Appointment Sender { get; set; }
+
+    /// <summary>The approval slot from which the document was sent for acquaintance; null when sent otherwise.</summary>
+    public ApprovementSlot ParentSlot { get; set; }
+
+    public DateTime? Deadline { get; set; }
+
+    public bool IsAcquainted() => AcquaintanceState == AcquaintanceState.Acquainted;
+}

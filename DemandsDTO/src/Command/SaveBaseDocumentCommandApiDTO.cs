@@ -1,0 +1,9 @@
+namespace Demands.DTO.Command;
+
+/// <summary>
+/// Common part of the commands that file a finished document (save, register).
+/// </summary>
+public abstract class SaveBaseDocumentCommandApiDTO : DocumentCommandApiDTO
+{
+    public string Comment { get; set; }
+}

@@ -1,0 +1,13 @@
+namespace Demands.DTO.Search;
+
+/// <summary>
+/// A kind of search token.
+/// </summary>
+public class TokenDefinitionApiDTO : ApiDTO
+{
+    public string Name { get; set; }
+
+    public string DisplayName { get; set; }
+
+    public string Description { get; set; }
+}

@@ -1,0 +1,13 @@
+// Stands in for OrgStructure (OrgStructure.Model.OrgGroups), the client library of the org-structure service, which no package registry serves.
+namespace OrgStructure.Model.OrgGroups;
+
+/// <summary>
+/// How a group's members are chosen.
+/// </summary>
+public enum OrgGroupType
+{
+    Manual,
+    Auto,
+    Relations,
+    Singleton
+}
