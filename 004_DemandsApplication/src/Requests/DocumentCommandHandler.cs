@@ -58,14 +58,17 @@ public abstract class DocumentCommandHandler<TCommand, TDocument> : RequestHandl
 	/// <summary>The document of the request, with the request's profile set as the operation profile.</summary>
 	private async Task<TDocument> GetDocument(TCommand request)
 	{
-		if (await DocumentService.Get(request.DocumentId) is not TDocument document)
-			throw new DocumentNotFoundException();
-
 		var profile = User.AggregatedProfile.Profiles.SingleOrDefault(x => x.Id == request.ProfileId);
 		if (profile == null)
 			throw new LackPermissionException();
 
 		User.SetOperationProfile(profile);
-		return document;
+		var document = await DocumentService.Get(request.DocumentId);
+		// The edit form of a new document (its blank) creates the document on its first save.
+		if (document == null && request is View.DTO.Command.Documents.EditDocumentCommandViewDTO)
+			document = await DocumentService.CreateNewDocument(
+				Core.Service<Services.Types.IDocumentTypeProvider>.GetInstance().GetType(request.DocumentTypeId), profile, request.DocumentId);
+
+		return document as TDocument ?? throw new DocumentNotFoundException();
 	}
 }

@@ -64,6 +64,7 @@ namespace Demands.Application.View
                 .Distinct()
                 .Select(x => _serviceProvider.GetService(x))
                 .OfType<IDocumentRequestHandler>()
+                .Where(x => x is not Mobile.IDocumentRequestMobileHandler)
                 .SelectMany(x => x.GetDrafts(document))
                 .Where(x => x is DocumentQueryViewDTO or DocumentCommandViewDTO)
                 .ToList();

@@ -1,4 +1,8 @@
 using Demands.Core.Converters.Data;
+using Demands.Core.Data.DTO;
+using Demands.Core.Data.DTO.Registries;
+using Demands.Core.Model.Documents;
+using Demands.Core.Model.Registries;
 using Microsoft.Extensions.DependencyInjection;
 using IModule = Demands.Common.IModule;
 
@@ -13,5 +17,11 @@ public class BusinessConvertersModule : IModule
     public void RegisterServices(IServiceCollection batch)
     {
         batch.RegisterConverters(typeof(AutomapperDataDTOConverter<,>));
+
+        // Member by member: the nested parts of documents, blueprints and registries.
+        batch.RegisterConverter(new AutomapperDataDTOConverter<ImplementationTask, ImplementationTaskDataDTO>());
+        batch.RegisterConverter(new AutomapperDataDTOConverter<DocumentDiffSnapshot, DocumentDiffSnapshotDataDTO>());
+        batch.RegisterConverter(new AutomapperDataDTOConverter<RetroactiveRegistrationStrategy, RetroactiveRegistrationStrategyDataDTO>());
+        batch.RegisterConverter(new AutomapperDataDTOConverter<RegistryNumberComponent, RegistryNumberComponentDataDTO>());
     }
 }

@@ -2,6 +2,7 @@ using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Contractors;
 using Demands.Application.View.DTO.Push;
 using Demands.Application.View.DTO.Registries;
+using Demands.Application.View.DTO.Settings;
 using Demands.Application.View.DTO.User;
 using Demands.Common;
 using Demands.Core.Converters.View;
@@ -10,6 +11,7 @@ using Demands.Core.Converters.View.Push;
 using Demands.Core.Model;
 using Demands.Core.Model.Commands;
 using Demands.Core.Model.Documents;
+using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Registries;
 using Demands.Services;
@@ -34,6 +36,10 @@ namespace Demands.Core.Converters.Modules
             batch.RegisterConverter(new AutomapperViewDTOConverter<WetSignatureApprover, WetSignatureApproverViewDTO>());
             batch.RegisterConverter(new AutomapperViewDTOConverter<DocumentScopeDeclensionCorrection, DocumentScopeDeclensionCorrectionViewDTO>());
             batch.RegisterConverter(new AutomapperViewDTOConverter<AuthenticationResult, AuthenticationResultViewDTO>());
+            batch.RegisterConverter(new AutomapperViewDTOConverter<ProcurationAuthority, ProcurationAuthorityViewDTO>());
+            // Enum members the web client shows as a value with its display name.
+            batch.RegisterConverter(new EnumValueViewDTOConverter<SecurityClassification>());
+            batch.RegisterConverter(new EnumValueViewDTOConverter<DigitalSignatureCertificateOwner>());
             // The plain document-changed push uses the shared base as it is.
             batch.RegisterConverter(new DocumentChangedMessageViewDTOConverter<DocumentChangedNotificationJob, DocumentChangedMessageViewDTO>());
         }

@@ -12,6 +12,12 @@ internal class SectionRecordConfiguration(IJsonSerializer jsonSerializer) : Auto
 {
     private readonly IJsonSerializer _jsonSerializer = jsonSerializer;
 
+    protected override void ConfigureToDTO(IMappingExpression<SectionRecord, SectionDataDTO> config)
+    {
+        base.ConfigureToDTO(config);
+        config.ConvertUsing((record, _) => _jsonSerializer.Deserialize<SectionDataDTO>(record.SectionJson));
+    }
+
     protected override void ConfigureFromDTO(IMappingExpression<SectionDataDTO, SectionRecord> config)
     {
         base.ConfigureFromDTO(config);

@@ -82,8 +82,8 @@ public class SendExpiredDeadlineNotificationJobScheduler
 				ReceiverProfile = aggregateProfile.MainProfile,
 				NotificationTitle = GetNotificationTitle(allExpiredDocumentsCount),
 				NotificationText = GetNotificationText(
-					expiredAndInWorkDelegatedDocumentsCount,
-					expiredAndInWorkDocumentsCount),
+					expiredAndInWorkDocumentsCount,
+					expiredAndInWorkDelegatedDocumentsCount),
 				NotifyViaExternalServices = true,
 				CreateTime = SystemTime.Now
 			});

@@ -62,6 +62,7 @@ namespace Demands.Web.Modules
             // Configuration views are discovered by scanning the assembly of the marker DTO, so
             // new views must live there.
             services.AddConfigurationViews(typeof(Application.View.DTO.DocumentTypeConfigurations.DocumentTypeConfigurationViewDTO).Assembly);
+            services.AddSingleton<DocumentTypeConfigurationViewProvider>();
         }
     }
 }

@@ -21,6 +21,7 @@ namespace Demands.Web.Modules
         {
             services.AddSingleton<DemandsOrganizationViewBuilder>();
             services.AddSingleton<IOrgStructureViewService, OrgStructureViewService>();
+            services.AddSingleton<OrgStructureViewService>();
             services.AddSingleton<IOrgStructureSearchViewService, OrgStructureSearchViewService>();
             services.AddSingleton<IProcurationService, ProcurationService>();
             services.AddSingleton<IEmployeeService, EmployeeService>();

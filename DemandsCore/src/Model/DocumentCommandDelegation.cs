@@ -11,8 +11,6 @@ namespace Demands.Core.Model;
 /// </summary>
 public class DocumentCommandDelegation
 {
-    public Guid Id { get; set; }
-
     public Guid EmpowermentSlotId { get; set; }
 
     public Appointment Granter { get; set; }

@@ -2,6 +2,7 @@
 using System.Reflection;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Solo.Toolbox.Chains;
 using Solo.Toolbox.Configurations;
 
@@ -55,13 +56,14 @@ public static class ServiceCollectionExtensions
 
         foreach (var chain in chains)
         {
+            // An assembly scanned twice registers each step once.
             foreach (var step in types.Where(x => chain.IsAssignableFrom(x)))
-                self.AddSingleton(chain, step);
+                self.TryAddEnumerable(ServiceDescriptor.Singleton(chain, step));
 
             var runnerInterface = typeof(IChainRunner<>).MakeGenericType(chain);
             var runner = types.FirstOrDefault(x => runnerInterface.IsAssignableFrom(x))
                          ?? typeof(ChainRunner<>).MakeGenericType(chain);
-            self.AddSingleton(runnerInterface, runner);
+            self.TryAddSingleton(runnerInterface, runner);
         }
 
         return self;

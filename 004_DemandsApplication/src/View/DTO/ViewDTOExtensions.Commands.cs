@@ -29,7 +29,9 @@ namespace Demands.Application.View.DTO
             var converter = Service<DTOConverter>.GetInstance()
                 .Get(DTOConverterMark.View, self.CommandType, self.GetType())
                 .Single();
-            return (DocumentCommand)converter.ConvertFromDTO(self, document);
+            var command = (DocumentCommand)converter.ConvertFromDTO(self, document);
+            command.Document = document;
+            return command;
         }
     }
 }

@@ -20,6 +20,10 @@ namespace Demands.Core.Converters.View.Push
         {
             base.ConfigureToDTO(config);
             config.ForMember(x => x.Url, x => x.MapFrom((job, dto) => GetUrl(job, dto)));
+            // The receiver is the person using the profile (the hub groups connections by him).
+            config.ForMember(x => x.ReceiverId, x => x.MapFrom((job, _) => job.ReceiverProfile.RealEmployee.Id));
+            config.ForMember(x => x.ReceiverLogin, x => x.MapFrom((job, _) => job.ReceiverProfile.RealEmployee.DomainLogin));
+            config.ForMember(x => x.NotificationIsUrgent, x => x.MapFrom((job, _) => job.IsCritical));
         }
 
         protected abstract string GetUrl(TJob job, TMessageViewDTO dto);

@@ -10,9 +10,9 @@ namespace Demands.Services.Actions.Documents;
 
 /// <summary>
 /// Stores a new draft: only a profile allowed to create documents, on a draft nobody has worked
-/// on yet.
+/// on yet. The draft gets its number now: every stored document has one.
 /// </summary>
-public class CreateDocumentAction : EditBaseDocumentAction<CreateDocumentCommand>
+public class CreateDocumentAction(DocumentNumberProvider numberProvider) : EditBaseDocumentAction<CreateDocumentCommand>
 {
     public override bool CanExecute(Document document, Profile profile) =>
         document.State is DocumentState.Draft or DocumentState.New
@@ -23,6 +23,7 @@ public class CreateDocumentAction : EditBaseDocumentAction<CreateDocumentCommand
     {
         var document = command.Document;
         document.AuthorProfile ??= command.Profile;
+        document.Number ??= numberProvider.GetNewNumber();
         document.CreateDate = document.CreateDate == default ? SystemTime.Now : document.CreateDate;
         document.State = DocumentState.Draft;
         base.Execute(command);

@@ -57,6 +57,7 @@ public class SendToAcquaintanceDocumentAction(IAppointmentService appointmentSer
                 Sender = command.Profile.Appointment,
                 ParentSlot = command.Slot,
                 CreateTime = now,
+                Comment = command.Comment,
                 AcquaintanceState = AcquaintanceState.Waiting
             };
             document.Acquaintance.Add(slot);

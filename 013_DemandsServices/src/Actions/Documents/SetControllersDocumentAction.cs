@@ -23,7 +23,6 @@ public class SetControllersDocumentAction : DocumentAction<SetControllersDocumen
     {
         var seat = DocumentWorkflow.IsAuthor(command.Document, command.Profile) ? null : GetOwnSeat(command.Document, command.Profile);
         command.Seat = seat;
-        command.Appointment = command.Profile?.Appointment;
         command.Controllers = command.Document.ImplementationControl
             .Where(x => x.GranterSeat == seat)
             .Select(x => new SetControllersDocumentCommand.Controller { Appointment = x.Owner })

@@ -97,7 +97,7 @@ public class SetResponsiblesDocumentAction : DocumentAction<SetResponsiblesDocum
                 Date = now,
                 StartDate = now,
                 Deadline = responsible.Deadline ?? command.GranterDelegation?.Deadline ?? slot.Deadline,
-                Comment = responsible.Comment ?? command.Comment,
+                Comment = responsible.Comment,
                 AllowImplement = responsible.AllowImplement,
                 AllowDelegateOnBehalfOfGranter = responsible.AllowDelegateOnBehalfOfGranter,
                 AutoImplement = command.AutoImplement,

@@ -1,3 +1,4 @@
+using Demands.Core;
 using Demands.Core.Data.Interfaces;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Registries;
@@ -9,7 +10,7 @@ namespace Demands.Services.Registries.ComponentTypes;
 /// The sequence number in the registry, counted per registry and year; the value, when given, is
 /// the number of digits (padded with zeros).
 /// </summary>
-public class CounterComponentType(IDocumentNumberDataService documentNumberData) : RegistryNumberComponentType
+public class CounterComponentType : RegistryNumberComponentType
 {
     public const string TypeName = "Counter";
 
@@ -23,7 +24,8 @@ public class CounterComponentType(IDocumentNumberDataService documentNumberData)
 
     public override string Render(Document document, Registry registry, RegistryNumberComponent component, DateTime registrationDate)
     {
-        var number = documentNumberData.ReserveRegistrationNumber(registry.Id.ToString(), registrationDate)
+        // The component type is a singleton; the number store is scoped: taken from the current scope.
+        var number = Service<IDocumentNumberDataService>.GetInstance().ReserveRegistrationNumber(registry.Id.ToString(), registrationDate)
             ?? throw new ValidationException($"Не удалось получить номер в реестре «{registry.Name}»");
         return Format(number, component);
     }

@@ -1,5 +1,6 @@
 using Demands.Core;
 using Demands.Core.Configurations;
+using Demands.Printing.WordTemplates;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Solo.Toolbox.Extensions;
@@ -35,6 +36,7 @@ namespace Demands.Web.Common.Extensions
 			self.AddConfiguration<WebHooksConfiguration>(configuration);
 			self.AddConfiguration<ConnectorConfiguration>(configuration);
 			self.AddConfiguration<ApprovementConfiguration>(configuration);
+			self.AddConfiguration<WordTemplatesConfiguration>(configuration);
 		}
 	}
 }

@@ -24,4 +24,6 @@ public class DocumentBlueprintDataDTO : EntityDataDTO
     public List<DocumentImplementorDataDTO> Implementors { get; set; } = new();
     /// <summary>The tasks the implementors refer to by TaskId.</summary>
     public List<ImplementationTaskDataDTO> ImplementationTasks { get; set; } = new();
+    public DocumentInfoDataDTO Request { get; set; }
+    public AcquaintanceDistributionDataDTO AcquaintanceDistribution { get; set; }
 }

@@ -3,7 +3,7 @@ namespace Demands.Core.Data.DTO;
 /// <summary>
 /// Commands of a document handed by the owner of an empowerment slot to another profile.
 /// </summary>
-public class DocumentCommandDelegationDataDTO : EntityDataDTO
+public class DocumentCommandDelegationDataDTO : DataDTO
 {
     public Guid EmpowermentSlotId { get; set; }
     public Guid GranterAppointmentId { get; set; }

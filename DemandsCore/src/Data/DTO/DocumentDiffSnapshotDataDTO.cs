@@ -11,5 +11,4 @@ public class DocumentDiffSnapshotDataDTO : EntityDataDTO
     public string Text { get; set; }
     public DateTime? Deadline { get; set; }
     public List<AttachmentDataDTO> Attachments { get; set; } = new();
-    public HashSet<Guid> Holders { get; set; } = new();
 }

@@ -39,6 +39,11 @@ public class DocumentBlueprint
 
     public List<DocumentImplementor> Implementors { get; set; } = new();
 
+    /// <summary>The request each created document answers; null for none.</summary>
+    public DocumentInfo Request { get; set; }
+
+    public AcquaintanceDistribution AcquaintanceDistribution { get; set; } = new();
+
     /// <summary>
     /// A copy that can be changed without touching this blueprint: lists, approvers, implementors
     /// and their tasks are copied; org structure objects and attachments are shared.
@@ -99,6 +104,7 @@ public class DocumentBlueprint
         CustomFields = new Dictionary<string, object>(CustomFields),
         Implementors = Implementors.ToList(),
         OuterApprovers = OuterApprovers.ToList(),
-        Receivers = Receivers.Select(x => x.Appointment).Where(x => x != null).ToList()
+        Receivers = Receivers.Select(x => x.Appointment).Where(x => x != null).ToList(),
+        Request = Request
     };
 }

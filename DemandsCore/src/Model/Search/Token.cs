@@ -13,6 +13,12 @@ public class Token : IToken, IEquatable<Token>
 
     string IToken.Definition => Definition?.Name;
 
+    /// <summary>The definition name, as saved search queries send it.</summary>
+    public string Name => Definition?.Name;
+
+    /// <summary>The value id as text, as saved search queries send it.</summary>
+    public string Value => Id.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
     public Token(long id, TokenDefinition definition, bool isNegative, string text)
     {
         Id = id;

@@ -15,5 +15,11 @@ public class AcquaintanceSlot : SignatureSlot
 
     public DateTime? Deadline { get; set; }
 
+    /// <summary>The sender's comment to the reader.</summary>
+    public string Comment { get; set; }
+
+    /// <summary>An acquaintance starts when it is sent, which is when its slot is made.</summary>
+    public DateTime? StartDate => CreateTime;
+
     public bool IsAcquainted() => AcquaintanceState == AcquaintanceState.Acquainted;
 }

@@ -19,8 +19,5 @@ public class DeadlinePostponement
     /// <summary>The deadline asked for.</summary>
     public DateTime? NewDeadline { get; set; }
 
-    /// <summary>The deadline before the request.</summary>
-    public DateTime? OldDeadline { get; set; }
-
     public string Comment { get; set; }
 }

@@ -17,6 +17,9 @@ public class EmpowermentSlot : SignatureSlot
 
     public Appointment Sender { get; set; }
 
+    /// <summary>An empowerment starts when it is sent, which is when its slot is made.</summary>
+    public DateTime? StartDate => CreateTime;
+
     /// <summary>The correction list the owner made while considering the empowerment.</summary>
     public ScratchList ScratchList { get; set; }
 

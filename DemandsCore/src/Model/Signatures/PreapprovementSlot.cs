@@ -18,6 +18,9 @@ public class PreapprovementSlot : SignatureSlot
 
     public DateTime? Deadline { get; set; }
 
+    /// <summary>The approver's comment to the pre-approver.</summary>
+    public string Comment { get; set; }
+
     public IEnumerable<PreapprovementSlot> GetChildren() =>
         ApprovementSlot == null ? Enumerable.Empty<PreapprovementSlot>() : ApprovementSlot.Preapprovement.Where(x => x.Parent == this);
 }

@@ -23,4 +23,9 @@ public class VerificationDelegation
     public VerificationDelegation GranterDelegation { get; set; }
 
     public DateTime Date { get; set; }
+
+    /// <summary>When the delegate took the check in work.</summary>
+    public DateTime? StartDate { get; set; }
+
+    public string Comment { get; set; }
 }

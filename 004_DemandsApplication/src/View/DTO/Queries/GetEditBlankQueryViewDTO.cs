@@ -1,5 +1,5 @@
 namespace Demands.Application.View.DTO.Queries;
 
-public class GetEditBlankQueryViewDTO : QueryViewDTO
+public class GetEditBlankQueryViewDTO : DocumentQueryViewDTO
 {
 }

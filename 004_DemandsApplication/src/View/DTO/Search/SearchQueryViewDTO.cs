@@ -1,8 +1,6 @@
-using Demands.Application.View.DTO.Queries;
-
 namespace Demands.Application.View.DTO.Search;
 
-public class SearchQueryViewDTO : QueryViewDTO
+public class SearchQueryViewDTO : ViewDTO
 {
 	public Guid? Id { get; set; }
 

@@ -9,4 +9,5 @@ public class AcquaintanceSlotDataDTO : SignatureSlotDataDTO
     public Guid ParentSlotId { get; set; }
     public AcquaintanceState AcquaintanceState { get; set; }
     public DateTime? Deadline { get; set; }
+    public string Comment { get; set; }
 }

@@ -8,8 +8,8 @@ public class ApprovementSlotDataDTO : SignatureSlotDataDTO
     public ApprovementPurpose? Purpose { get; set; }
     public ApprovementState ApprovementState { get; set; }
     public DateTime? StartDate { get; set; }
-    public int Index { get; set; }
-    public bool IsRequired { get; set; }
+    public int? Order { get; set; }
+    public bool DigitalSignatureRequired { get; set; }
     public List<PreapprovementSlotDataDTO> Preapprovement { get; set; } = new();
     public List<ApprovementDelegationDataDTO> Delegations { get; set; } = new();
 }

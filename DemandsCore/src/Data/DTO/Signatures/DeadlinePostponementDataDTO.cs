@@ -12,6 +12,5 @@ public class DeadlinePostponementDataDTO : DataDTO
     public Guid DecisionMakerAppointmentId { get; set; }
     public DateTime CreateTime { get; set; }
     public DateTime? NewDeadline { get; set; }
-    public DateTime? OldDeadline { get; set; }
     public string Comment { get; set; }
 }

@@ -9,4 +9,5 @@ public class PreapprovementSlotDataDTO : SignatureSlotDataDTO
     public PreapprovementState PreapprovementState { get; set; }
     public DateTime? StartDate { get; set; }
     public DateTime? Deadline { get; set; }
+    public string Comment { get; set; }
 }

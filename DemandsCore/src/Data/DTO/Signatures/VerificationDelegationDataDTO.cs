@@ -6,4 +6,6 @@ public class VerificationDelegationDataDTO : EntityDataDTO
     public Guid? SignerAppointmentId { get; set; }
     public Guid? GranterDelegationId { get; set; }
     public DateTime Date { get; set; }
+    public DateTime? StartDate { get; set; }
+    public string Comment { get; set; }
 }

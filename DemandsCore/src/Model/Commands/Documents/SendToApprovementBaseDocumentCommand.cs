@@ -5,8 +5,6 @@ namespace Demands.Core.Model.Commands.Documents;
 /// <summary>Common part of sending a document for approval.</summary>
 public abstract class SendToApprovementBaseDocumentCommand : DocumentCommand
 {
-    public string Comment { get; set; }
-
     /// <summary>Filled when the command runs.</summary>
     public List<ApprovementSlot> StartedApprovementSlots { get; set; } = new();
 

@@ -23,10 +23,6 @@ public class SendToPreapprovementDocumentCommand : DocumentCommand
 
     public List<Preapprover> Preapprovers { get; set; }
 
-    public Appointment Appointment { get; set; }
-
-    public string Comment { get; set; }
-
     /// <summary>Filled when the command runs.</summary>
     public List<PreapprovementSlot> AddedPreapprovementSlots { get; set; } = new();
 

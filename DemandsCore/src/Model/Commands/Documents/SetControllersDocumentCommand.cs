@@ -21,8 +21,6 @@ public class SetControllersDocumentCommand : DocumentCommand
 
     public List<Controller> Controllers { get; set; }
 
-    public Appointment Appointment { get; set; }
-
     /// <summary>Filled when the command runs.</summary>
     public List<ImplementationControlSeat> NewSeats { get; set; } = new();
 

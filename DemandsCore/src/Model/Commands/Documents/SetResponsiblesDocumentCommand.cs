@@ -48,8 +48,6 @@ public class SetResponsiblesDocumentCommand : DocumentCommand
 
     public List<Responsible> Responsibles { get; set; }
 
-    public string Comment { get; set; }
-
     /// <summary>Delegations made by the system rather than chosen by the user.</summary>
     public bool IsAutoDelegation { get; set; }
 

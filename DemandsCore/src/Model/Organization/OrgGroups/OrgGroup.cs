@@ -24,6 +24,9 @@ public class OrgGroup : IEquatable<OrgGroup>
 
     public OrgGroupType Type { get; set; }
 
+    /// <summary>A section (the main kind of group).</summary>
+    public bool IsMain => Type == OrgGroupType.Секция;
+
     public bool IsDeleted { get; set; }
 
     public List<OrgGroupComponent> Components { get; set; } = new();

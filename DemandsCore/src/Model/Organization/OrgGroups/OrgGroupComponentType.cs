@@ -9,8 +9,8 @@ public enum OrgGroupComponentType
     Employee,
     Appointment,
 
-    /// <summary>Appointments selected by post properties (position, level, chief...).</summary>
-    Post,
+    /// <summary>Appointments selected by post properties (position, level, chief...): the same kind.</summary>
+    Post = Appointment,
 
     /// <summary>Documents (access rules on documents).</summary>
     Document

@@ -1,3 +1,4 @@
+using Demands.Application.View.DTO.DocumentLists;
 using Demands.Application.View.DTO.Employees;
 using Demands.Core.Model.Commands.Documents;
 
@@ -10,6 +11,15 @@ namespace Demands.Application.View.DTO.Command.Documents;
 public abstract class EditBaseDocumentCommandViewDTO<TCommand> : DocumentCommandViewDTO<TCommand>
 	where TCommand : EditBaseDocumentCommand
 {
+	/// <summary>The document's type; the binder reads its id to type the custom fields.</summary>
+	public DocumentTypeViewDTO DocumentType { get; set; }
+
+	public string Title { get; set; }
+
+	public string Text { get; set; }
+
+	public DateTime? Deadline { get; set; }
+
 	public Dictionary<string, object> CustomFields { get; set; } = new();
 }
 

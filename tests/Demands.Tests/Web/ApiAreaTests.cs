@@ -1,0 +1,213 @@
+using System.Net;
+using System.Net.Http.Json;
+using Cyriren.SearchEngine;
+using Demands.Core;
+using Demands.Core.Model;
+using Demands.Core.Model.Organization.OrgGroups;
+using Demands.Core.Model.Search;
+using Demands.Core.Model.WellKnown;
+using Demands.Mobile;
+using Demands.Mobile.Common.Extensions;
+using Demands.Mobile.DTO.User;
+using Demands.Tablet;
+using Demands.Tablet.DTO;
+using Demands.Web;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Infrastructure;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using OrgStructure.Search;
+using IOrgGroupService = Demands.Services.IOrgGroupService;
+
+namespace Demands.Tests.Web;
+
+/// <summary>
+/// One endpoint of each API area of the started program (web, mobile, tablet, public, admin,
+/// collector), read through the shipped organisation, and the guards in front of them.
+/// </summary>
+[Collection(DemandsAppCollection.Name)]
+public class ApiAreaTests(DemandsApp app)
+{
+    private const string Organisation = "ООО «Пример»";
+    private static readonly Guid SidorovId = Guid.Parse("0a000000-0000-4000-8000-0000000000cb");
+    private static readonly Guid SidorovAppointmentId = Guid.Parse("0a000000-0000-4000-8000-00000000012f");
+    private static readonly Guid DocumentDepartmentId = Guid.Parse("0a000000-0000-4000-8000-000000000003");
+    private static readonly Guid OrlovaId = Guid.Parse("0a000000-0000-4000-8000-0000000000ce");
+
+    private async Task<HttpClient> SignedIn(string login, string route = "host")
+    {
+        await app.StartedAsync();
+        var client = app.CreateClient();
+        var response = await client.PostAsJsonAsync($"butler/{route}/login", new { login, password = login });
+        Assert.True(response.IsSuccessStatusCode, $"{login} could not sign in: {response.StatusCode}");
+        return client;
+    }
+
+    /// <summary>Controllers are not built at the start: a dependency nothing registers shows only when its route is called.</summary>
+    [Fact]
+    public async Task EveryController_HasItsDependenciesRegistered()
+    {
+        await app.StartedAsync();
+        var isService = app.Services.GetRequiredService<IServiceProviderIsService>();
+        var controllers = app.Services.GetRequiredService<IActionDescriptorCollectionProvider>().ActionDescriptors.Items
+            .OfType<ControllerActionDescriptor>().Select(x => x.ControllerTypeInfo.AsType()).Distinct().ToList();
+        Assert.Contains(controllers, x => x.Assembly == typeof(Program).Assembly);
+
+        var missing = controllers
+            .SelectMany(controller => controller.GetConstructors().Single().GetParameters()
+                .Where(p => !p.HasDefaultValue && !isService.IsService(p.ParameterType))
+                .Select(p => $"{controller.Name}({p.ParameterType.Name})"))
+            .ToList();
+        Assert.Empty(missing);
+    }
+
+    [Fact]
+    public async Task Web_OrgTree_StartsAtTheOrganisation_WithItsDirectStaff()
+    {
+        var web = await SignedIn("sidorov");
+
+        var tree = JObject.Parse(await web.GetStringAsync("api/v2/org/GetOrgTree"));
+
+        Assert.Equal(Organisation, (string)tree["plateRow"][0]["title"]);
+        var children = tree["children"].Select(x => (string)x["plateRow"][0]["title"]).ToList();
+        Assert.Contains("Иванов Иван Иванович", children);
+        Assert.Contains("Орлова", string.Join(";", children));
+    }
+
+    [Fact]
+    public async Task Mobile_OrganizationStamp_NamesTheRootUnit()
+    {
+        await app.StartedAsync();
+        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
+            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
+        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+
+        var stamp = await mobile.OrgStructure.GetOrganizationStamp();
+
+        Assert.Equal(Organisation, stamp.OrganizationShortName);
+    }
+
+    [Fact]
+    public async Task Tablet_Employees_AreEveryoneAppointed_ByFullName()
+    {
+        await app.StartedAsync();
+        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
+            .SetHttpClient(app.CreateClient()));
+        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+
+        var employees = await tablet.OrgStructure.GetEmployees();
+
+        var names = employees.Select(x => $"{x.LastName} {x.FirstName} {x.MiddleName}").ToList();
+        Assert.Equal(6, names.Count);
+        Assert.Equal(names.OrderBy(x => x, StringComparer.CurrentCulture), names);
+        Assert.Equal("sidorov@example.org", employees.Single(x => x.Id == SidorovId).Email);
+    }
+
+    [Fact]
+    public async Task Public_Profiles_AreTheCallersOwn()
+    {
+        var api = await SignedIn("sidorov", "public");
+
+        var profiles = JArray.Parse(await api.GetStringAsync("public/api/v3/ProfileApiService/GetProfiles"));
+
+        var profile = Assert.Single(profiles);
+        Assert.Equal(SidorovId, (Guid)profile["realEmployee"]["id"]);
+        Assert.Equal(SidorovAppointmentId, (Guid)profile["appointment"]["id"]);
+    }
+
+    [Fact]
+    public async Task Admin_TimeZone_AnswersAdmins_AndRefusesOthers()
+    {
+        var admin = await SignedIn("ivanov");
+        var zone = await admin.GetStringAsync("api/v2/admin/GetTimeZone");
+        Assert.StartsWith(TimeZoneInfo.Local.Id, zone);
+
+        var plain = await SignedIn("sidorov");
+        Assert.Equal(HttpStatusCode.Forbidden, (await plain.GetAsync("api/v2/admin/GetTimeZone")).StatusCode);
+    }
+
+    /// <summary>
+    /// The collector serves only the facsimile collectors group, a group no seed makes: set up here
+    /// with the employees of the document department (sidorov's), then removed.
+    /// </summary>
+    [Fact]
+    public async Task Collector_Employees_ServeOnlyTheFacsimileCollectors()
+    {
+        var outsider = await SignedIn("ivanov", "collector");
+        var collector = await SignedIn("sidorov", "collector");
+        const string route = "collector/api/v1/OrgStructureClientCollectorService/GetEmployees";
+
+        var refused = await collector.GetAsync(route);
+        Assert.Equal(HttpStatusCode.Forbidden, refused.StatusCode);
+        Assert.Contains("сборщикам факсимиле", await refused.Content.ReadAsStringAsync());
+
+        var group = new OrgGroup
+        {
+            Id = OrgGroups.FacsimileCollectorsId,
+            Name = "Сборщики факсимиле",
+            Type = OrgGroupType.Manual,
+            AvailableComponentTypes = [OrgGroupComponentType.Employee],
+            Components =
+            [
+                new OrgGroupComponent
+                {
+                    Type = OrgGroupComponentType.Employee,
+                    Tokens = [new OrgToken(SearchEngine.GenerateValueId(DocumentDepartmentId),
+                        new TokenDefinition(OrgStructureSearchTokens.Person.OrgUnitAndAncestors, "Подразделение (с вложенными)"), false, "Отдел документооборота")]
+                }
+            ]
+        };
+        await InJob(services => services.GetRequiredService<IOrgGroupService>().Create(group));
+        try
+        {
+            var employees = JArray.Parse(await collector.GetStringAsync(route));
+            Assert.Equal(6, employees.Count);
+            var sidorov = employees.Single(x => (Guid)x["id"] == SidorovId);
+            Assert.Equal("Сидоров", ((string)sidorov["fullName"]).Split(' ')[0]);
+            Assert.Equal("Начальник отдела", (string)sidorov["postName"]);
+            Assert.False((bool)sidorov["hasFacsimile"]);
+
+            Assert.Equal(HttpStatusCode.Forbidden, (await outsider.GetAsync(route)).StatusCode);
+        }
+        finally
+        {
+            await InJob(services => services.GetRequiredService<IOrgGroupService>().Delete(group));
+        }
+    }
+
+    /// <summary>Runs work in a scope of the program as its start-up tasks do (a job context).</summary>
+    private async Task InJob(Func<IServiceProvider, Task> work)
+    {
+        using var scope = app.Services.CreateScope();
+        var jobs = scope.ServiceProvider.GetRequiredService<JobContextAccessor>();
+        jobs.JobContext = new JobContext { JobId = nameof(ApiAreaTests), ServiceProvider = scope.ServiceProvider };
+        try
+        {
+            BussinessTransactionContext.Initialize(WellKnownApplication.WebApp);
+            await work(scope.ServiceProvider);
+        }
+        finally
+        {
+            jobs.JobContext = null;
+        }
+    }
+
+    /// <summary>
+    /// orlova holds the Impersonator role, but without a valid licence nobody may act as another
+    /// employee: the request naming sidorov is served as orlova herself.
+    /// </summary>
+    [Fact]
+    public async Task Impersonation_IsRefused_WithoutALicence()
+    {
+        var web = await SignedIn("orlova");
+        var request = new HttpRequestMessage(HttpMethod.Get, "api/v2/user/Get");
+        request.Headers.Add("X-ImpersonateId", SidorovId.ToString());
+
+        var response = await web.SendAsync(request);
+
+        response.EnsureSuccessStatusCode();
+        Assert.Equal("full", response.Headers.GetValues("X-ImpersonationMode").Single());
+        var user = JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.Equal(OrlovaId, (Guid)user["employee"]["id"]);
+    }
+}

@@ -1,0 +1,52 @@
+using System.Net;
+using Demands.Web;
+using Demands.Web.Common.Startup;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Demands.Tests.Web;
+
+/// <summary>
+/// The program as its own start builds it (Program.Main -> DemandsWebApplication.Start), with the
+/// settings and organisation shipped beside it, hosted in memory. Shared by the tests of a collection.
+/// </summary>
+public class DemandsApp : WebApplicationFactory<Program>
+{
+    protected override void ConfigureWebHost(IWebHostBuilder builder)
+    {
+        builder.UseContentRoot(AppContext.BaseDirectory);
+        builder.UseEnvironment("Development");
+        // The in-memory test server gives requests no remote address; a real connection always has one.
+        builder.ConfigureServices(services => services.AddSingleton<IStartupFilter, LoopbackCallerFilter>());
+    }
+
+    private class LoopbackCallerFilter : IStartupFilter
+    {
+        public Action<IApplicationBuilder> Configure(Action<IApplicationBuilder> next) => app =>
+        {
+            app.Use((context, nextMiddleware) =>
+            {
+                context.Connection.RemoteIpAddress ??= IPAddress.Loopback;
+                return nextMiddleware(context);
+            });
+            next(app);
+        };
+    }
+
+    /// <summary>Waits until every start-up task has run (the start-up gate opens).</summary>
+    public async Task<DemandsApp> StartedAsync()
+    {
+        var state = Services.GetRequiredService<StartupTaskStateHolder>();
+        using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(2));
+        await state.ObserveBefore(true, timeout.Token);
+        return this;
+    }
+}
+
+[CollectionDefinition(Name)]
+public class DemandsAppCollection : ICollectionFixture<DemandsApp>
+{
+    public const string Name = "Demands application";
+}
