@@ -15,9 +15,22 @@ public class OrgStructureSearchScope
 		_holder = holder;
 	}
 
-	public Task<List<Appointment>> SearchAppointments(string term) => _search.SearchActiveAppointments(term ?? string.Empty, _holder);
+	public Task<List<Appointment>> SearchAppointments(string term) => Search(term, _search.SearchActiveAppointments);
 
-	public Task<List<Employee>> SearchEmployees(string term) => _search.SearchEmployees(term ?? string.Empty, _holder);
+	public Task<List<Employee>> SearchEmployees(string term) => Search(term, _search.SearchEmployees);
 
-	public Task<List<OrgUnit>> SearchOrgUnits(string term) => _search.SearchOrgUnits(term ?? string.Empty, _holder);
+	public Task<List<OrgUnit>> SearchOrgUnits(string term) => Search(term, _search.SearchOrgUnits);
+
+	/// <summary>
+	/// Finds by the term and by the term retyped in the other keyboard layout, so the queries' own
+	/// layout-tolerant term filter has the items to keep.
+	/// </summary>
+	private async Task<List<T>> Search<T>(string term, Func<string, Appointment, Task<List<T>>> search)
+	{
+		var found = await search(term ?? string.Empty, _holder);
+		var switched = KeyboardLayout.Switch(term);
+		return string.IsNullOrWhiteSpace(term) || switched == term
+			? found
+			: found.Union(await search(switched, _holder)).ToList();
+	}
 }

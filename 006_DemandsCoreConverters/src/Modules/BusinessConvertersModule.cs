@@ -17,6 +17,8 @@ public class BusinessConvertersModule : IModule
     public void RegisterServices(IServiceCollection batch)
     {
         batch.RegisterConverters(typeof(AutomapperDataDTOConverter<,>));
+        // The commands kept in the document history (DTOConverterMark.Default).
+        batch.RegisterDocumentCommandConverters();
 
         // Member by member: the nested parts of documents, blueprints and registries.
         batch.RegisterConverter(new AutomapperDataDTOConverter<ImplementationTask, ImplementationTaskDataDTO>());

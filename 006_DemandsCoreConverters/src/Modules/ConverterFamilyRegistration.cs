@@ -1,3 +1,5 @@
+using Demands.Core.Converters.Commands;
+using Demands.Core.Model.Commands;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Demands.Core.Converters.Modules;
@@ -27,6 +29,17 @@ internal static class ConverterFamilyRegistration
     {
         self.AddSingleton((IAutomapperConfiguration)converter);
         self.AddSingleton(converter);
+    }
+
+    /// <summary>
+    /// The history form (<see cref="DTOConverterMark.Default"/>) of every concrete document command:
+    /// one <see cref="DocumentCommandDTOConverter"/> per command type.
+    /// </summary>
+    public static void RegisterDocumentCommandConverters(this IServiceCollection self)
+    {
+        foreach (var type in typeof(DocumentCommand).Assembly.GetTypes()
+                     .Where(x => x.IsClass && !x.IsAbstract && typeof(DocumentCommand).IsAssignableFrom(x)))
+            self.AddSingleton<IDTOConverter>(new DocumentCommandDTOConverter(type));
     }
 
     /// <summary>

@@ -1,64 +1,63 @@
-using System.Net.Http.Json;
+using Demands.Mobile;
+using Demands.Mobile.Common.Extensions;
+using Demands.Mobile.DTO.User;
 using Demands.Tests.Web;
-using Newtonsoft.Json.Linq;
-using Xunit.Abstractions;
 
 namespace Demands.Tests.Application;
 
 [Collection(DemandsAppCollection.Name)]
-public class DocumentCommandsTests(DemandsApp app, ITestOutputHelper output)
+public class DocumentCommandsTests(DemandsApp app)
 {
-    private async Task<HttpClient> SignIn(string login)
-    {
-        await app.StartedAsync();
-        ProbeDefaults.Install(app.Services);
-        var web = app.CreateClient();
-        (await web.PostAsJsonAsync("butler/host/login", new { login, password = login })).EnsureSuccessStatusCode();
-        return web;
-    }
-
-    private static async Task<JToken> Get(HttpClient web, string url)
-    {
-        var response = await web.GetAsync(url);
-        var body = await response.Content.ReadAsStringAsync();
-        Assert.True(response.IsSuccessStatusCode, $"{url}: {response.StatusCode} {body}");
-        return JToken.Parse(body);
-    }
-
-    private static async Task Execute(HttpClient web, JToken command)
-    {
-        var response = await web.PostAsync("api/v2/documents/ExecuteCommand",
-            new StringContent(command.ToString(), System.Text.Encoding.UTF8, "application/json"));
-        Assert.True(response.IsSuccessStatusCode, $"{command["requestName"]}: {response.StatusCode} {await response.Content.ReadAsStringAsync()}");
-    }
-
     [Fact]
-    public async Task Document_IsCreatedEditedAndMoved_ThroughTheWebCommands()
+    public async Task Document_IsCreatedEditedAndGivenDeadline_ThroughTheWebCommands()
     {
-        var web = await SignIn("sidorov");
-        var type = (await Get(web, "api/v2/documentEdit/GetDocumentTypesForCreate")).Single();
-        var blank = await Get(web, $"api/v2/documentEdit/GetBlank?profileId={type["profileIds"]![0]}&documentTypeId={type["documentType"]!["id"]}");
-        var id = (Guid)blank["documentId"]!;
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var id = await web.CreateDocument("О закупке бумаги", "Прошу закупить бумагу.");
 
-        blank["title"] = "О закупке бумаги";
-        blank["text"] = "Прошу закупить бумагу.";
-        await Execute(web, blank);
-
-        var details = await Get(web, $"api/v2/documents/GetDetails?id={id}");
+        var details = await web.Get($"api/v2/documents/GetDetails?id={id}");
         Assert.Equal("О закупке бумаги", (string)details["document"]!["title"]);
         Assert.Equal("Draft", (string)details["document"]!["state"]);
 
-        var form = await Get(web, $"api/v2/documentEdit/Get?id={id}");
+        var form = await web.Get($"api/v2/documentEdit/Get?id={id}");
         Assert.Equal("Прошу закупить бумагу.", (string)form["text"]);
         form["title"] = "О закупке бумаги А4";
-        await Execute(web, form);
-        Assert.Equal("О закупке бумаги А4", (string)(await Get(web, $"api/v2/documents/GetDetails?id={id}"))["document"]!["title"]);
+        await web.Execute(form);
+        Assert.Equal("О закупке бумаги А4", (string)(await web.Get($"api/v2/documents/GetDetails?id={id}"))["document"]!["title"]);
 
         var setDeadline = details["commands"]!.Single(x => (string)x["requestName"] == "SetDeadlineDocumentCommandViewDTO");
         setDeadline["newDeadline"] = "2027-03-01T12:00:00Z";
-        await Execute(web, setDeadline);
-        details = await Get(web, $"api/v2/documents/GetDetails?id={id}");
-        output.WriteLine(details["document"]!.ToString());
+        await web.Execute(setDeadline);
+        details = await web.Get($"api/v2/documents/GetDetails?id={id}");
         Assert.Equal(new DateTime(2027, 3, 1), ((DateTime)details["document"]!["deadline"]!).Date);
+    }
+
+    [Fact]
+    public async Task Blank_UnderAProfileNotTheUsers_IsRefused()
+    {
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var type = (await web.Get("api/v2/documentEdit/GetDocumentTypesForCreate")).Single();
+        var response = await web.Http.GetAsync($"api/v2/documentEdit/GetBlank?profileId={Guid.NewGuid()}&documentTypeId={type["documentType"]!["id"]}");
+        Assert.Equal(System.Net.HttpStatusCode.Forbidden, response.StatusCode);
+    }
+
+    [Fact]
+    public async Task NewDocument_IsListedAndCounted_InTheAuthorsOutgoingSection()
+    {
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
+            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
+        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+        async Task<SectionMobileDTO> Outgoing()
+            => (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.Single(x => x.Name == "Исходящие");
+        var before = await Outgoing();
+
+        var id = await web.CreateDocument("Заявка на отпуск");
+
+        var drafts = await web.Post("api/v2/section/SearchDocuments",
+            new { tabId = before.Tabs.Single(x => x.Name == "Черновики").Id, skip = 0, count = 100, tokens = Array.Empty<object>() });
+        Assert.Contains(drafts, x => (Guid)x["id"] == id);
+        var after = await Outgoing();
+        var counted = before.PrimaryCounterTabsIds.Single();
+        Assert.Equal(before.Tabs.Single(x => x.Id == counted).Counter + 1, after.Tabs.Single(x => x.Id == counted).Counter);
     }
 }

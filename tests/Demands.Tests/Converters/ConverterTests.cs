@@ -18,15 +18,15 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Demands.Tests.Converters;
 
 /// <summary>
-/// The mapping configuration the program builds at start from all its converters, and a document
-/// taken through the web, mobile and tablet conversions the handlers use.
+/// The mapping configuration the program builds at start from all its converters, a document
+/// taken through the web, mobile and tablet conversions the handlers use, and a section read back
+/// from its stored JSON.
 /// </summary>
 [Collection(DemandsAppCollection.Name)]
 public class ConverterTests(DemandsApp app)
 {
-    // Shipped organisation: kuznetsova writes, smirnov (archive group) receives.
+    // kuznetsova, a specialist of the shipped organisation.
     private static readonly Guid Kuznetsova = Guid.Parse("0a000000-0000-4000-8000-0000000000cc");
-    private static readonly Guid SmirnovAppointment = Guid.Parse("0a000000-0000-4000-8000-000000000131");
 
     [Fact]
     public async Task MappingConfigurationOfEveryConverter_IsValid()
@@ -43,8 +43,7 @@ public class ConverterTests(DemandsApp app)
     {
         await app.StartedAsync();
         // A new demand as the create command gets it: the type's draft for its author, numbered by
-        // the program's number provider. It is not stored: the history has no converter for the
-        // create command yet.
+        // the program's number provider (not stored).
         var (document, view, mobile, tablet) = await ServiceContext.As(app, Kuznetsova, services =>
         {
             var profile = services.GetRequiredService<IUserService>().User.Profile;

@@ -114,7 +114,6 @@ public class DocumentCommandTests(DemandsApp app)
     private async Task<Guid> CreateAndSend()
     {
         await app.StartedAsync();
-        Demands.Tests.Application.ProbeDefaults.Install(app.Services); // SCRATCH
         var id = await ServiceContext.As(app, Kuznetsova, async services =>
         {
             var type = services.GetRequiredService<IDocumentTypeProvider>().GetType(DemandTypeFactory.DocumentTypeId);

@@ -32,6 +32,8 @@ internal static class ServiceContext
         finally
         {
             CallContext.SetData("Demands_User", null);
+            // The user service keeps the roles it was last given.
+            services.GetRequiredService<IUserService>().InitializeUserContext(null, null, [], false);
             services.GetRequiredService<JobContextAccessor>().JobContext = null;
         }
     }

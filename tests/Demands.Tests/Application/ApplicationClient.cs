@@ -1,0 +1,48 @@
+using System.Net.Http.Json;
+using Demands.Tests.Web;
+using Newtonsoft.Json.Linq;
+
+namespace Demands.Tests.Application;
+
+/// <summary>The web client of a signed-in user, speaking the web API's JSON.</summary>
+internal sealed class ApplicationClient(HttpClient http)
+{
+    public HttpClient Http => http;
+
+    public static async Task<ApplicationClient> SignIn(DemandsApp app, string login)
+    {
+        await app.StartedAsync();
+        var http = app.CreateClient();
+        (await http.PostAsJsonAsync("butler/host/login", new { login, password = login })).EnsureSuccessStatusCode();
+        return new ApplicationClient(http);
+    }
+
+    public async Task<JToken> Get(string url) => await Read(await http.GetAsync(url), url);
+
+    public async Task<JToken> Post(string url, object body) => await Read(await http.PostAsJsonAsync(url, body), url);
+
+    public async Task Execute(JToken command)
+    {
+        var response = await http.PostAsync("api/v2/documents/ExecuteCommand",
+            new StringContent(command.ToString(), System.Text.Encoding.UTF8, "application/json"));
+        await Read(response, (string)command["requestName"]);
+    }
+
+    /// <summary>Creates a document of the one type the user may create, through its blank; returns its id.</summary>
+    public async Task<Guid> CreateDocument(string title, string text = null)
+    {
+        var type = (await Get("api/v2/documentEdit/GetDocumentTypesForCreate")).Single();
+        var blank = await Get($"api/v2/documentEdit/GetBlank?profileId={type["profileIds"]![0]}&documentTypeId={type["documentType"]!["id"]}");
+        blank["title"] = title;
+        blank["text"] = text;
+        await Execute(blank);
+        return (Guid)blank["documentId"];
+    }
+
+    private static async Task<JToken> Read(HttpResponseMessage response, string what)
+    {
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{what}: {(int)response.StatusCode} {body}");
+        return body.Length == 0 ? null : JToken.Parse(body);
+    }
+}
