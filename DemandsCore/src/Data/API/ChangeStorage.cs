@@ -101,8 +101,8 @@ public static class ChangeStorage
 
     /// <summary>
     /// Drops document saves that never got a changed document (the command failed before it was
-    /// stored) and tells new documents from stored ones: a save without an original snapshot is of
-    /// a new document unless a stored document already has its id.
+    /// stored) and tells new documents from stored ones by looking for the stored document (an
+    /// original snapshot does not tell: a document created and edited in one transaction has one).
     /// </summary>
     private static async Task PrepareDocumentChanges(ChangeList changes)
     {
@@ -110,12 +110,6 @@ public static class ChangeStorage
 
         foreach (var change in changes.OfType<SaveDocumentChange>())
         {
-            if (change.OriginalDocument != null)
-            {
-                change.IsNew = false;
-                continue;
-            }
-
             // The number lookup is the cheap check; without a number the document itself is looked for.
             var number = change.ChangedDocument.Number;
             change.IsNew = string.IsNullOrEmpty(number)
