@@ -98,6 +98,22 @@ public static class DocumentWorkflow
     }
 
     /// <summary>The signature of the profile, with the procuration he acts by when there is one.</summary>
+    /// <summary>Hands the decision on a waiting approvement slot to another signer.</summary>
+    public static ApprovementDelegation Delegate(ApprovementSlot slot, Appointment granter, Appointment signer, string comment)
+    {
+        var delegation = new ApprovementDelegation
+        {
+            Id = Guid.NewGuid(),
+            Slot = slot,
+            Granter = granter,
+            Signer = signer,
+            Date = SystemTime.Now,
+            Comment = comment
+        };
+        slot.Delegations.Add(delegation);
+        return delegation;
+    }
+
     public static Signature Sign(Profile profile, string comment, Procuration procuration = null)
     {
         var signature = profile.GetSignature(comment);

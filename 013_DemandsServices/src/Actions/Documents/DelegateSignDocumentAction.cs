@@ -48,16 +48,6 @@ public class DelegateSignDocumentAction(IAppointmentService appointmentService)
 
     protected override void Execute(DelegateSignDocumentCommand command)
     {
-        var delegation = new ApprovementDelegation
-        {
-            Id = Guid.NewGuid(),
-            Slot = command.Slot,
-            Granter = command.Profile.Appointment,
-            Signer = command.Signer,
-            Date = SystemTime.Now,
-            Comment = command.Comment
-        };
-        command.Slot.Delegations.Add(delegation);
-        command.NewDelegation = delegation;
+        command.NewDelegation = DocumentWorkflow.Delegate(command.Slot, command.Profile.Appointment, command.Signer, command.Comment);
     }
 }

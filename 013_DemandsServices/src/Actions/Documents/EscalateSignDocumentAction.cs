@@ -38,16 +38,6 @@ public class EscalateSignDocumentAction(IAppointmentService appointmentService)
 
     protected override void Execute(EscalateSignDocumentCommand command)
     {
-        var delegation = new ApprovementDelegation
-        {
-            Id = Guid.NewGuid(),
-            Slot = command.Slot,
-            Granter = command.Profile.Appointment,
-            Signer = command.Signer,
-            Date = SystemTime.Now,
-            Comment = command.Comment
-        };
-        command.Slot.Delegations.Add(delegation);
-        command.NewDelegation = delegation;
+        command.NewDelegation = DocumentWorkflow.Delegate(command.Slot, command.Profile.Appointment, command.Signer, command.Comment);
     }
 }

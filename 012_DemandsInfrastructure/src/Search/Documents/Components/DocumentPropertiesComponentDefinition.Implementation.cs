@@ -1,3 +1,4 @@
+using Demands.Services;
 using Demands.Core.Model.Documents;
 using Cyriren.SearchEngine;
 
@@ -10,45 +11,21 @@ public partial class DocumentPropertiesComponentDefinition
 {
     /// <summary>Keeps only the latest implementation delegation time per holder.</summary>
     private List<ValueWithHolders<DateTime>> GetLastImplementationDelegationTimeValues(Document document)
-    {
-        return _documentMiscService.GetLastImplementationDelegationTimeValues(document)
-            .GroupBy(x => x.Holder)
-            .Select(x =>
-                new ValueWithHolders<DateTime>
-                {
-                    Value = x.MaxBy(d => d.DateTime).DateTime,
-                    Holders = x.Key
-                })
-            .ToList();
-    }
+        => LatestPerHolder(_documentMiscService.GetLastImplementationDelegationTimeValues(document));
 
     /// <summary>Keeps only the latest implementation time per holder.</summary>
     private List<ValueWithHolders<DateTime>> GetLastImplementationTimeValues(Document document)
-    {
-        return _documentMiscService.GetLastImplementationTimeValues(document)
-            .GroupBy(x => x.Holder)
-            .Select(x =>
-                new ValueWithHolders<DateTime>
-                {
-                    Value = x.MaxBy(s => s.DateTime).DateTime,
-                    Holders = x.Key
-                })
-            .ToList();
-    }
+        => LatestPerHolder(_documentMiscService.GetLastImplementationTimeValues(document));
 
     /// <summary>Keeps only the latest time the implementation reached each holder.</summary>
     private List<ValueWithHolders<DateTime>> GetLastImplementationDeliveryTimeValues(Document document)
-    {
-        return _documentMiscService.GetLastImplementationDeliveryTimeValues(document)
+        => LatestPerHolder(_documentMiscService.GetLastImplementationDeliveryTimeValues(document));
+
+    private static List<ValueWithHolders<DateTime>> LatestPerHolder(IEnumerable<HolderDateTime> values)
+        => values
             .GroupBy(x => x.Holder)
-            .Select(x =>
-                new ValueWithHolders<DateTime>
-                {
-                    Value = x.MaxBy(s => s.DateTime).DateTime,
-                    Holders = x.Key
-                })
+            .Select(x => new ValueWithHolders<DateTime> { Value = x.MaxBy(s => s.DateTime).DateTime, Holders = x.Key })
             .ToList();
-    }
 
     /// <summary>
     /// When the approvement last changed state: the time of the latest decision (signature) on a
