@@ -46,8 +46,7 @@ public class DocumentDetailsClientMobileService : ClientMobileService
     /// <returns></returns>
     public async Task<Dictionary<SignatureSlotListType, List<BaseSignatureSlotMobileDTO>>> GetSignatureSlotLists(GetSignatureSlotListsMobileDTO dto)
     {
-        // The DTO goes through the content argument of a GET helper, not a POST.
-        return await Context.SafeGetJsonAsync<Dictionary<SignatureSlotListType, List<BaseSignatureSlotMobileDTO>>>($"{Area}/{nameof(GetSignatureSlotLists)}", dto);
+        return await Context.SafePostJsonAsync<Dictionary<SignatureSlotListType, List<BaseSignatureSlotMobileDTO>>>($"{Area}/{nameof(GetSignatureSlotLists)}", dto);
     }
 
     /// <summary>

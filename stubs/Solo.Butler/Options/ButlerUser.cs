@@ -2,8 +2,9 @@
 namespace Solo.Butler.Options;
 
 /// <summary>
-/// An account of the sign-in server: its login, its password (none: the login alone signs in), the
-/// user id its tokens carry in the "user_id" claim, and its roles.
+/// An account of the sign-in server: its login, its password (none: it cannot sign in), its email
+/// (for password resets), the user id its tokens carry in the "user_id" claim (none: a registration
+/// not yet confirmed, which cannot sign in), and its roles.
 /// </summary>
 public class ButlerUser
 {
@@ -11,6 +12,8 @@ public class ButlerUser
     public string Login { get; set; }
 
     public string Password { get; set; }
+
+    public string Email { get; set; }
 
     public string UserId { get; set; }
 

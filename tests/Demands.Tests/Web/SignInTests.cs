@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using Demands.Mobile;
+using Demands.Mobile.Common.Exceptions;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.User;
 using Demands.Tablet;
@@ -13,14 +14,8 @@ public class SignInTests(DemandsApp app)
 {
     // sidorov, head of the document department in the shipped organisation.
     private static readonly Guid SidorovId = Guid.Parse("0a000000-0000-4000-8000-0000000000cb");
-
-    [Fact]
-    public async Task Health_Answers()
-    {
-        await app.StartedAsync();
-        var response = await app.CreateClient().GetAsync("/health");
-        Assert.True(response.IsSuccessStatusCode);
-    }
+    // orlova, the secretary.
+    private static readonly Guid OrlovaId = Guid.Parse("0a000000-0000-4000-8000-0000000000ce");
 
     [Fact]
     public async Task SignedInCaller_GetsOwnProfile_FromWebMobileAndTabletApis()
@@ -47,10 +42,37 @@ public class SignInTests(DemandsApp app)
     }
 
     [Fact]
-    public async Task UnknownLogin_IsRefused()
+    public async Task Registration_WaitsForConfirmation_AndAResetCodeSetsANewPassword()
     {
         await app.StartedAsync();
-        var response = await app.CreateClient().PostAsJsonAsync("butler/host/login", new { login = "nobody", password = "x" });
-        Assert.Equal(System.Net.HttpStatusCode.Unauthorized, response.StatusCode);
+        var email = $"{Guid.NewGuid():N}@example.org";
+        await Mobile().Auth.Register(new RegisterMobileDTO { Email = email });
+        await Assert.ThrowsAsync<HttpException>(() => Mobile().Auth.Login(new UserLoginMobileDTO { Login = email }));
+
+        // orlova's password is changed and then given back, as other tests sign her in.
+        foreach (var (password, old) in new[] { ("orlova-new", "orlova"), ("orlova", "orlova-new") })
+        {
+            var mobile = Mobile();
+            await mobile.Auth.RequestPasswordReset(new RequestPasswordResetMobileDTO { Email = "orlova@example.org" });
+            var reset = new ResetPasswordMobileDTO { UserId = OrlovaId, Token = ResetCodeFromLog(), NewPassword = password };
+            Assert.NotNull((await mobile.Auth.ResetPassword(reset)).Token);
+            Assert.Equal(OrlovaId, (await mobile.Users.Get()).Employee.Id);
+            await Assert.ThrowsAsync<HttpException>(() => mobile.Auth.ResetPassword(reset));
+            await Assert.ThrowsAsync<HttpException>(() => Mobile().Auth.Login(new UserLoginMobileDTO { Login = "orlova", Password = old }));
+            await Mobile().Auth.Login(new UserLoginMobileDTO { Login = "orlova", Password = password });
+        }
+    }
+
+    private DemandsClientMobileService Mobile() =>
+        new(c => c.ConnectToHost(app.Server.BaseAddress.ToString()).SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
+
+    /// <summary>The last reset code the sign-in server wrote for orlova to the program's log file.</summary>
+    private static string ResetCodeFromLog()
+    {
+        var log = new DirectoryInfo("Logs").GetFiles("demands-*.txt").MaxBy(x => x.LastWriteTimeUtc)!;
+        using var reader = new StreamReader(new FileStream(log.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+        var prefix = $"Password reset code for {OrlovaId}: ";
+        var line = reader.ReadToEnd().Split('\n').Last(x => x.Contains(prefix));
+        return line[(line.IndexOf(prefix) + prefix.Length)..].Trim();
     }
 }

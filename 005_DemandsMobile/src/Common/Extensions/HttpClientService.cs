@@ -150,9 +150,10 @@ namespace Demands.Mobile.Common.Extensions
             options.Events.OnRequestFinished(message, response);
             await response.SmartEnsureSuccessStatusCode(message, options);
             var content = response.Content;
-            // Only the RFC 5987 filename* parameter is read. If the plain filename is the only one
-            // given, the name is null.
-            var name = content.Headers.ContentDisposition.FileNameStar;
+            // The RFC 5987 filename* is preferred; the plain filename (percent-escaped by the inline
+            // download) is the fallback.
+            var disposition = content.Headers.ContentDisposition;
+            var name = disposition.FileNameStar ?? (disposition.FileName == null ? null : Uri.UnescapeDataString(disposition.FileName.Trim('"')));
             // This needs Content-Disposition and Content-Type on the response, because neither
             // header is checked for null.
             var contentType = content.Headers.ContentType.MediaType;

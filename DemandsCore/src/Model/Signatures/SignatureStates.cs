@@ -22,7 +22,11 @@ public enum ApprovementState
     Revoked = 5
 }
 
-/// <summary>State of a pre-approval slot inside an approval slot.</summary>
+/// <summary>
+/// State of a pre-approval slot inside an approval slot. The mobile converter casts it to the mobile
+/// ApprovementState by number, so Approved and Rejected keep the mobile numbers (3 is the mobile
+/// Refused, which a pre-approval does not have).
+/// </summary>
 public enum PreapprovementState
 {
     None = 0,
@@ -33,9 +37,9 @@ public enum PreapprovementState
     Approved = 2,
     Signed = Approved,
     /// <summary>Pre-rejected by the owner.</summary>
-    Rejected = 3,
+    Rejected = 4,
     /// <summary>Revoked by the approver who sent it.</summary>
-    Revoked = 4
+    Revoked = 5
 }
 
 /// <summary>State of an acquaintance slot.</summary>
