@@ -1,4 +1,5 @@
 using System.Net.Http.Json;
+using Demands.Services.Types.Factories;
 using Demands.Tests.Web;
 using Newtonsoft.Json.Linq;
 
@@ -28,15 +29,21 @@ internal sealed class ApplicationClient(HttpClient http)
         await Read(response, (string)command["requestName"]);
     }
 
-    /// <summary>Creates a document of the one type the user may create, through its blank; returns its id.</summary>
+    /// <summary>Creates a memo (служебная записка) through its blank; returns its id.</summary>
     public async Task<Guid> CreateDocument(string title, string text = null)
     {
-        var type = (await Get("api/v2/documentEdit/GetDocumentTypesForCreate")).Single();
-        var blank = await Get($"api/v2/documentEdit/GetBlank?profileId={type["profileIds"]![0]}&documentTypeId={type["documentType"]!["id"]}");
+        var blank = await Blank(DemandTypeFactory.DocumentTypeId);
         blank["title"] = title;
         blank["text"] = text;
         await Execute(blank);
         return (Guid)blank["documentId"];
+    }
+
+    /// <summary>The edit form of a new document of the type, under the profile the user creates it with.</summary>
+    public async Task<JToken> Blank(Guid typeId)
+    {
+        var type = (await Get("api/v2/documentEdit/GetDocumentTypesForCreate")).Single(x => (Guid)x["documentType"]!["id"] == typeId);
+        return await Get($"api/v2/documentEdit/GetBlank?profileId={type["profileIds"]![0]}&documentTypeId={typeId}");
     }
 
     private static async Task<JToken> Read(HttpResponseMessage response, string what)

@@ -1,6 +1,7 @@
 using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.User;
+using Demands.Services.Types.Factories;
 using Demands.Tests.Web;
 
 namespace Demands.Tests.Application;
@@ -35,8 +36,7 @@ public class DocumentCommandsTests(DemandsApp app)
     public async Task Blank_UnderAProfileNotTheUsers_IsRefused()
     {
         var web = await ApplicationClient.SignIn(app, "sidorov");
-        var type = (await web.Get("api/v2/documentEdit/GetDocumentTypesForCreate")).Single();
-        var response = await web.Http.GetAsync($"api/v2/documentEdit/GetBlank?profileId={Guid.NewGuid()}&documentTypeId={type["documentType"]!["id"]}");
+        var response = await web.Http.GetAsync($"api/v2/documentEdit/GetBlank?profileId={Guid.NewGuid()}&documentTypeId={DemandTypeFactory.DocumentTypeId}");
         Assert.Equal(System.Net.HttpStatusCode.Forbidden, response.StatusCode);
     }
 

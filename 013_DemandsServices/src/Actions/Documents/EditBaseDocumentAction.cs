@@ -10,7 +10,7 @@ namespace Demands.Services.Actions.Documents;
 
 /// <summary>
 /// Filling a document in: its text and fields, and who approves it (outer approvers in their
-/// order, receivers). Slots that have not started are replaced by the command's lists.
+/// order, receivers). The slots that have not started follow the command's lists.
 /// </summary>
 public abstract class EditBaseDocumentAction<TCommand> : DocumentAction<TCommand> where TCommand : EditBaseDocumentCommand, new()
 {
@@ -48,21 +48,32 @@ public abstract class EditBaseDocumentAction<TCommand> : DocumentAction<TCommand
         foreach (var (key, value) in command.CustomFields)
             document.CustomFields[key] = value;
 
-        // Outer approvers: the started ones stay, the others follow the command's list and order.
-        foreach (var slot in document.GetOuterApprovementSlots().Where(x => !x.IsStarted()).ToList())
-            document.Approvement.Remove(slot);
-        var kept = document.GetOuterApprovementSlots().Select(x => x.Owner).ToHashSet();
-        foreach (var approver in command.OuterApprovers.OrderBy(x => x.Order).Where(x => !kept.Contains(x.Appointment)))
-            document.AddOuterApprovementSlot(approver.Appointment).CreateTime = SystemTime.Now;
-
-        // Receivers likewise.
-        foreach (var slot in document.GetReceiverApprovementSlots().Where(x => !x.IsStarted()).ToList())
-            document.Approvement.Remove(slot);
-        var keptReceivers = document.GetReceiverApprovementSlots().Select(x => x.Owner).ToHashSet();
-        foreach (var receiver in command.Receivers.Where(x => !keptReceivers.Contains(x)))
-            document.AddReceiverApprovementSlot(receiver).CreateTime = SystemTime.Now;
+        // Outer approvers in the command's order, then receivers: see KeepListed.
+        KeepListed(document, document.GetOuterApprovementSlots().ToList(),
+            command.OuterApprovers.OrderBy(x => x.Order).Select(x => x.Appointment), x => document.AddOuterApprovementSlot(x));
+        KeepListed(document, document.GetReceiverApprovementSlots().ToList(), command.Receivers, document.AddReceiverApprovementSlot);
 
         foreach (var implementationSlot in document.Implementation.Where(x => x.ImplementationState == ImplementationState.NotStarted))
             implementationSlot.Deadline = document.Deadline;
+    }
+
+    /// <summary>
+    /// The slots follow the listed appointments: started slots stay; an unstarted slot stays (the
+    /// same slot, moved to the list's place) while its owner is listed and goes when he is not; a
+    /// newly listed appointment gets a new slot.
+    /// </summary>
+    private static void KeepListed(Document document, List<ApprovementSlot> slots, IEnumerable<Appointment> appointments,
+        Func<Appointment, ApprovementSlot> add)
+    {
+        foreach (var slot in slots.Where(x => !x.IsStarted()))
+            document.Approvement.Remove(slot);
+        foreach (var appointment in appointments.Where(x => !slots.Any(s => s.IsStarted() && s.Owner == x)))
+        {
+            var kept = slots.FirstOrDefault(x => !x.IsStarted() && x.Owner == appointment);
+            if (kept != null)
+                document.Approvement.Add(kept);
+            else
+                add(appointment).CreateTime = SystemTime.Now;
+        }
     }
 }

@@ -9,19 +9,18 @@ using Demands.Core.Model.Signatures;
 namespace Demands.Services.Actions.Documents;
 
 /// <summary>
-/// Who controls the implementation: the author sets the controllers of the document (seats of his
-/// own), a controller sets those he hands control on to (seats granted by his seat). Seats not
-/// chosen again are removed with what they granted.
+/// Who controls the implementation: a controller sets those he hands control on to (seats granted
+/// by his seat, of its task). Seats not chosen again are removed with what they granted.
 /// </summary>
 public class SetControllersDocumentAction : DocumentAction<SetControllersDocumentCommand>
 {
     public override bool CanExecute(Document document, Profile profile) =>
         document.State is not (DocumentState.Draft or DocumentState.Deleted or DocumentState.Revoked)
-        && (DocumentWorkflow.IsAuthor(document, profile) || GetOwnSeat(document, profile) != null);
+        && GetOwnSeat(document, profile) != null;
 
     protected override void FillBlank(SetControllersDocumentCommand command)
     {
-        var seat = DocumentWorkflow.IsAuthor(command.Document, command.Profile) ? null : GetOwnSeat(command.Document, command.Profile);
+        var seat = GetOwnSeat(command.Document, command.Profile);
         command.Seat = seat;
         command.Controllers = command.Document.ImplementationControl
             .Where(x => x.GranterSeat == seat)
@@ -31,10 +30,7 @@ public class SetControllersDocumentAction : DocumentAction<SetControllersDocumen
 
     protected override void Validate(SetControllersDocumentCommand command)
     {
-        Require(command.Seat == null
-                ? DocumentWorkflow.IsAuthor(command.Document, command.Profile)
-                : command.Seat.Owner == command.Profile.Appointment,
-            "Нельзя назначать контролёров");
+        Require(command.Seat != null && command.Seat.Owner == command.Profile.Appointment, "Нельзя назначать контролёров");
         Require(command.Controllers.All(x => x.Appointment != null), "Не указан контролёр");
     }
 

@@ -71,12 +71,10 @@ public abstract class DemandTypeFactory<TDocument> : DocumentTypeFactory<TDocume
             .Add<SetDeadlineDocumentAction>()
             .Add<SendToAcquaintanceDocumentAction>()
             .Add<AcquaintanceWithDocumentAction>()
-            .Add<RevokeAcquaintanceDocumentAction>();
+            .Add<RevokeAcquaintanceDocumentAction>()
+            .Add<SetScratchListDocumentAction>()
+            .Add<AddAttachmentsDocumentAction>();
     }
-
-    /// <summary>After every action, those it gave work to are told.</summary>
-    protected override void ConfigureTriggers(DocumentTypeTriggerListBuilder triggers) =>
-        triggers.Add<Core.CommandPattern.IDocumentAction, Triggers.NotifyDocumentMembersTrigger>();
 }
 
 /// <summary>The demand over the plain document model.</summary>

@@ -48,9 +48,9 @@ public abstract class DocumentTypeFactory : IDocumentTypeFactory
 
     protected abstract void ConfigureActions(DocumentTypeActionListBuilder actions);
 
-    protected virtual void ConfigureTriggers(DocumentTypeTriggerListBuilder triggers)
-    {
-    }
+    /// <summary>By default, after every action, those it gave work to are told.</summary>
+    protected virtual void ConfigureTriggers(DocumentTypeTriggerListBuilder triggers) =>
+        triggers.Add<Core.CommandPattern.IDocumentAction, Triggers.NotifyDocumentMembersTrigger>();
 }
 
 /// <summary>A factory of a type whose documents are <typeparamref name="TDocument"/>.</summary>

@@ -1,5 +1,6 @@
 namespace Demands.Application.View.DTO.Queries;
 
-public class GetPrototypeBlankQueryViewDTO : QueryViewDTO
+/// <summary>The edit form of a new document made from a stored one (the prototype, DocumentId).</summary>
+public class GetPrototypeBlankQueryViewDTO : DocumentQueryViewDTO
 {
 }

@@ -5,8 +5,9 @@ using Demands.Core.Model.Commands.Documents;
 namespace Demands.Application.View.DTO.Command.Documents;
 
 /// <summary>
-/// A command that edits a document's own fields. CustomFields holds the values of the fields the
-/// document type adds, by field name, typed per the document type when bound.
+/// A command that edits a document's own fields and who approves and receives it. CustomFields
+/// holds the values of the fields the document type adds, by field name, typed per the document
+/// type when bound.
 /// </summary>
 public abstract class EditBaseDocumentCommandViewDTO<TCommand> : DocumentCommandViewDTO<TCommand>
 	where TCommand : EditBaseDocumentCommand
@@ -21,6 +22,10 @@ public abstract class EditBaseDocumentCommandViewDTO<TCommand> : DocumentCommand
 	public DateTime? Deadline { get; set; }
 
 	public Dictionary<string, object> CustomFields { get; set; } = new();
+
+	public List<EditBaseDocumentCommandViewDTO.DocumentApproverViewDTO> OuterApprovers { get; set; } = new();
+
+	public List<EditBaseDocumentCommandViewDTO.DocumentApproverViewDTO> Receivers { get; set; } = new();
 }
 
 /// <summary>Types shared by the document edit commands.</summary>
