@@ -1,3 +1,4 @@
+using Demands.Services.Exceptions;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Abstractions;
@@ -95,6 +96,6 @@ internal sealed class HtmlTemplateService : IHtmlTemplateService
         }
 
         var searched = byPath.SearchedLocations.Concat(byName.SearchedLocations);
-        throw new TemplateServiceException($"Шаблон {filename} не найден (искали: {string.Join(", ", searched)})");
+        throw new NotFoundException($"Шаблон {filename} не найден (искали: {string.Join(", ", searched)})");
     }
 }

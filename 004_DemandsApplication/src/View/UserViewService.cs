@@ -10,6 +10,7 @@ using Demands.Request;
 using Demands.Services;
 using Demands.Services.Exceptions;
 using Demands.Services.Search;
+using Demands.Web.Common.Security;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Demands.Application.View
@@ -34,8 +35,13 @@ namespace Demands.Application.View
 
         private IUserService Users => Service<IUserService>.GetInstance();
 
+        private IImpersonationProvider Impersonation => Service<IImpersonationProvider>.GetInstance();
+
+        /// <summary>The caller's impersonation mode; none when the provider refuses impersonation (no valid licence).</summary>
         public string GetImpersonationMode()
         {
+            if (!Impersonation.CanImpersonate(Users.Roles.ToList()))
+                return null;
             if (Users.Roles.Contains("Impersonator"))
                 return "full";
             if (Users.Roles.Contains("ReadOnlyImpersonator"))

@@ -25,5 +25,7 @@ public class BusinessConvertersModule : IModule
         batch.RegisterConverter(new AutomapperDataDTOConverter<DocumentDiffSnapshot, DocumentDiffSnapshotDataDTO>());
         batch.RegisterConverter(new AutomapperDataDTOConverter<RetroactiveRegistrationStrategy, RetroactiveRegistrationStrategyDataDTO>());
         batch.RegisterConverter(new AutomapperDataDTOConverter<RegistryNumberComponent, RegistryNumberComponentDataDTO>());
+        // The muted document types of the user settings, stored by id.
+        batch.AddSingleton<IAutomapperConfiguration, DocumentTypeGuidConverter>();
     }
 }

@@ -107,7 +107,7 @@ public partial class OrgStructureSearchViewService : IOrgStructureSearchViewServ
         ISearchContext searchContext = Org.GetSearchView().Index.GetSearchContext();
         SearchDocumentsRequest request = new SearchDocumentsRequest
         {
-            SearchQuery = global::Cyriren.SearchEngine.Query.Build((global::Cyriren.SearchEngine.Query.QueryableDocument x) => !x.IsOrgGroup() & _tokensToQueryConverter.GetQuery(searchOptions.Tokens)),
+            SearchQuery = global::Cyriren.SearchEngine.Query.Build((global::Cyriren.SearchEngine.Query.QueryableDocument x) => !x.IsOrgGroup() & !x.IsAppointment() & _tokensToQueryConverter.GetQuery(searchOptions.Tokens)),
             StartIndex = searchOptions.Skip ?? 0,
             Count = (searchOptions.Count ?? 20),
             TokensToReturn = new string[1] { "OrgStructureItem" }

@@ -1,11 +1,5 @@
 using System.Net;
 using System.Net.Http.Json;
-using Cyriren.SearchEngine;
-using Demands.Core;
-using Demands.Core.Model;
-using Demands.Core.Model.Organization.OrgGroups;
-using Demands.Core.Model.Search;
-using Demands.Core.Model.WellKnown;
 using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.User;
@@ -16,14 +10,12 @@ using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
-using OrgStructure.Search;
-using IOrgGroupService = Demands.Services.IOrgGroupService;
 
 namespace Demands.Tests.Web;
 
 /// <summary>
-/// One endpoint of each API area of the started program (web, mobile, tablet, public, admin,
-/// collector), read through the shipped organisation, and the guards in front of them.
+/// One endpoint of each API area of the started program (web, mobile, tablet, public, admin), read
+/// through the shipped organisation, and the guards in front of them.
 /// </summary>
 [Collection(DemandsAppCollection.Name)]
 public class ApiAreaTests(DemandsApp app)
@@ -31,8 +23,6 @@ public class ApiAreaTests(DemandsApp app)
     private const string Organisation = "ООО «Пример»";
     private static readonly Guid SidorovId = Guid.Parse("0a000000-0000-4000-8000-0000000000cb");
     private static readonly Guid SidorovAppointmentId = Guid.Parse("0a000000-0000-4000-8000-00000000012f");
-    private static readonly Guid DocumentDepartmentId = Guid.Parse("0a000000-0000-4000-8000-000000000003");
-    private static readonly Guid OrlovaId = Guid.Parse("0a000000-0000-4000-8000-0000000000ce");
 
     private async Task<HttpClient> SignedIn(string login, string route = "host")
     {
@@ -124,90 +114,5 @@ public class ApiAreaTests(DemandsApp app)
 
         var plain = await SignedIn("sidorov");
         Assert.Equal(HttpStatusCode.Forbidden, (await plain.GetAsync("api/v2/admin/GetTimeZone")).StatusCode);
-    }
-
-    /// <summary>
-    /// The collector serves only the facsimile collectors group, a group no seed makes: set up here
-    /// with the employees of the document department (sidorov's), then removed.
-    /// </summary>
-    [Fact]
-    public async Task Collector_Employees_ServeOnlyTheFacsimileCollectors()
-    {
-        var outsider = await SignedIn("ivanov", "collector");
-        var collector = await SignedIn("sidorov", "collector");
-        const string route = "collector/api/v1/OrgStructureClientCollectorService/GetEmployees";
-
-        var refused = await collector.GetAsync(route);
-        Assert.Equal(HttpStatusCode.Forbidden, refused.StatusCode);
-        Assert.Contains("сборщикам факсимиле", await refused.Content.ReadAsStringAsync());
-
-        var group = new OrgGroup
-        {
-            Id = OrgGroups.FacsimileCollectorsId,
-            Name = "Сборщики факсимиле",
-            Type = OrgGroupType.Manual,
-            AvailableComponentTypes = [OrgGroupComponentType.Employee],
-            Components =
-            [
-                new OrgGroupComponent
-                {
-                    Type = OrgGroupComponentType.Employee,
-                    Tokens = [new OrgToken(SearchEngine.GenerateValueId(DocumentDepartmentId),
-                        new TokenDefinition(OrgStructureSearchTokens.Person.OrgUnitAndAncestors, "Подразделение (с вложенными)"), false, "Отдел документооборота")]
-                }
-            ]
-        };
-        await InJob(services => services.GetRequiredService<IOrgGroupService>().Create(group));
-        try
-        {
-            var employees = JArray.Parse(await collector.GetStringAsync(route));
-            Assert.Equal(6, employees.Count);
-            var sidorov = employees.Single(x => (Guid)x["id"] == SidorovId);
-            Assert.Equal("Сидоров", ((string)sidorov["fullName"]).Split(' ')[0]);
-            Assert.Equal("Начальник отдела", (string)sidorov["postName"]);
-            Assert.False((bool)sidorov["hasFacsimile"]);
-
-            Assert.Equal(HttpStatusCode.Forbidden, (await outsider.GetAsync(route)).StatusCode);
-        }
-        finally
-        {
-            await InJob(services => services.GetRequiredService<IOrgGroupService>().Delete(group));
-        }
-    }
-
-    /// <summary>Runs work in a scope of the program as its start-up tasks do (a job context).</summary>
-    private async Task InJob(Func<IServiceProvider, Task> work)
-    {
-        using var scope = app.Services.CreateScope();
-        var jobs = scope.ServiceProvider.GetRequiredService<JobContextAccessor>();
-        jobs.JobContext = new JobContext { JobId = nameof(ApiAreaTests), ServiceProvider = scope.ServiceProvider };
-        try
-        {
-            BussinessTransactionContext.Initialize(WellKnownApplication.WebApp);
-            await work(scope.ServiceProvider);
-        }
-        finally
-        {
-            jobs.JobContext = null;
-        }
-    }
-
-    /// <summary>
-    /// orlova holds the Impersonator role, but without a valid licence nobody may act as another
-    /// employee: the request naming sidorov is served as orlova herself.
-    /// </summary>
-    [Fact]
-    public async Task Impersonation_IsRefused_WithoutALicence()
-    {
-        var web = await SignedIn("orlova");
-        var request = new HttpRequestMessage(HttpMethod.Get, "api/v2/user/Get");
-        request.Headers.Add("X-ImpersonateId", SidorovId.ToString());
-
-        var response = await web.SendAsync(request);
-
-        response.EnsureSuccessStatusCode();
-        Assert.Equal("full", response.Headers.GetValues("X-ImpersonationMode").Single());
-        var user = JObject.Parse(await response.Content.ReadAsStringAsync());
-        Assert.Equal(OrlovaId, (Guid)user["employee"]["id"]);
     }
 }

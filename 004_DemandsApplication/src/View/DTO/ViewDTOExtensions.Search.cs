@@ -26,15 +26,20 @@ namespace Demands.Application.View.DTO
 
         /// <summary>
         /// The org structure token a web client token stands for; its definition is looked up by
-        /// name among the known token definitions.
+        /// name among the known token definitions, else it is the one the token names (the org
+        /// structure's own, such as Person.Name).
         /// </summary>
         public static OrgToken FromViewDTO(this OrgTokenViewDTO self)
         {
             var definitions = Service<TokenDefinitionProvider>.GetInstance();
             long.TryParse(self.Value, out var id);
-            var definition = self.Name == null ? null : definitions.Get(self.Name);
+            var definition = self.Name == null ? null : definitions.Get(self.Name) ?? new TokenDefinition(self.Name, self.Definition?.DisplayName);
             return new OrgToken(id, definition, self.IsNegative, self.Text);
         }
+
+        /// <summary>The org group component a web client component stands for.</summary>
+        public static OrgGroupComponent FromViewDTO(this OrgGroupComponentViewDTO self)
+            => FromDTO<OrgGroupComponent, OrgGroupComponentViewDTO>(self);
 
         /// <summary>A group of found tokens of one definition.</summary>
         public static TokenGroupViewDTO ToViewDTO(this TokenGroup self) => new()

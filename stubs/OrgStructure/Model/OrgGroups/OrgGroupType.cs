@@ -9,5 +9,11 @@ public enum OrgGroupType
     Manual,
     Auto,
     Relations,
-    Singleton
+    Singleton,
+
+    /// <summary>A user group shown as a section.</summary>
+    Секция,
+
+    /// <summary>A user group not shown as a section.</summary>
+    НеСекция
 }

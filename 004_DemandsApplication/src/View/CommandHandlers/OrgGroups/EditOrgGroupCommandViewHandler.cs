@@ -1,4 +1,5 @@
 using Demands.Application.Requests;
+using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Command.OrgGroups;
 using Demands.Application.View.DTO.OrgGroups;
 using Demands.Core.Model.Organization.OrgGroups;
@@ -46,6 +47,7 @@ namespace Demands.Application.View.CommandHandlers.OrgGroups
             orgGroup.Title = request.OrgGroup!.Title!;
             orgGroup.ShortName = request.OrgGroup!.ShortName!;
             orgGroup.Type = request.OrgGroup.IsMain ? OrgGroupType.Секция : OrgGroupType.НеСекция;
+            orgGroup.Components = request.OrgGroup.Components.Select(x => x.FromViewDTO()).ToList();
             await _orgGroupService.Edit(orgGroup);
 
             return null;

@@ -1,4 +1,5 @@
 using Demands.Application.Requests;
+using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Queries.Facsimiles;
 using Demands.Core.Configurations;
 using Demands.Services;
@@ -30,5 +31,9 @@ namespace Demands.Application.View.QueryHandlers.Facsimiles
             _sensitiveInformation = sensitiveInformation;
             _userService = userService;
         }
+
+        /// <summary>The signed-in employee's own facsimile (the real employee's); null when none is stored.</summary>
+        protected override object Execute(GetFacsimileQueryViewDTO request) =>
+            _userService.GetCurrentRealEmployee().Facsimile?.ToViewDTO();
     }
 }
