@@ -46,6 +46,7 @@ namespace Demands.Printing
                 var sanitizedDocStream = new MemoryStream();
                 PdfJavaScriptStripper stripper = new PdfJavaScriptStripper();
                 stripper.Strip(file.FileStream, sanitizedDocStream);
+                sanitizedDocStream.Seek(0, SeekOrigin.Begin);
                 file.FileStream = sanitizedDocStream;
             }
             catch (Exception ex)

@@ -15,8 +15,8 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
     public async Task<Stream> OverlayWatermarkAsync(Stream pdfStream, WatermarkText text, CancellationToken ct)
     {
         using Document pdf = new Document(pdfStream);
-        // The caller owns the returned stream; Save leaves its position at the end, so rewind
-        // before reading.
+        // The caller owns the returned stream; Save leaves its position at the end, so it is
+        // rewound before it is returned.
         MemoryStream outputPdf = new MemoryStream();
         await ExecuteSafely(() =>
         {
@@ -28,6 +28,7 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
             // Saving inside the timed action means slow saves also count toward the timeout.
             pdf.Save((Stream)outputPdf);
         }, ct);
+        outputPdf.Seek(0, SeekOrigin.Begin);
         return (Stream)outputPdf;
     }
 

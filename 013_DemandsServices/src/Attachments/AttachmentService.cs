@@ -309,6 +309,7 @@ public class AttachmentService : IAttachmentService
             logger.LogInformation("Start converting {FileName}", file.FileName);
 
             var buffer = fileConverter.ConvertToPdf(file);
+            buffer.Seek(0, SeekOrigin.Begin);
             inlineFile = new AttachmentFile(inlineAttachmentId, Path.ChangeExtension(file.FileName, "pdf"), buffer);
             await fileDataService.CacheUpload(inlineFile, ct);
             // Rewound because the upload read the stream to its end.

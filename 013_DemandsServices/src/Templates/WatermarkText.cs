@@ -2,7 +2,7 @@ namespace Demands.Services.Templates;
 
 /// <summary>
 /// Text of a watermark in up to three lines: the first and third are drawn along the page edges,
-/// the second across the middle. Empty lines are not drawn.
+/// the second across the middle. An empty line measures as nothing and is not drawn.
 /// </summary>
 public class WatermarkText
 {
@@ -12,13 +12,11 @@ public class WatermarkText
 
     public string ThirdLine { get; set; }
 
-    /// <summary>The non-empty lines, top to bottom.</summary>
-    public IEnumerable<string> GetAllLines() =>
-        new[] { FirstLine, SecondLine, ThirdLine }.Where(x => !string.IsNullOrEmpty(x));
+    /// <summary>The three lines, top to bottom, empty ones included.</summary>
+    public IEnumerable<string> GetAllLines() => [FirstLine, SecondLine, ThirdLine];
 
-    /// <summary>The non-empty edge lines (first and third).</summary>
-    public IEnumerable<string> GetFirstAndThirdLines() =>
-        new[] { FirstLine, ThirdLine }.Where(x => !string.IsNullOrEmpty(x));
+    /// <summary>The edge lines (first and third), empty ones included.</summary>
+    public IEnumerable<string> GetFirstAndThirdLines() => [FirstLine, ThirdLine];
 
-    public override string ToString() => string.Join(" / ", GetAllLines());
+    public override string ToString() => string.Join(" / ", GetAllLines().Where(x => !string.IsNullOrEmpty(x)));
 }

@@ -25,7 +25,6 @@ public class WatermarkTests(DemandsApp app)
 
         var text = new WatermarkText { FirstLine = "Копия", SecondLine = "Сидоров С.С.", ThirdLine = "14.12.2026" };
         await using var result = await overlay.OverlayWatermarkAsync(source, text, CancellationToken.None);
-        result.Position = 0;
 
         using var stamped = UglyToad.PdfPig.PdfDocument.Open(result);
         Assert.Equal(2, stamped.NumberOfPages);
