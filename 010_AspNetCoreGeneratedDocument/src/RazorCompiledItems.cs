@@ -1,6 +1,7 @@
 // The compiled views of this folder, listed for the Razor runtime: it finds views of an
 // application part by these assembly attributes (the Razor compiler writes them beside each view;
 // the generated files here came without them).
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCoreGeneratedDocument.Views_Shared_Document), @"mvc.1.0.view", @"/Views/Shared/Document.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCoreGeneratedDocument.Views_Shared_DocumentStyle), @"mvc.1.0.view", @"/Views/Shared/DocumentStyle.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCoreGeneratedDocument.Views_Shared_Facsimile), @"mvc.1.0.view", @"/Views/Shared/Facsimile.cshtml")]
 [assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCoreGeneratedDocument.Views_Shared_InlineSignatureTemplate), @"mvc.1.0.view", @"/Views/Shared/InlineSignatureTemplate.cshtml")]

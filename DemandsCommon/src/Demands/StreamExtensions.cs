@@ -2,10 +2,13 @@ namespace Demands;
 
 public static class StreamExtensions
 {
-    /// <summary>All bytes from the current position to the end of the stream.</summary>
+    /// <summary>
+    /// All bytes of a memory stream, wherever its position; of any other stream, the bytes from the
+    /// current position to the end.
+    /// </summary>
     public static byte[] ReadFully(this Stream self)
     {
-        if (self is MemoryStream memory && memory.Position == 0)
+        if (self is MemoryStream memory)
             return memory.ToArray();
 
         using var buffer = new MemoryStream();

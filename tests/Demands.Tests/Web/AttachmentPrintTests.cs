@@ -1,0 +1,115 @@
+using System.Net.Http.Json;
+using Demands.Core.Configurations;
+using Demands.Services.Types.Factories;
+using Demands.Tablet;
+using Demands.Tablet.DTO;
+using Demands.Tests.Application;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
+using PdfDocument = UglyToad.PdfPig.PdfDocument;
+
+namespace Demands.Tests.Web;
+
+/// <summary>
+/// Attachments stored and printed: uploads on the web and mobile APIs, their inline PDFs with the
+/// watermark, and the document's printed form on the tablet.
+/// </summary>
+[Collection(DemandsAppCollection.Name)]
+public class AttachmentPrintTests(DemandsApp app)
+{
+    private static readonly string[] Apis = ["api/v2/attachments", "mobile/api/v1/attachments"];
+
+    private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+    [Fact]
+    public async Task Pdf_IsStoredAndDownloadedWhole_OnWebAndMobile()
+    {
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        foreach (var api in Apis)
+        {
+            var id = await Upload(web.Http, api, "a.pdf", TextPdf("Round trip"));
+            // Stored as the JavaScript stripper writes it: the same pages and text.
+            Assert.Equal("Round trip", Text(await web.Http.GetByteArrayAsync($"{api}/Download?attachmentId={id}")));
+        }
+    }
+
+    [Fact]
+    public async Task InlinePdf_OfTxtPdfAndPng_CarriesTheWatermarkAndTheFilesText()
+    {
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var documentId = await web.CreateDocument("О водяном знаке");
+        var config = app.Services.GetRequiredService<WatermarkConfiguration>();
+        var before = config.TextForAllDocuments;
+        config.TextForAllDocuments = "Для служебного пользования";
+        try
+        {
+            foreach (var (name, content, text) in new[] { ("a.txt", "Текст вложения"u8.ToArray(), "Текст вложения"), ("a.pdf", TextPdf("Own text"), "Own text"), ("a.png", Png, "") })
+            {
+                var id = await Upload(web.Http, Apis[0], name, content);
+                if (name != "a.pdf")
+                    Assert.Equal(content, await web.Http.GetByteArrayAsync($"{Apis[1]}/Download?attachmentId={id}"));
+
+                // The web API converts and keeps the inline PDF; the mobile API then reads the kept one.
+                foreach (var api in Apis)
+                {
+                    var inline = Text(await web.Http.GetByteArrayAsync($"{api}/DownloadInline?documentId={documentId}&attachmentId={id}&extension={Path.GetExtension(name)}"));
+                    Assert.Contains("ДЛЯ СЛУЖЕБНОГО ПОЛЬЗОВАНИЯ", inline);
+                    Assert.Contains(text, inline);
+                }
+            }
+        }
+        finally
+        {
+            config.TextForAllDocuments = before;
+        }
+    }
+
+    [Fact]
+    public async Task Document_IsPrintedOnTheTablet_WithItsTextAuthorAndApprovers()
+    {
+        await app.StartedAsync();
+        // kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.
+        var http = app.CreateClient();
+        (await http.PostAsJsonAsync("butler/public/login", new { login = "kuznetsova", password = "kuznetsova" })).EnsureSuccessStatusCode();
+        var blank = JObject.Parse(await http.GetStringAsync($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
+        blank["title"] = "О замене окон";
+        blank["text"] = "Прошу заменить окна в кабинете 7.";
+        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" });
+        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
+        (await http.PostAsync("public/api/v3/DocumentApiService/ExecuteCommand", JsonContent.Create(send.ToString()))).EnsureSuccessStatusCode();
+
+        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString()).SetHttpClient(app.CreateClient()));
+        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+        var print = await tablet.Scratches.DownloadDocumentWithSignatureRegions((Guid)blank["documentId"]);
+
+        var text = Text(print.Value);
+        Assert.All(["О замене окон", "Прошу заменить окна в кабинете 7.", "Кузнецова", "Сидоров", "Смирнов"], x => Assert.Contains(x, text));
+        Assert.Equal(2, print.SignatureRegions.Length);
+    }
+
+    private static async Task<Guid> Upload(HttpClient http, string api, string name, byte[] content)
+    {
+        using var form = new MultipartFormDataContent { { new ByteArrayContent(content), "file", name } };
+        var response = await http.PostAsync($"{api}/Upload", form);
+        response.EnsureSuccessStatusCode();
+        return Guid.Parse((await response.Content.ReadAsStringAsync()).Trim('"'));
+    }
+
+    private static byte[] TextPdf(string text)
+    {
+        var builder = new PdfDocumentBuilder();
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(72, 720), font);
+        return builder.Build();
+    }
+
+    private static string Text(byte[] pdf)
+    {
+        using var document = PdfDocument.Open(pdf);
+        return string.Concat(document.GetPages().SelectMany(x => x.Letters).Select(x => x.Value));
+    }
+}
