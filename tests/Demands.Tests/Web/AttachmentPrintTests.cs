@@ -31,9 +31,9 @@ public class AttachmentPrintTests(DemandsApp app)
         var web = await ApplicationClient.SignIn(app, "sidorov");
         foreach (var api in Apis)
         {
-            var id = await Upload(web.Http, api, "a.pdf", TextPdf("Round trip"));
-            // Stored as the JavaScript stripper writes it: the same pages and text.
-            Assert.Equal("Round trip", Text(await web.Http.GetByteArrayAsync($"{api}/Download?attachmentId={id}")));
+            var pdf = TextPdf("Round trip");
+            var id = await Upload(web.Http, api, "a.pdf", pdf);
+            Assert.Equal(pdf, await web.Http.GetByteArrayAsync($"{api}/Download?attachmentId={id}"));
         }
     }
 
@@ -50,8 +50,7 @@ public class AttachmentPrintTests(DemandsApp app)
             foreach (var (name, content, text) in new[] { ("a.txt", "Текст вложения"u8.ToArray(), "Текст вложения"), ("a.pdf", TextPdf("Own text"), "Own text"), ("a.png", Png, "") })
             {
                 var id = await Upload(web.Http, Apis[0], name, content);
-                if (name != "a.pdf")
-                    Assert.Equal(content, await web.Http.GetByteArrayAsync($"{Apis[1]}/Download?attachmentId={id}"));
+                Assert.Equal(content, await web.Http.GetByteArrayAsync($"{Apis[1]}/Download?attachmentId={id}"));
 
                 // The web API converts and keeps the inline PDF; the mobile API then reads the kept one.
                 foreach (var api in Apis)

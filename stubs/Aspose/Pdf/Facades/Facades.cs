@@ -84,28 +84,38 @@ public class PdfJavaScriptStripper
 {
     public bool Strip(Stream inputStream, Stream outputStream)
     {
+        var start = inputStream.Position;
         using var document = new Document(inputStream);
+        var stripped = document.JavaScript.Keys.Any() || document.OpenAction is JavascriptAction;
         foreach (var key in document.JavaScript.Keys) document.JavaScript.Remove(key);
         if (document.OpenAction is JavascriptAction) document.OpenAction = null;
-        StripAdditionalActions(document.Pdf.Internals.Catalog);
+        stripped |= StripAdditionalActions(document.Pdf.Internals.Catalog);
         foreach (var page in document.Pages)
         {
-            StripAdditionalActions(page.PdfPage);
-            foreach (var annotation in page.Annotations) StripAnnotation(annotation.Dictionary);
+            stripped |= StripAdditionalActions(page.PdfPage);
+            foreach (var annotation in page.Annotations) stripped |= StripAnnotation(annotation.Dictionary);
         }
 
         foreach (var field in document.Form.Fields)
         {
-            StripAnnotation(field.Dictionary);
-            foreach (var widget in field) StripAnnotation(widget.Dictionary);
+            stripped |= StripAnnotation(field.Dictionary);
+            foreach (var widget in field) stripped |= StripAnnotation(widget.Dictionary);
         }
 
-        document.Save(outputStream);
+        // A file with no scripts is handed on as it came.
+        if (!stripped)
+        {
+            inputStream.Position = start;
+            inputStream.CopyTo(outputStream);
+        }
+        else
+            document.Save(outputStream);
         return true;
     }
 
-    private static void StripAnnotation(PdfDictionary annotation)
+    private static bool StripAnnotation(PdfDictionary annotation)
     {
+        var stripped = false;
         var actions = new PdfActionCollection(annotation);
         for (var i = 0; i < actions.Count; i++)
         {
@@ -113,20 +123,28 @@ public class PdfJavaScriptStripper
             {
                 actions.Delete(i);
                 i--;
+                stripped = true;
             }
         }
 
-        StripAdditionalActions(annotation);
+        return StripAdditionalActions(annotation) | stripped;
     }
 
-    private static void StripAdditionalActions(PdfDictionary owner)
+    private static bool StripAdditionalActions(PdfDictionary owner)
     {
         var aa = PdfObjects.AdditionalActions(owner);
-        if (aa == null) return;
+        if (aa == null) return false;
+        var stripped = false;
         foreach (var key in aa.Elements.Keys.ToList())
         {
-            if (PdfAction.From(PdfObjects.Dictionary(aa.Elements, key)) is JavascriptAction) aa.Elements.Remove(key);
+            if (PdfAction.From(PdfObjects.Dictionary(aa.Elements, key)) is JavascriptAction)
+            {
+                aa.Elements.Remove(key);
+                stripped = true;
+            }
         }
+
+        return stripped;
     }
 }
 
