@@ -107,7 +107,9 @@ public class DiscussionService : BaseService, IDiscussionService
             throw new ValidationException("Текст сообщения не может быть пустым");
 
         message.DocumentId = document.Id;
-        message.SenderProfile ??= User?.Profile ?? throw new ValidationException("Не указан отправитель сообщения");
+        // With no operation profile chosen (the public API), the user's profile that sees the document.
+        message.SenderProfile ??= User?.Profile ?? document.GetProfile(User?.AggregatedProfile)
+            ?? throw new ValidationException("Не указан отправитель сообщения");
         message.CreateTime = SystemTime.Now;
         message.Receivers ??= new List<DiscussionMessageReceiver>();
         if (message.Receivers.Count == 0)
@@ -166,7 +168,8 @@ public class DiscussionService : BaseService, IDiscussionService
             var readout = new DiscussionMessageReadout { Message = message, ReaderProfile = reader, ReadDate = now };
             message.Readouts.Add(readout);
             readouts.Add(readout);
-            ChangeStorage.Update(message.ToDataDTO());
+            // Only the new readout is stored: the message and its receivers are already there.
+            ChangeStorage.Create(readout.ToDataDTO());
         }
         await ChangeStorage.SaveChanges();
 

@@ -11,9 +11,11 @@ public class AutocompleteItem<T>
 		IsAvailable = true;
 	}
 
+	/// <summary>An item of the value, titled by the value's text (a document type's name).</summary>
 	public AutocompleteItem(T value) : this()
 	{
 		Value = value;
+		Title = value?.ToString();
 	}
 
 	public T Value { get; set; }

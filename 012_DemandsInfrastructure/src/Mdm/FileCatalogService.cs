@@ -8,6 +8,7 @@ using Demands.Core;
 using Demands.Core.Data.DTO;
 using Demands.Core.Model;
 using Demands.Services;
+using Solo.Mdm.Shared.Services;
 
 namespace Demands.Infrastructure.Mdm;
 
@@ -70,7 +71,8 @@ public abstract class FileCatalogService<
 
     public List<TCatalogModel> Search(string? term, int count)
     {
-        var normalizedTerm = term?.Trim();
+        // Normalised as the search fields are: "Ромашка" and "ООО «Ромашка»" match "оооромашка".
+        var normalizedTerm = CompanyNameNormalizer.NormalizeName(term?.Trim());
         // With no term, Take runs before OrderBy, so the count picks arbitrary entries and only
         // those are sorted.
         if (normalizedTerm.IsNullOrEmpty())
@@ -79,11 +81,10 @@ public abstract class FileCatalogService<
                 .OrderBy(SearchOrderBy)
                 .ToList();
 
-        // With a term, count is not applied and every prefix match is returned; StartsWith here is
-        // culture-sensitive and case-sensitive.
+        // With a term, count is not applied and every field holding it is returned.
         return GetCache().Values
             .Where(x => GetSearchFields(x)
-                .Any(f => f != null && f.StartsWith(normalizedTerm!)))
+                .Any(f => f != null && f.Contains(normalizedTerm!)))
             .OrderBy(SearchOrderBy)
             .ToList();
     }

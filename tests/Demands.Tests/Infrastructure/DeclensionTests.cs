@@ -34,6 +34,12 @@ public class DeclensionTests(DemandsApp app)
         Assert.Equal("Петровой Анны Сергеевны", female.Genitive);
         Assert.Equal("Петровой Анне Сергеевне", female.Dative);
         Assert.Equal("Петрову Анну Сергеевну", female.Accusative);
+
+        // The patronymic tells the gender: a feminine surname ending in a consonant does not decline.
+        var undeclined = await Propose(client, "Person", "Шевчук Ольга Ивановна");
+        Assert.All(new[] { undeclined.Genitive, undeclined.Dative, undeclined.Accusative, undeclined.Instrumental, undeclined.Prepositional },
+            x => Assert.StartsWith("Шевчук ", x));
+        Assert.Equal("Шевчук Ольге Ивановне", undeclined.Dative);
     }
 
     [Fact]
@@ -55,19 +61,20 @@ public class DeclensionTests(DemandsApp app)
     public async Task SavedCorrection_WinsOverTheRules()
     {
         var client = await SignInAsAdmin();
-        // A feminine surname ending in a consonant does not decline; the engine, given no gender,
-        // guesses it from the surname alone and declines it as a masculine one ("Шевчука").
-        const string name = "Шевчук Ольга Петровна";
+        // A feminine surname ending in a consonant does not decline; with no patronymic to tell
+        // the gender, the engine guesses it from the surname alone and declines it as a masculine one.
+        const string name = "Шевчук Ольга";
+        Assert.Equal("Шевчука Ольги", (await Propose(client, "Person", name)).Genitive);
 
         var saved = await client.PostAsJsonAsync("api/v2/declension/SaveCorrection", new
         {
-            textType = (int)TextType.Person, nominative = name, genitive = "Шевчук Ольги Петровны", dative = "Шевчук Ольге Петровне",
-            accusative = "Шевчук Ольгу Петровну", instrumental = "Шевчук Ольгой Петровной", prepositional = "Шевчук Ольге Петровне"
+            textType = (int)TextType.Person, nominative = name, genitive = "Шевчук Ольги", dative = "Шевчук Ольге",
+            accusative = "Шевчук Ольгу", instrumental = "Шевчук Ольгой", prepositional = "Шевчук Ольге"
         });
         saved.EnsureSuccessStatusCode();
 
         var proposal = await Propose(client, "Person", name);
-        Assert.Equal("Шевчук Ольги Петровны", proposal.Genitive);
-        Assert.Equal("Шевчук Ольгой Петровной", proposal.Instrumental);
+        Assert.Equal("Шевчук Ольги", proposal.Genitive);
+        Assert.Equal("Шевчук Ольгой", proposal.Instrumental);
     }
 }

@@ -10,7 +10,7 @@ namespace Demands.Services.LanguageUtils.Declensions;
 /// Declension in three steps: a correction stored by an administrator for the exact text wins;
 /// then the correction rules for phrases the engine gets wrong; then the engine itself.
 /// </summary>
-public class DeclensionService(IDeclensionEngine engine, DeclensionCache cache, IEnumerable<DeclensionCorrectionRule> rules) : IDeclensionService
+public class DeclensionService(IDeclensionEngine engine, DeclensionCache cache, IEnumerable<DeclensionCorrectionRule> rules, IGenderService genderService) : IDeclensionService
 {
     private readonly IReadOnlyList<DeclensionCorrectionRule> _rules = rules.ToList();
 
@@ -76,12 +76,17 @@ public class DeclensionService(IDeclensionEngine engine, DeclensionCache cache, 
 
     public List<DeclensionCorrectionDataDTO> GetAllCacheRecords(TextType textType) => cache.GetAllCacheRecords(textType);
 
-    /// <summary>"Фамилия Имя Отчество": each part declined as what it is.</summary>
+    /// <summary>
+    /// "Фамилия Имя Отчество": each part declined as what it is, all in one gender; with none
+    /// given, the gender the patronymic tells.
+    /// </summary>
     private string Person(string fullName, DeclensionCase declensionCase, Gender? gender)
     {
         var parts = fullName.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
             return fullName;
+        if (parts.Length > 2)
+            gender ??= genderService.DetectIfPossible(new Employee { LastName = parts[0], FirstName = parts[1], MiddleName = parts[2] });
         var result = new List<string> { engine.GetLastName(declensionCase, gender, parts[0]) };
         if (parts.Length > 1)
             result.Add(engine.GetFirstName(declensionCase, gender, parts[1]));

@@ -253,6 +253,9 @@ public static class DataDTOConverterExtensions
     public static DiscussionMessage FromDataDTO(this DiscussionMessageDataDTO self)
         => FromDTO<DiscussionMessage, DiscussionMessageDataDTO>(self);
 
+    public static DiscussionMessageReadoutDataDTO ToDataDTO(this DiscussionMessageReadout self)
+        => ToDTO<DiscussionMessageReadout, DiscussionMessageReadoutDataDTO>(self);
+
     public static DiscussionMessageInfoDataDTO ToDataDTO(this DiscussionMessageInfo self)
         => ToDTO<DiscussionMessageInfo, DiscussionMessageInfoDataDTO>(self);
 

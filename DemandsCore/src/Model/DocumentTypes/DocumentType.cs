@@ -6,6 +6,7 @@ using Demands.Core.Model.DocumentTypeConfigurations;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
+using Newtonsoft.Json;
 
 namespace Demands.Core.Model.DocumentTypes;
 
@@ -13,21 +14,27 @@ namespace Demands.Core.Model.DocumentTypes;
 /// A kind of document (demand, order, errand ...): its names, the model class its documents are
 /// made of, what can be done with its documents (actions per command type, triggers after
 /// actions) and its settings. Types are built by factories in code at start and then take the
-/// stored administrator settings (<see cref="ApplyConfiguration"/>).
+/// stored administrator settings (<see cref="ApplyConfiguration"/>). Its JSON carries only what the
+/// clients read of a type (id, name, category, description): the other members are code.
 /// </summary>
+[JsonObject(MemberSerialization.OptIn)]
 public class DocumentType
 {
     private readonly Dictionary<Type, List<IDocumentTrigger>> _triggersBySource = new();
 
+    [JsonProperty]
     public Guid Id { get; set; }
 
+    [JsonProperty]
     public string Name { get; set; }
 
     public string ShortName { get; set; }
 
+    [JsonProperty]
     public string Description { get; set; }
 
     /// <summary>Group of types shown together when creating a document.</summary>
+    [JsonProperty]
     public string Category { get; set; }
 
     /// <summary>Model class of the documents, a subclass of <see cref="Document"/>.</summary>

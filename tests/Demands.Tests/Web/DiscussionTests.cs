@@ -1,0 +1,82 @@
+using System.Net.Http.Json;
+using Demands.Mobile;
+using Demands.Mobile.Common.Extensions;
+using Demands.Mobile.DTO.Discussion;
+using Demands.Mobile.DTO.User;
+using Demands.Services.Types.Factories;
+using Demands.Tests.Application;
+using Newtonsoft.Json.Linq;
+
+namespace Demands.Tests.Web;
+
+/// <summary>
+/// The discussion of a memo kuznetsova sent to smirnov (her chief sidorov approves it first):
+/// she writes through the public API, sidorov through the mobile app.
+/// </summary>
+[Collection(DemandsAppCollection.Name)]
+public class DiscussionTests(DemandsApp app)
+{
+    private const string Public = "public/api/v3/";
+
+    [Fact]
+    public async Task PublicAndMobileMessages_ReadBackInOrder_OnBothApis()
+    {
+        var (memo, kuznetsova, sidorov, _) = await DiscussedMemo();
+
+        var publicMessages = await kuznetsova.Post($"{Public}DiscussionClientApiService/Search", new { documentId = memo, count = 10 });
+        Assert.Equal(["Согласовано", "Прошу согласовать"], publicMessages.Select(x => (string)x["text"]));
+        var mobileMessages = await sidorov.Discussions.Search(new DiscussionSearchOptionsMobileDTO { DocumentId = memo, Count = 10 });
+        Assert.Equal(["Согласовано", "Прошу согласовать"], mobileMessages.Messages.Select(x => x.Text));
+    }
+
+    [Fact]
+    public async Task MarkingAsRead_OnWebAndMobile_DropsTheUnreadCount()
+    {
+        var (memo, _, sidorov, messages) = await DiscussedMemo();
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var profileId = (await sidorov.Users.Get()).AggregatedProfiles.Single().Id;
+        var unread = $"api/v2/user/ExecuteQuery?requestName=CountOfUnreadDiscussionQueryViewDTO&documentId={memo}&profileId={profileId}";
+        Assert.Equal(1, (int)await web.Get(unread));
+
+        const string markAsRead = "MarkAsReadDiscussionCommandViewDTO";
+        await web.Post($"api/v2/user/ExecuteCommand?requestName={markAsRead}", new { requestName = markAsRead, documentId = memo, profileId, messagesIds = messages });
+        Assert.Equal(0, (int)await web.Get(unread));
+
+        var kuznetsova = await Mobile("kuznetsova");
+        await kuznetsova.Discussions.MarkAsRead(new MarkDiscussionMessagesAsReadMobileDTO { DocumentId = memo, MessagesIds = messages });
+        var read = (await kuznetsova.Discussions.Search(new DiscussionSearchOptionsMobileDTO { DocumentId = memo, Count = 10 })).Messages;
+        Assert.All(read, x => Assert.True(x.IsReadByMyself));
+        Assert.All(read, x => Assert.Single(x.Receivers));
+    }
+
+    /// <summary>The sent memo with a message of each, kuznetsova's public client, sidorov's mobile one, the messages' ids.</summary>
+    private async Task<(Guid, ApplicationClient, DemandsClientMobileService, List<Guid>)> DiscussedMemo()
+    {
+        await app.StartedAsync();
+        var kuznetsova = new ApplicationClient(app.CreateClient());
+        (await kuznetsova.Http.PostAsJsonAsync("butler/public/login", new { login = "kuznetsova", password = "kuznetsova" })).EnsureSuccessStatusCode();
+        var blank = await kuznetsova.Get($"{Public}DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
+        blank["title"] = "О графике отпусков";
+        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" }); // smirnov
+        // The command endpoint takes the command as a JSON string.
+        await kuznetsova.Post($"{Public}DocumentApiService/ExecuteCommand", blank.ToString());
+        var memo = (Guid)blank["documentId"];
+        await kuznetsova.Post($"{Public}DocumentApiService/ExecuteCommand",
+            new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = memo }.ToString());
+
+        var first = Guid.NewGuid();
+        await kuznetsova.Post($"{Public}DiscussionClientApiService/Send", new { id = first, documentId = memo, text = "Прошу согласовать" });
+        var sidorov = await Mobile("sidorov");
+        var profileId = (await sidorov.Users.Get()).AggregatedProfiles.Single().Id;
+        var second = await sidorov.Discussions.SendMessage(new DiscussionMessageMobileDTO { Id = Guid.NewGuid(), DocumentId = memo, ProfileId = profileId, Text = "Согласовано" });
+        return (memo, kuznetsova, sidorov, [first, second.Id]);
+    }
+
+    private async Task<DemandsClientMobileService> Mobile(string login)
+    {
+        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
+            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
+        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
+        return mobile;
+    }
+}
