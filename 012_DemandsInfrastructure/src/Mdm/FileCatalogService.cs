@@ -71,7 +71,7 @@ public abstract class FileCatalogService<
 
     public List<TCatalogModel> Search(string? term, int count)
     {
-        // Normalised as the search fields are: "Ромашка" and "ООО «Ромашка»" match "оооромашка".
+        // Normalised as the search fields are.
         var normalizedTerm = CompanyNameNormalizer.NormalizeName(term?.Trim());
         // With no term, Take runs before OrderBy, so the count picks arbitrary entries and only
         // those are sorted.
@@ -81,10 +81,11 @@ public abstract class FileCatalogService<
                 .OrderBy(SearchOrderBy)
                 .ToList();
 
-        // With a term, count is not applied and every field holding it is returned.
+        // With a term, count is not applied and every prefix match is returned; StartsWith here is
+        // culture-sensitive and case-sensitive.
         return GetCache().Values
             .Where(x => GetSearchFields(x)
-                .Any(f => f != null && f.Contains(normalizedTerm!)))
+                .Any(f => f != null && f.StartsWith(normalizedTerm!)))
             .OrderBy(SearchOrderBy)
             .ToList();
     }
