@@ -8,13 +8,14 @@ namespace Demands.Application.Extensions;
 public static class JobSchedulerServiceCollectionExtensions
 {
     /// <summary>
-    /// Registers every concrete <see cref="IJobScheduler"/> of the assembly, scoped, as itself (the
-    /// background job runner resolves it by type to run its methods) and among the schedulers the
-    /// job service hands jobs to. A scheduler already registered is not added again.
+    /// Registers every concrete <see cref="IJobScheduler"/> and <see cref="IRecurringJobScheduler"/>
+    /// of the assembly, scoped, as itself (the background job runner resolves it by type to run its
+    /// methods) and among the schedulers of its kind: those the job service hands jobs to, and the
+    /// recurring ones the start schedules. A scheduler already registered is not added again.
     /// </summary>
     public static void AddJobSchedulers(this IServiceCollection self, Assembly assembly)
     {
-        var contractType = typeof(IJobScheduler);
+        foreach (var contractType in new[] { typeof(IJobScheduler), typeof(IRecurringJobScheduler) })
         foreach (var type in assembly.GetTypes().Where(x => x.IsClass && !x.IsAbstract && !x.ContainsGenericParameters && contractType.IsAssignableFrom(x)))
         {
             self.TryAddScoped(type);

@@ -32,7 +32,7 @@ namespace Demands.Storage.EF.InMemory.DataServices
             var continuedJob = new EnqueuedState(JobQueues.ToQueue(change.Priority));
 
             // Awaiting parent is required. otherwise hangfire runs the child first and parent concurently, which can be a problem
-            var awaitingState = new AwaitingState(change.ParentJobId, continuedJob, JobContinuationOptions.OnlyOnDeletedState);
+            var awaitingState = new AwaitingState(change.ParentJobId, continuedJob, JobContinuationOptions.OnlyOnSucceededState);
 
             client.Create(change.MethodCall, awaitingState);
         }

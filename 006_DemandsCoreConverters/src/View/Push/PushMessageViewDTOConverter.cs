@@ -22,7 +22,10 @@ namespace Demands.Core.Converters.View.Push
             config.ForMember(x => x.Url, x => x.MapFrom((job, dto) => GetUrl(job, dto)));
             // The receiver is the person using the profile (the hub groups connections by him).
             config.ForMember(x => x.ReceiverId, x => x.MapFrom((job, _) => job.ReceiverProfile.RealEmployee.Id));
-            config.ForMember(x => x.ReceiverLogin, x => x.MapFrom((job, _) => job.ReceiverProfile.RealEmployee.DomainLogin));
+            // The notification center knows him by the login he subscribes with: his domain login, else his e-mail.
+            config.ForMember(x => x.ReceiverLogin, x => x.MapFrom((job, _) => job.ReceiverProfile.RealEmployee.DomainLogin.IsNullOrEmpty()
+                ? job.ReceiverProfile.RealEmployee.Email
+                : job.ReceiverProfile.RealEmployee.DomainLogin));
             config.ForMember(x => x.NotificationIsUrgent, x => x.MapFrom((job, _) => job.IsCritical));
         }
 
