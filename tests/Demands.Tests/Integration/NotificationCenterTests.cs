@@ -10,21 +10,10 @@ public class NotificationCenterTests
     [Fact]
     public async Task SendNotification_PublishesOneNotificationPerReceiverStampedWithTheApplication()
     {
-        var port = FreePort();
-        using var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-        listener.Start();
-        var received = Task.Run(async () =>
-        {
-            var context = await listener.GetContextAsync();
-            using var reader = new StreamReader(context.Request.InputStream);
-            var body = await reader.ReadToEndAsync();
-            context.Response.StatusCode = 200;
-            context.Response.Close();
-            return (context.Request.Url!.AbsolutePath, body);
-        });
+        using var listener = Listen(out var host);
+        var received = FirstRequest(listener);
 
-        var center = NotificationCenter.Build("Demands", $"http://127.0.0.1:{port}/");
+        var center = NotificationCenter.Build("Demands", host);
         await center.SendNotification(o => o.Recivers("ivanov", "petrov", "ivanov").Title("Новый документ")
             .HiddenFields(h => h["DocumentId"] = "AB-42"));
 
@@ -43,17 +32,39 @@ public class NotificationCenterTests
     [Fact]
     public async Task SendNotification_WithoutReceivers_SendsNothing()
     {
-        // An unreachable host: any request would fail the call.
-        var center = NotificationCenter.Build("Demands", $"http://127.0.0.1:{FreePort()}/");
+        using var listener = Listen(out var host);
+        var received = FirstRequest(listener);
+
+        var center = NotificationCenter.Build("Demands", host);
         await center.SendNotification(o => o.Title("nobody"));
+        // Sent after it, this one is the first thing the center receives.
+        await center.SendNotification(o => o.Recivers("petrov").Title("somebody"));
+
+        var (_, json) = await received;
+        var notifications = JsonDocument.Parse(json).RootElement.GetProperty("Notifications").EnumerateArray();
+        Assert.Equal(["somebody"], notifications.Select(n => n.GetProperty("Title").GetString()));
     }
 
-    private static int FreePort()
+    private static HttpListener Listen(out string host)
     {
         var socket = new TcpListener(IPAddress.Loopback, 0);
         socket.Start();
         var port = ((IPEndPoint)socket.LocalEndpoint).Port;
         socket.Stop();
-        return port;
+        host = $"http://127.0.0.1:{port}/";
+        var listener = new HttpListener();
+        listener.Prefixes.Add(host);
+        listener.Start();
+        return listener;
     }
+
+    private static Task<(string Path, string Body)> FirstRequest(HttpListener listener) => Task.Run(async () =>
+    {
+        var context = await listener.GetContextAsync();
+        using var reader = new StreamReader(context.Request.InputStream);
+        var body = await reader.ReadToEndAsync();
+        context.Response.StatusCode = 200;
+        context.Response.Close();
+        return (context.Request.Url!.AbsolutePath, body);
+    });
 }

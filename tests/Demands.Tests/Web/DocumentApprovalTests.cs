@@ -1,0 +1,139 @@
+using System.Collections.Concurrent;
+using System.Net.Http.Json;
+using System.Text.Json;
+using System.Threading.Channels;
+using Demands.Core.Data.API;
+using Demands.Core.Data.DTO.Changes;
+using Demands.Mobile;
+using Demands.Mobile.Common.Extensions;
+using Demands.Mobile.DTO.Command.Document;
+using Demands.Mobile.DTO.Search;
+using Demands.Mobile.DTO.User;
+using Demands.Services.Types.Factories;
+using Demands.Tests.Application;
+using Demands.Tests.Services;
+using Hangfire;
+using Hangfire.Storage;
+using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR.Client;
+using Newtonsoft.Json.Linq;
+
+namespace Demands.Tests.Web;
+
+/// <summary>A memo sent to approval, and the background jobs that notify about documents.</summary>
+[Collection(DemandsAppCollection.Name)]
+public class DocumentApprovalTests(DemandsApp app)
+{
+    private const string Api = "public/api/v3/DocumentApiService/";
+    private static readonly Guid SidorovId = Guid.Parse("0a000000-0000-4000-8000-0000000000cb");
+    private static readonly Guid IvanovAppointmentId = Guid.Parse("0a000000-0000-4000-8000-00000000012d");
+    private static readonly ConcurrentDictionary<Guid, TaskCompletionSource> Notices = new();
+
+    [Fact]
+    public async Task Memo_SentToApproval_IsPushedToTheChief_AndListedAsSent()
+    {
+        await app.StartedAsync();
+        var pushes = Channel.CreateUnbounded<JsonElement>();
+        await using var hub = await ListenToPushes("sidorov", pushes.Writer);
+
+        // kuznetsova's memo goes to her chief sidorov first, then to its receiver ivanov.
+        // The public API takes a command as a JSON string.
+        var kuznetsova = await ApplicationClient.SignIn(app, "kuznetsova");
+        var blank = await kuznetsova.Get($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
+        blank["title"] = "О проверке огнетушителей";
+        blank["receivers"] = new JArray(new JObject { ["id"] = IvanovAppointmentId });
+        await kuznetsova.Post($"{Api}ExecuteCommand", blank.ToString());
+        var id = (Guid)blank["documentId"];
+        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = id, ["profileId"] = blank["profileId"] };
+        await kuznetsova.Post($"{Api}ExecuteCommand", send.ToString());
+
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+        var push = await pushes.Reader.ReadAllAsync(timeout.Token).FirstAsync(x => Guid.Parse(x.GetProperty("documentId").GetString()!) == id, timeout.Token);
+        // sidorov has no domain login: the notification center knows him by his e-mail.
+        Assert.Equal("sidorov@example.org", push.GetProperty("receiverLogin").GetString());
+
+        var author = await Mobile("kuznetsova");
+        Assert.Contains(id, await Eventually(() => Tab(author, "Отправленные"), ids => ids.Contains(id)));
+        Assert.DoesNotContain(id, await Tab(author, "Черновики"));
+        // The chief's «На рассмотрении» has no status in the index yet: his search finds the memo.
+        var sidorov = await ApplicationClient.SignIn(app, "sidorov");
+        Assert.Contains(id, await Eventually(() => Search(sidorov, "огнетушителей"), ids => ids.Contains(id)));
+
+        var chief = await Mobile("sidorov");
+        await chief.DocumentDetails.ExecuteCommand((await chief.DocumentDetails.GetDetails(id)).Commands.OfType<AcceptDocumentCommandMobileDTO>().Single());
+    }
+
+    [Fact]
+    public async Task ExpiredDeadlineNotification_IsARecurringJob_WhoseNoticesRunAfterItsRun()
+    {
+        await app.StartedAsync();
+        using (var connection = Hangfire.JobStorage.Current.GetConnection())
+            Assert.Superset(new HashSet<string> { "CreatePeriodicDocument", "SendExpiredDeadlineNotification" }, connection.GetRecurringJobs().Select(x => x.Id).ToHashSet());
+
+        // Each employee's notice is a child job of the run, as the job schedules it.
+        var run = RecurringJob.TriggerJob("SendExpiredDeadlineNotification");
+        var notice = Guid.NewGuid();
+        var sent = Notices.GetOrAdd(notice, _ => new TaskCompletionSource());
+        await ServiceContext.As(app, SidorovId, async _ =>
+        {
+            Demands.Core.Data.API.JobStorage.ScheduleJob(new ScheduleJobChange { ParentJobId = run, MethodCall = () => SendNotice(notice) });
+            await ChangeStorage.SaveChanges();
+            return 0;
+        });
+        await sent.Task.WaitAsync(TimeSpan.FromSeconds(30));
+    }
+
+    public static Task SendNotice(Guid notice)
+    {
+        Notices[notice].TrySetResult();
+        return Task.CompletedTask;
+    }
+
+    private async Task<HubConnection> ListenToPushes(string login, ChannelWriter<JsonElement> pushes)
+    {
+        var signIn = await app.CreateClient().PostAsJsonAsync("butler/host/login", new { login, password = login });
+        var token = (await signIn.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("token").GetString();
+        var sockets = app.Server.CreateWebSocketClient();
+        sockets.ConfigureRequest = request => request.Headers.Authorization = $"Bearer {token}";
+        var hub = new HubConnectionBuilder()
+            .WithUrl(new Uri(app.Server.BaseAddress, "serverHub"), HttpTransportType.WebSockets, o =>
+            {
+                o.SkipNegotiation = true;
+                o.WebSocketFactory = async (context, ct) => await sockets.ConnectAsync(context.Uri, ct);
+            })
+            .Build();
+        hub.On<JsonElement>("NotifyNewMessage", x => pushes.TryWrite(x));
+        await hub.StartAsync();
+        return hub;
+    }
+
+    private async Task<DemandsClientMobileService> Mobile(string login)
+    {
+        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
+            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
+        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
+        return mobile;
+    }
+
+    private static async Task<List<Guid>> Tab(DemandsClientMobileService mobile, string name)
+    {
+        var tab = (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.SelectMany(x => x.Tabs).Single(x => x.Name == name);
+        return (await mobile.Sections.SearchDocuments(new ListSearchOptionsMobileDTO { TabId = tab.Id, Count = 100 })).Select(x => x.Id).ToList();
+    }
+
+    private static async Task<List<Guid>> Search(ApplicationClient client, string word)
+        => (await client.Post($"{Api}Search", new { tokens = new[] { new { definition = new { name = "Text" }, text = word } }, count = 100 }))
+            .Select(x => (Guid)x["id"]).ToList();
+
+    /// <summary>The search index is brought up to date by a background job: the lists catch up soon after a command.</summary>
+    private static async Task<List<Guid>> Eventually(Func<Task<List<Guid>>> read, Func<List<Guid>, bool> done)
+    {
+        var ids = await read();
+        for (var i = 0; i < 100 && !done(ids); i++)
+        {
+            await Task.Delay(100);
+            ids = await read();
+        }
+        return ids;
+    }
+}
