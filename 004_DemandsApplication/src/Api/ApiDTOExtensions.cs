@@ -77,10 +77,13 @@ public static class ApiDTOExtensions
 
     public static TokenDefinitionApiDTO ToApiDTO(this TokenDefinition self) => ToDTO<TokenDefinition, TokenDefinitionApiDTO>(self);
 
-    /// <summary>The command by the API converter of its own type.</summary>
+    /// <summary>The command by the API converter of its own type (or else of the base command type).</summary>
     public static DocumentCommandApiDTO ToApiDTO(this DocumentCommand self) => self.ToApiDTO<DocumentCommandApiDTO>();
 
-    /// <summary>The command by the API converter of its own type, as <typeparamref name="TApiDTO"/>.</summary>
+    /// <summary>
+    /// The command by the API converter of its own type (or else of the base command type), as
+    /// <typeparamref name="TApiDTO"/>.
+    /// </summary>
     public static TApiDTO ToApiDTO<TApiDTO>(this DocumentCommand self) where TApiDTO : DocumentCommandApiDTO
     {
         if (self == null)

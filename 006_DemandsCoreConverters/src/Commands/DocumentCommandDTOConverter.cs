@@ -4,8 +4,10 @@ using Demands.Common;
 using Demands.Core.Model.Commands;
 using Demands.Core.Model.Contractors;
 using Demands.Core.Model.Documents;
+using Demands.Core.Model.DocumentTypes;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Organization.OrgGroups;
+using Demands.Services.Types;
 
 namespace Demands.Core.Converters.Commands;
 
@@ -13,9 +15,10 @@ namespace Demands.Core.Converters.Commands;
 /// The history form of one document command type (<see cref="DTOConverterMark.Default"/>), one
 /// instance per concrete command type. Plain values (strings, numbers, dates, ids, enums, their
 /// nullable and list forms) are kept as they are; an object with a <see cref="Guid"/> id is kept by
-/// its id and found again through the organization's lookups, so a kind with no lookup (slots,
-/// attachments, documents) reads back as null. The document, profile, delegation and history entry
-/// are kept beside the command by the history entry; other values are not kept.
+/// its id and found again through the organization's and the document types' lookups, so a kind
+/// with no lookup (slots, attachments, documents) reads back as null. The document, profile,
+/// delegation and history entry are kept beside the command by the history entry; other values are
+/// not kept.
 /// </summary>
 public class DocumentCommandDTOConverter : IDTOConverter
 {
@@ -33,6 +36,7 @@ public class DocumentCommandDTOConverter : IDTOConverter
         [typeof(OrgGroup)] = id => Organization.ToOrgGroup(id),
         [typeof(Contractor)] = Organization.GetContractor,
         [typeof(Procuration)] = id => Organization.ToProcuration(id),
+        [typeof(DocumentType)] = id => Service<IDocumentTypeProvider>.GetInstance().GetType(id),
     };
 
     private readonly List<PropertyInfo> _properties;

@@ -1,5 +1,6 @@
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Profiles;
+using Demands.Services.Exceptions;
 
 namespace Demands.Services.Extensions;
 
@@ -9,6 +10,6 @@ public static class ProfileExtensions
     public static void EnsureAccess(this Profile self, Document document)
     {
         if (self == null || document == null || !document.HasAccess(self))
-            throw new UnauthorizedAccessException($"Профиль {self?.Id} не имеет доступа к документу {document?.Id}");
+            throw new ForbiddenException($"Профиль {self?.Id} не имеет доступа к документу {document?.Id}");
     }
 }

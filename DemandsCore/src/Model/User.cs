@@ -1,5 +1,6 @@
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
+using Demands.Services.Exceptions;
 
 namespace Demands.Core.Model;
 
@@ -68,7 +69,7 @@ public class User
         }
 
         _operationProfile = AggregatedProfile.Profiles.FirstOrDefault(x => x.Id == profileId.Value)
-            ?? throw new UnauthorizedAccessException($"Профиль {profileId} недоступен пользователю {RealEmployee?.GetFullName()}");
+            ?? throw new ForbiddenException($"Профиль {profileId} недоступен пользователю {RealEmployee?.GetFullName()}");
     }
 
     public override string ToString() => $"{RealEmployee?.GetFullName()} ({(_operationProfile ?? AggregatedProfile.MainProfile)})";

@@ -11,5 +11,5 @@ public abstract class DocumentCommandApiDTO : ApiDTO
     public Guid ProfileId { get; set; }
 
     /// <summary>The command's type name, as the client sends it.</summary>
-    public string Type => GetType().Name;
+    public virtual string Type => GetType().Name;
 }

@@ -21,8 +21,8 @@ namespace Demands.Core.Converters.PublicApi.Documents
         }
 
         /// <summary>
-        /// Every history command type must have exactly one API converter; Single throws when there
-        /// are none or several.
+        /// Every history command type must have exactly one API converter (its own, or else the base
+        /// command type's); Single throws when there are several.
         /// </summary>
         private DocumentHistoryItemApiDTO ToDTO(DocumentHistoryItem entity, DocumentHistoryItemApiDTO a)
         {

@@ -19,8 +19,8 @@ public class DocumentHistoryItemViewDTOConverter: AutomapperViewDTOConverter<Doc
 
     private CommandDocumentHistoryItemViewDTO ToDTO(DocumentHistoryItem entity, CommandDocumentHistoryItemViewDTO dto)
     {
-        // The runtime type of the command picks the converter, so each concrete command type needs
-        // a registered view converter; with none, First throws.
+        // The runtime type of the command picks the converter; a command type with no view
+        // converter of its own gets the base command type's.
         var type = entity.Command.GetType();
         var commandViewDto = (DocumentCommandViewDTO)Service<DTOConverter>.GetInstance()
             .GetByObjectType(DTOConverterMark.View, type)

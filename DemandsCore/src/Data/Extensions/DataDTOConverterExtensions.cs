@@ -45,7 +45,20 @@ public static class DataDTOConverterExtensions
         return dto;
     }
 
-    public static Document FromDataDTO(this DocumentDataDTO self) => FromDTO<Document, DocumentDataDTO>(self);
+    /// <summary>
+    /// The document. The commands of its history are read back without their document and profile
+    /// (the history entry keeps them beside the command), so they are given them here.
+    /// </summary>
+    public static Document FromDataDTO(this DocumentDataDTO self)
+    {
+        var document = FromDTO<Document, DocumentDataDTO>(self);
+        document?.History.ForEach(x =>
+        {
+            x.Command.Document = document;
+            x.Command.Profile = x.Profile;
+        });
+        return document;
+    }
 
     public static DocumentDetailsDataDTO ToDataDTO(this DocumentDetails self)
     {

@@ -77,5 +77,8 @@ public abstract class DocumentCommand : IDocumentCommand
         return command;
     }
 
+    /// <summary>The command's Comment where its type has one; null otherwise.</summary>
+    public string GetComment() => GetType().GetProperty("Comment")?.GetValue(this) as string;
+
     public override string ToString() => $"{GetType().Name} {Id}";
 }

@@ -6,6 +6,7 @@ using Demands.Core.Model.DocumentTypes;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
 using Demands.Core.Model.Signatures;
+using Demands.Services.Exceptions;
 
 namespace Demands.Core.Model.Documents;
 
@@ -184,7 +185,7 @@ public class Document
     public Profile GetProfileAndEnsureAccess(Employee employee)
         => GetProfile(employee) ?? throw AccessDenied();
 
-    private UnauthorizedAccessException AccessDenied()
+    private ForbiddenException AccessDenied()
         => new($"Нет доступа к документу {Number}");
 
     /// <summary>The access permissions given by hand to single employees (org unit permissions aside).</summary>

@@ -21,7 +21,7 @@ public abstract class DocumentCommandViewDTO : CommandViewDTO, IDocumentCommandD
 	public abstract Type CommandType { get; }
 
 	/// <summary>The request's type name, as the client sends it.</summary>
-	public string Type => GetType().Name;
+	public virtual string Type => GetType().Name;
 }
 
 /// <summary>A web client command standing for the model command TCommand.</summary>
