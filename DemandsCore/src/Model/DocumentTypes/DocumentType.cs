@@ -6,6 +6,7 @@ using Demands.Core.Model.DocumentTypeConfigurations;
 using Demands.Core.Model.Documents;
 using Demands.Core.Model.Organization;
 using Demands.Core.Model.Profiles;
+using Demands.Services.Exceptions;
 using Newtonsoft.Json;
 
 namespace Demands.Core.Model.DocumentTypes;
@@ -179,7 +180,7 @@ public class DocumentType
     {
         var draft = CreateDraft(profile, documentId);
         if (CreateAction == null || !CreateAction.CanExecute(draft, profile))
-            throw new UnauthorizedAccessException($"Профиль {profile?.Id} не может создавать документы вида '{Name}'");
+            throw new ForbiddenException($"Профиль {profile?.Id} не может создавать документы вида '{Name}'");
         return draft;
     }
 
