@@ -1,6 +1,6 @@
-// Stand-in for Cyriren.SearchEngine: providers where indexes live. Both keep the index in memory
-// (the PostgreSQL provider of the real library stores it in a database; this stand-in keeps the
-// connection string and options but holds the documents in process memory).
+// Stand-in for Cyriren.SearchEngine: providers where indexes live: in process memory, or (the
+// PostgreSQL provider) also in a table of the database its connection string names, read back when
+// the index is set up again after a restart.
 namespace Cyriren.SearchEngine;
 
 public sealed class SearchEngineProviders
@@ -9,13 +9,13 @@ public sealed class SearchEngineProviders
     {
     }
 
-    public SearchEngineProvider GetInMemoryProvider() => new("inmemory", new SearchEngineProviderOptions());
+    public SearchEngineProvider GetInMemoryProvider() => new("inmemory", new SearchEngineProviderOptions(), null);
 
     public SearchEngineProvider GetPostgreSqlProvider(string connectionString, Action<SearchEngineProviderOptions> configure = null)
     {
         var options = new SearchEngineProviderOptions();
         configure?.Invoke(options);
-        return new SearchEngineProvider("postgresql:" + connectionString, options);
+        return new SearchEngineProvider("postgresql:" + connectionString, options, connectionString);
     }
 }
 
@@ -47,13 +47,15 @@ public sealed class SearchEngineProvider
 {
     private static readonly Dictionary<string, SearchIndex> Indexes = new();
     private readonly string _key;
+    private readonly string _connectionString;
 
     internal SearchEngineProviderOptions Options { get; }
 
-    internal SearchEngineProvider(string key, SearchEngineProviderOptions options)
+    internal SearchEngineProvider(string key, SearchEngineProviderOptions options, string connectionString)
     {
         _key = key;
         Options = options;
+        _connectionString = connectionString;
     }
 
     public Task<ISearchIndex> SetupIndex(IndexDefinition definition, CancellationToken ct = default)
@@ -65,7 +67,8 @@ public sealed class SearchEngineProvider
         {
             if (!Indexes.TryGetValue(key, out var index) || index.Definition.Document != definition.Document)
             {
-                index = new SearchIndex(definition);
+                var table = _connectionString == null ? null : new PostgreSqlIndexTable(_connectionString, $"{definition.Name}.{definition.Version}");
+                index = new SearchIndex(definition, table);
                 Indexes[key] = index;
             }
 

@@ -10,8 +10,8 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Demands.Services.Search;
 
 /// <summary>
-/// The sections (lists of tabs) of each aggregated profile, loaded once from storage (or made
-/// from the defaults) and kept with their attention counters. Changes to a profile's sections are
+/// The sections (lists of tabs) of each aggregated profile: the defaults with the stored ones laid
+/// over them, made once and kept with their attention counters. Changes to a profile's sections are
 /// applied one at a time.
 /// </summary>
 public class SectionCache
@@ -77,9 +77,19 @@ public class SectionCache
         var stored = await dataService.Get(profile.Profiles.Select(x => x.Id).Append(profile.MainProfile.RealEmployee.Id).Distinct());
         ct.ThrowIfCancellationRequested();
 
-        if (stored.Count > 0 || !_configuration.CreateDefaultSections)
+        if (!_configuration.CreateDefaultSections)
             return stored;
-        return _sectionFactory.CreateDefault(profile);
+
+        // Tabs are not stored with a section: a stored section takes the place of the default one
+        // with its id and keeps the default's tabs.
+        return _sectionFactory.CreateDefault(profile).Select(section =>
+        {
+            var saved = stored.FirstOrDefault(x => x.Id == section.Id);
+            if (saved == null)
+                return section;
+            saved.Tabs = section.Tabs;
+            return saved;
+        }).ToList();
     }
 
     private sealed class Entry(List<SectionDataDTO> sections)

@@ -42,7 +42,8 @@ public class SectionFactory : ISectionFactory
                 CreateTab(profile, "outgoing.sent", "Отправленные", DocumentUserStatus.Sent, _definitions.CreateTime, SortDirection.Descending, false)),
             CreateSection(profile, "archive", "Архив",
                 CreateTab(profile, "archive.considered", "Рассмотренные", DocumentUserStatus.Outdated | DocumentUserStatus.OutdatedApproved, _definitions.LastApprovementTime, SortDirection.Descending, false),
-                CreateTab(profile, "archive.implemented", "Исполненные", DocumentUserStatus.Implemented, _definitions.LastImplementationTime, SortDirection.Descending, false))
+                CreateTab(profile, "archive.implemented", "Исполненные", DocumentUserStatus.Implemented, _definitions.LastImplementationTime, SortDirection.Descending, false)),
+            CreateSection(profile, "all", "Все документы", CreateAllDocumentsTab(profile))
         };
 
         return sections.Select(x => x.ToDataDTO()).ToList();
@@ -64,20 +65,31 @@ public class SectionFactory : ISectionFactory
         };
     }
 
-    /// <summary>An attention tab counts the documents that newly came into it (<see cref="TabCounterStrategy.Real"/>).</summary>
-    private Tab CreateTab(AggregatedProfile profile, string key, string name, DocumentUserStatus status,
+    /// <summary>
+    /// An attention tab counts the documents that newly came into it (<see cref="TabCounterStrategy.Real"/>);
+    /// a tab without a status lists every document.
+    /// </summary>
+    private Tab CreateTab(AggregatedProfile profile, string key, string name, DocumentUserStatus? status,
         TokenDefinition sortDefinition, SortDirection sortDirection, bool attention) => new()
     {
         Id = GetId(profile, key),
         Name = name,
         Employee = profile.MainProfile.RealEmployee,
         CreateTime = DateTime.MinValue,
-        Tokens = { _tokenFactory.Create(_definitions.DocumentUserStatus, status) },
+        Tokens = status == null ? [] : [_tokenFactory.Create(_definitions.DocumentUserStatus, status.Value)],
         SortTokenDefinition = sortDefinition,
         SortDirection = sortDirection,
         Content = attention ? TabContent.Attention : TabContent.Documents,
         CounterStrategy = attention ? TabCounterStrategy.Real : TabCounterStrategy.None
     };
+
+    /// <summary>The tab of every document the user may see, by its well-known id (the search aliases open it).</summary>
+    private Tab CreateAllDocumentsTab(AggregatedProfile profile)
+    {
+        var tab = CreateTab(profile, "all", "Все", null, _definitions.CreateTime, SortDirection.Descending, false);
+        tab.Id = WellKnownSection.All.AllDocumentsTabId;
+        return tab;
+    }
 
     private static Guid GetId(AggregatedProfile profile, string key)
     {

@@ -1,5 +1,6 @@
-// Stand-in for Cyriren.SearchEngine: the in-memory index: documents converted to token values at
-// put time, searched by evaluating the query tree on each document.
+// Stand-in for Cyriren.SearchEngine: the index: documents converted to token values at put time,
+// searched in memory by evaluating the query tree on each document; with a table (the PostgreSQL
+// provider) every put and removal is written there first and the table is read at set-up.
 namespace Cyriren.SearchEngine;
 
 internal sealed class SearchIndex : ISearchIndex
@@ -8,11 +9,18 @@ internal sealed class SearchIndex : ISearchIndex
     private readonly Dictionary<Guid, IndexedDocument> _documents = new();
     private readonly List<Guid> _order = new();
 
+    private readonly PostgreSqlIndexTable _table;
+
     public IndexDefinition Definition { get; }
 
-    public SearchIndex(IndexDefinition definition)
+    public SearchIndex(IndexDefinition definition, PostgreSqlIndexTable table = null)
     {
         Definition = definition;
+        _table = table;
+        if (table != null)
+        {
+            Store(table.Load());
+        }
     }
 
     public ISearchContext GetSearchContext() => new SearchContext(this, null);
@@ -22,22 +30,19 @@ internal sealed class SearchIndex : ISearchIndex
 
     public IndexedDocument ConvertDocument(object document) => Definition.Document.Convert(document);
 
-    public Task PutDocument(object document)
-    {
-        Store(new[] { ConvertDocument(document) });
-        return Task.CompletedTask;
-    }
+    public Task PutDocument(object document) => Put(new[] { ConvertDocument(document) });
 
     /// <summary>All documents are converted before any is stored, so a failing one stores none.</summary>
-    public Task PutDocuments<T>(IEnumerable<T> documents)
-    {
-        var converted = (documents ?? Enumerable.Empty<T>()).Select(x => ConvertDocument(x)).ToList();
-        Store(converted);
-        return Task.CompletedTask;
-    }
+    public Task PutDocuments<T>(IEnumerable<T> documents) =>
+        Put((documents ?? Enumerable.Empty<T>()).Select(x => ConvertDocument(x)).ToList());
 
-    public Task RemoveDocument(Guid documentId)
+    public async Task RemoveDocument(Guid documentId)
     {
+        if (_table != null)
+        {
+            await _table.Delete(documentId);
+        }
+
         lock (_sync)
         {
             if (_documents.Remove(documentId))
@@ -45,8 +50,16 @@ internal sealed class SearchIndex : ISearchIndex
                 _order.Remove(documentId);
             }
         }
+    }
 
-        return Task.CompletedTask;
+    private async Task Put(IReadOnlyList<IndexedDocument> documents)
+    {
+        if (_table != null)
+        {
+            await _table.Save(documents);
+        }
+
+        Store(documents);
     }
 
     private void Store(IEnumerable<IndexedDocument> documents)

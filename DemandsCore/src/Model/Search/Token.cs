@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace Demands.Core.Model.Search;
 
 /// <summary>
@@ -16,8 +18,11 @@ public class Token : IToken, IEquatable<Token>
     /// <summary>The definition name, as saved search queries send it.</summary>
     public string Name => Definition?.Name;
 
-    /// <summary>The value id as text, as saved search queries send it.</summary>
-    public string Value => Id.ToString(System.Globalization.CultureInfo.InvariantCulture);
+    /// <summary>
+    /// The token as saved search queries send it back (see <see cref="Token(string, string)"/>): the
+    /// value id, with "!" before it for a negative token and the text after ':'.
+    /// </summary>
+    public string Value => FormatValue(Id, IsNegative, Text);
 
     public Token(long id, TokenDefinition definition, bool isNegative, string text)
     {
@@ -28,23 +33,39 @@ public class Token : IToken, IEquatable<Token>
     }
 
     /// <summary>
-    /// A token given by definition name and value id (as text), as saved search queries send them.
-    /// An empty name gives a token without definition; a value that is not a number gives id 0.
+    /// A token given by definition name and <see cref="Value"/>, as saved search queries send them.
+    /// A value of a number alone gives that id shown as the number; an empty name gives a token
+    /// without definition; a value that is not a number gives id 0.
     /// </summary>
     public Token(string definition, string value)
-        : this(long.TryParse(value, out var id) ? id : 0, definition, value)
+        : this(definition, ParseValue(value))
     {
     }
 
     /// <summary>A token given by definition name and value id.</summary>
     public Token(string definition, long value)
-        : this(value, definition, value.ToString(System.Globalization.CultureInfo.InvariantCulture))
+        : this(definition, (value, false, value.ToString(CultureInfo.InvariantCulture)))
     {
     }
 
-    private Token(long id, string definition, string text)
-        : this(id, string.IsNullOrEmpty(definition) ? null : new TokenDefinition(definition, definition), false, text)
+    private Token(string definition, (long Id, bool IsNegative, string Text) value)
+        : this(value.Id, string.IsNullOrEmpty(definition) ? null : new TokenDefinition(definition, definition), value.IsNegative, value.Text)
     {
+    }
+
+    /// <summary>The <see cref="Value"/> of a token of this id, negation and text.</summary>
+    public static string FormatValue(long id, bool isNegative, string text) =>
+        $"{(isNegative ? "!" : "")}{id.ToString(CultureInfo.InvariantCulture)}:{text}";
+
+    private static (long Id, bool IsNegative, string Text) ParseValue(string value)
+    {
+        value ??= "";
+        var isNegative = value.StartsWith('!');
+        var rest = isNegative ? value[1..] : value;
+        var separator = rest.IndexOf(':');
+        var number = separator < 0 ? rest : rest[..separator];
+        var id = long.TryParse(number, NumberStyles.Integer, CultureInfo.InvariantCulture, out var parsed) ? parsed : 0;
+        return (id, isNegative, separator < 0 ? rest : rest[(separator + 1)..]);
     }
 
     public bool Equals(Token other) =>

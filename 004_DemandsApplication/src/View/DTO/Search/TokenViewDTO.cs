@@ -22,10 +22,13 @@ public class TokenViewDTO : ViewDTO, IToken
 		set => _name = value;
 	}
 
-	/// <summary>The value id as text; Id when not given on its own.</summary>
+	/// <summary>
+	/// The token as a saved search sends it back (<see cref="Token.Value"/>): made from Id, IsNegative
+	/// and Text when Id is given, else as given.
+	/// </summary>
 	public string Value
 	{
-		get => _value ?? Id;
+		get => Id != null ? Token.FormatValue(((IToken)this).Id, IsNegative, Text) : _value;
 		set => _value = value;
 	}
 

@@ -1,4 +1,5 @@
 using Demands.Application.Requests;
+using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Queries.Sections;
 using Demands.Application.View.DTO.Search;
 using Demands.Core.Data.Interfaces;
@@ -17,5 +18,11 @@ public class GetTextTokenQueryViewHandler : QueryHandler<GetSectionTextTokenQuer
     public GetTextTokenQueryViewHandler(ITokenFactory tokenFactory)
     {
         this.tokenFactory = tokenFactory;
+    }
+
+    /// <summary>The text token of the term as typed (the factory's last one); null for an empty term.</summary>
+    protected override object Execute(GetSectionTextTokenQueryViewDTO request)
+    {
+        return tokenFactory.CreateTextTokens(request.Term).LastOrDefault()?.ToViewDTO();
     }
 }

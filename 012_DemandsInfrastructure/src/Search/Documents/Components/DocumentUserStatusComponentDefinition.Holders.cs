@@ -63,7 +63,34 @@ namespace Demands.Infrastructure.Search.Documents.Components
         /// <summary>Members of the approvement slots whose approval has started.</summary>
         private HoldersList GetApprovementStartedHolders(DocumentDetails details)
         {
-            return details.Document.StartedApprovement()
+            return GetApprovementHolders(details, x => x.IsStarted());
+        }
+
+        /// <summary>
+        /// The statuses the section tabs list: on consideration (who must sign now), in work and
+        /// given in work to others, and considered (approvers who decided; those who approved).
+        /// </summary>
+        private IEnumerable<ValueWithHolders<DocumentUserStatus>> GetListStatuses(DocumentDetails details)
+        {
+            var document = details.Document;
+            return new ValueWithHolders<DocumentUserStatus>[]
+            {
+                new() { Value = DocumentUserStatus.UnderConsideration, Holders = document.GetOnSignListHolders().Select(h => h.Id).ToArray() },
+                new() { Value = DocumentUserStatus.InWork, Holders = document.GetInWorkListHolders().Select(h => h.Id).ToArray() },
+                new() { Value = DocumentUserStatus.InWorkDelegated, Holders = document.GetInWorkDelegatedListHolders().Select(h => h.Id).ToArray() },
+                new()
+                {
+                    Value = DocumentUserStatus.Outdated,
+                    Holders = GetApprovementHolders(details, x => x.ApprovementState is ApprovementState.Approved or ApprovementState.Rejected or ApprovementState.Refused)
+                },
+                new() { Value = DocumentUserStatus.OutdatedApproved, Holders = GetApprovementHolders(details, x => x.IsApproved()) }
+            };
+        }
+
+        private static HoldersList GetApprovementHolders(DocumentDetails details, Func<ApprovementSlot, bool> predicate)
+        {
+            return details.Document.Approvement
+                .Where(predicate)
                 .SelectMany(x => x.GetMembers())
                 .Where(x => x != null)
                 .Select(x => x.Id)

@@ -197,7 +197,7 @@ namespace Demands.Infrastructure.Search.Documents.Components
                             ? HoldersList.Any
                             : HoldersList.Empty
                     }
-                }).Enum().KnownEnumValues().SortByNumberValue(Cyriren.SearchEngine.SortDirection.Ascending);
+                }.Concat(GetListStatuses(x))).Enum().KnownEnumValues().SortByNumberValue(Cyriren.SearchEngine.SortDirection.Ascending);
 
             // The DiscussionIsRead token only ever stores true. Users outside the holders get no
             // value, and that absence is what marks them as unread.
