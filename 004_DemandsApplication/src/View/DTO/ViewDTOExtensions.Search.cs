@@ -32,9 +32,8 @@ namespace Demands.Application.View.DTO
         public static OrgToken FromViewDTO(this OrgTokenViewDTO self)
         {
             var definitions = Service<TokenDefinitionProvider>.GetInstance();
-            long.TryParse(self.Value, out var id);
             var definition = self.Name == null ? null : definitions.Get(self.Name) ?? new TokenDefinition(self.Name, self.Definition?.DisplayName);
-            return new OrgToken(id, definition, self.IsNegative, self.Text);
+            return new OrgToken(new Token(self.Name, self.Value).Id, definition, self.IsNegative, self.Text);
         }
 
         /// <summary>The org group component a web client component stands for.</summary>
