@@ -13,12 +13,13 @@ namespace Demands.Core.Converters.Commands;
 
 /// <summary>
 /// The history form of one document command type (<see cref="DTOConverterMark.Default"/>), one
-/// instance per concrete command type. Plain values (strings, numbers, dates, ids, enums, their
+/// instance per concrete command type; the same values make the draft form of a command with no
+/// data form of its own (<see cref="DTOConverterMark.DataDTOConvert"/>). Plain values (strings, numbers, dates, ids, enums, their
 /// nullable and list forms) are kept as they are; an object with a <see cref="Guid"/> id is kept by
 /// its id and found again through the organization's and the document types' lookups, so a kind
 /// with no lookup (slots, attachments, documents) reads back as null. The document, profile,
-/// delegation and history entry are kept beside the command by the history entry; other values are
-/// not kept.
+/// delegation and history entry are kept beside the command by the history entry (by the draft);
+/// other values are not kept.
 /// </summary>
 public class DocumentCommandDTOConverter : IDTOConverter
 {
@@ -41,9 +42,10 @@ public class DocumentCommandDTOConverter : IDTOConverter
 
     private readonly List<PropertyInfo> _properties;
 
-    public DocumentCommandDTOConverter(Type commandType)
+    public DocumentCommandDTOConverter(Type commandType, DTOConverterMark mark = DTOConverterMark.Default)
     {
         Type = commandType;
+        Mark = mark;
         _properties = commandType.GetProperties(BindingFlags.Public | BindingFlags.Instance)
             .Where(x => x.CanRead && x.GetSetMethod(true) != null && x.GetIndexParameters().Length == 0)
             .Where(x => !KeptBeside.Contains(x.Name))
@@ -53,7 +55,7 @@ public class DocumentCommandDTOConverter : IDTOConverter
             .ToList();
     }
 
-    public DTOConverterMark Mark => DTOConverterMark.Default;
+    public DTOConverterMark Mark { get; }
 
     public Type Type { get; }
 

@@ -33,13 +33,21 @@ internal static class ConverterFamilyRegistration
 
     /// <summary>
     /// The history form (<see cref="DTOConverterMark.Default"/>) of every concrete document command:
-    /// one <see cref="DocumentCommandDTOConverter"/> per command type.
+    /// one <see cref="DocumentCommandDTOConverter"/> per command type; a command draft keeps the same
+    /// values (<see cref="DTOConverterMark.DataDTOConvert"/>) unless the command has a data form of
+    /// its own, registered before.
     /// </summary>
     public static void RegisterDocumentCommandConverters(this IServiceCollection self)
     {
+        var ownDataForms = self.Select(x => x.ImplementationInstance).OfType<IDTOConverter>()
+            .Where(x => x.Mark == DTOConverterMark.DataDTOConvert).Select(x => x.Type).ToHashSet();
         foreach (var type in typeof(DocumentCommand).Assembly.GetTypes()
                      .Where(x => x.IsClass && !x.IsAbstract && typeof(DocumentCommand).IsAssignableFrom(x)))
+        {
             self.AddSingleton<IDTOConverter>(new DocumentCommandDTOConverter(type));
+            if (!ownDataForms.Contains(type))
+                self.AddSingleton<IDTOConverter>(new DocumentCommandDTOConverter(type, DTOConverterMark.DataDTOConvert));
+        }
     }
 
     /// <summary>
