@@ -5,7 +5,7 @@ namespace Demands.Tests.Web;
 
 /// <summary>A command kept as a draft on the web before it is sent.</summary>
 [Collection(DemandsAppCollection.Name)]
-public class MobileHistoryAndDraftTests(DemandsApp app)
+public class CommandDraftTests(DemandsApp app)
 {
     [Fact]
     public async Task EditDraft_SavedOnTheWeb_IsTheNextEditForm_UntilItRuns()
