@@ -30,7 +30,7 @@ public class DocumentApprovalTests(DemandsApp app)
     private static readonly ConcurrentDictionary<Guid, TaskCompletionSource> Notices = new();
 
     [Fact]
-    public async Task Memo_SentToApproval_IsPushedToTheChief_AndListedAsSent()
+    public async Task Memo_SentToApproval_IsPushedToTheChief_AndListedForHimAndAsSent()
     {
         await app.StartedAsync();
         var pushes = Channel.CreateUnbounded<JsonElement>();
@@ -55,11 +55,8 @@ public class DocumentApprovalTests(DemandsApp app)
         var author = await Mobile("kuznetsova");
         Assert.Contains(id, await Eventually(() => Tab(author, "Отправленные"), ids => ids.Contains(id)));
         Assert.DoesNotContain(id, await Tab(author, "Черновики"));
-        // The chief's «На рассмотрении» has no status in the index yet: his search finds the memo.
-        var sidorov = await ApplicationClient.SignIn(app, "sidorov");
-        Assert.Contains(id, await Eventually(() => Search(sidorov, "огнетушителей"), ids => ids.Contains(id)));
-
         var chief = await Mobile("sidorov");
+        Assert.Contains(id, await Eventually(() => Tab(chief, "На рассмотрении"), ids => ids.Contains(id)));
         await chief.DocumentDetails.ExecuteCommand((await chief.DocumentDetails.GetDetails(id)).Commands.OfType<AcceptDocumentCommandMobileDTO>().Single());
     }
 
@@ -120,10 +117,6 @@ public class DocumentApprovalTests(DemandsApp app)
         var tab = (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.SelectMany(x => x.Tabs).Single(x => x.Name == name);
         return (await mobile.Sections.SearchDocuments(new ListSearchOptionsMobileDTO { TabId = tab.Id, Count = 100 })).Select(x => x.Id).ToList();
     }
-
-    private static async Task<List<Guid>> Search(ApplicationClient client, string word)
-        => (await client.Post($"{Api}Search", new { tokens = new[] { new { definition = new { name = "Text" }, text = word } }, count = 100 }))
-            .Select(x => (Guid)x["id"]).ToList();
 
     /// <summary>The search index is brought up to date by a background job: the lists catch up soon after a command.</summary>
     private static async Task<List<Guid>> Eventually(Func<Task<List<Guid>>> read, Func<List<Guid>, bool> done)
