@@ -16,8 +16,6 @@ public static class OrganizationExtensions
 
     public static Employee ToEmployee(this Guid id) => Organization.ToEmployee(id);
 
-    public static Employee ToEmployee(this Guid? id) => Organization.ToEmployee(id);
-
     public static Appointment ToAppointment(this Guid id) => Organization.ToAppointment(id);
 
     public static Appointment ToAppointment(this Guid? id) => Organization.ToAppointment(id);

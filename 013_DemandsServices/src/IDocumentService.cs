@@ -26,9 +26,6 @@ public interface IDocumentService
 
     Task<Document> GetBypassCache(Guid documentId);
 
-    /// <summary>Checks the command as its execution would, without executing it.</summary>
-    Task ValidateCommand(DocumentCommand command);
-
     /// <summary>Creates and stores a new document of the type, authored by the profile.</summary>
     Task<Document> CreateNewDocument(DocumentType type, Profile profile, Guid? documentId = null);
 
@@ -44,6 +41,4 @@ public interface IDocumentService
 
     IDocumentAction GetActionFor<TDocumentCommand>(Document document, Profile profile)
         where TDocumentCommand : IDocumentCommand;
-
-    List<IDocumentAction> GetAllActionsFor(Document document, Profile profile);
 }

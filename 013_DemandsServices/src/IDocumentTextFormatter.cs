@@ -5,9 +5,6 @@ namespace Demands.Services;
 /// <summary>Finds document numbers in texts and turns them into links.</summary>
 public interface IDocumentTextFormatter
 {
-    /// <summary>The headers of the documents whose numbers appear in the texts, without repeats.</summary>
-    Task<List<DocumentInfo>> GetLinkedDocuments(IEnumerable<string> sources);
-
     /// <summary>The text with every number of a referenced document wrapped in a link.</summary>
     string FormatLinkedDocuments(string text, IEnumerable<DocumentInfo> documents, Guid currentDocumentId);
 

@@ -7,7 +7,5 @@ public interface IEmailService
 
     Task SendMailAsync(string receiver, string subject, string body);
 
-    Task SendHtmlMailAsync(IEnumerable<string> receivers, string subject, string body);
-
     Task SendHtmlMailAsync(string receiver, string subject, string body);
 }

@@ -11,21 +11,7 @@ public interface IEmployeeService
 
     bool TryGetEmployeeByExternalId(string externalId, out Employee employee);
 
-    List<Employee> GetEmployees(IEnumerable<Guid> employeeIds);
-
-    Employee GetByEmail(string email);
-
     List<Employee> GetAll();
-
-    Employee GetBossByEmployee(Guid employeeId);
-
-    Employee GetBossByOrgUnit(Guid departmentId);
-
-    List<Employee> GetByOrgUnit(Guid departmentId);
-
-    bool IsInVacation(Guid employeeId);
-
-    Employee GetByExternalId(string externalId);
 
     Employee GetByDomainLogin(string domainLogin);
 
@@ -34,8 +20,4 @@ public interface IEmployeeService
     Task RemoveDigitalSignature(Employee employee, EmployeeDigitalSignature signature);
 
     Task SaveFacsimileAsync(Employee employee, Facsimile facsimile);
-
-    Task RemoveFacsimileAsync(Employee employee);
-
-    bool IsRegistered(Employee employee);
 }

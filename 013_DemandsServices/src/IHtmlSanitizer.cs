@@ -6,9 +6,6 @@ public interface IHtmlSanitizer
     /// <summary>The HTML without scripts and other unsafe markup.</summary>
     string Sanitize(string html);
 
-    /// <summary>The text of the HTML, without any markup.</summary>
-    string RemoveHtml(string text);
-
     /// <summary>The text with HTML special characters escaped.</summary>
     string EscapeHtml(string text);
 }

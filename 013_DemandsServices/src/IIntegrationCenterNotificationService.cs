@@ -7,12 +7,4 @@ public interface IIntegrationCenterNotificationService
 {
     /// <summary>Subscribes the employee's notification agent (one installed instance) to his notifications.</summary>
     Task Subscribe(Employee employee, string agentInstanceId, CancellationToken ct);
-
-    Task Unsubscribe(Employee employee, CancellationToken ct);
-
-    Task CloseAllAsync(Employee employee);
-
-    Task CloseByDocumentAsync(Employee employee, Guid documentId);
-
-    Task SendTestMessageAsync(Employee employee);
 }

@@ -12,27 +12,9 @@ public interface IOrgRelationService
 
     IEnumerable<EmployeeOrgUnitRelation> GetEmployeeOrgUnitRelations(Employee employee);
 
-    IEnumerable<OrgRelation<Employee, OrgGroup>> GetEmployeeOrgGroupRelations(Employee employee);
-
     IEnumerable<OrgRelation<Employee, Appointment>> GetEmployeeAppointmentRelations(Appointment appointment);
 
     IEnumerable<OrgRelation<Employee, Appointment>> GetEmployeeAppointmentRelations(Employee employee);
-
-    IEnumerable<OrgRelation<Employee, Employee>> GetPrincipalEmployeesRelations(Employee dependentEmployee);
-
-    IEnumerable<OrgRelation<Employee, Employee>> GetDependentEmployeesRelations(Employee principalEmployee);
-
-    IEnumerable<OrgRelation<Appointment, Appointment>> GetPrincipalAppointmentsRelations(Appointment dependentAppointment);
-
-    IEnumerable<OrgRelation<Appointment, Appointment>> GetDependentAppointmentsRelations(Appointment principalAppointment);
-
-    IEnumerable<OrgRelation<OrgUnit, OrgUnit>> GetPrincipalOrgUnitsRelations(OrgUnit dependentOrgUnit);
-
-    IEnumerable<OrgRelation<OrgUnit, OrgUnit>> GetDependentOrgUnitsRelations(OrgUnit principalOrgUnit);
-
-    IEnumerable<OrgRelation<Appointment, OrgUnit>> GetAppointmentOrgUnitRelations(OrgUnit orgUnit);
-
-    IEnumerable<OrgRelation<Appointment, OrgUnit>> GetAppointmentOrgUnitRelations(Appointment appointment);
 
     IEnumerable<IOrgRelation> GetByTypeId(Guid relationTypeId);
 

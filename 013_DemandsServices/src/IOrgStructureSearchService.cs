@@ -1,4 +1,3 @@
-using Demands.Core.Model;
 using Demands.Core.Model.Organization;
 
 namespace Demands.Services;
@@ -16,10 +15,6 @@ public interface IOrgStructureSearchService
     Task<List<Appointment>> SearchActiveAppointments(string term, Appointment holder);
 
     Task<List<OrgUnit>> SearchOrgUnits(string term, Appointment viewer = null);
-
-    Task<List<Entity>> SearchOrgUnitsOrAppointments(string term, Appointment viewer = null);
-
-    Task<List<Entity>> SearchOrgUnitsOrEmployees(string term, Appointment viewer = null);
 
     Task<List<Employee>> SearchEmployees(string term, Appointment viewer = null);
 }

@@ -10,24 +10,9 @@ public interface IOrgUnitService
 
     bool Contains(Guid id);
 
-    /// <summary>The boss of the org unit; throws when it has none.</summary>
-    Appointment GetRequiredBoss(Guid orgUnitId);
-
     OrgUnit GetOrNull(Guid id);
 
-    IReadOnlyCollection<OrgUnit> GetOrganizations();
-
     OrgUnit GetRoot();
-
-    List<OrgUnit> Get(IEnumerable<Guid> orgUnitsIds);
-
-    List<OrgUnit> GetChildren(Guid orgUnitId);
-
-    List<OrgUnit> GetDescendants(Guid orgUnitId);
-
-    List<OrgUnit> GetAncestors(Guid orgUnitId);
-
-    OrgUnit GetParent(Guid orgUnitId);
 
     List<OrgUnit> GetAll();
 

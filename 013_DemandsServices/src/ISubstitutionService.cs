@@ -8,8 +8,6 @@ public interface ISubstitutionService
 
     Task CreateAsync(Substitution substitution, CancellationToken ct = default);
 
-    Task CreateAsync(IEnumerable<Substitution> substitutions, CancellationToken ct = default);
-
     Task RemoveAsync(IEnumerable<Substitution> substitutions, CancellationToken ct);
 
     /// <summary>Substitutions in force now or later.</summary>

@@ -23,10 +23,4 @@ public static class TaskEx
         ArgumentNullException.ThrowIfNull(func);
         return Task.Run(func).GetAwaiter().GetResult();
     }
-
-    public static void RunSync(Func<Task> func)
-    {
-        ArgumentNullException.ThrowIfNull(func);
-        Task.Run(func).GetAwaiter().GetResult();
-    }
 }

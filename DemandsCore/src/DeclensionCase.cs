@@ -16,7 +16,6 @@ public enum DeclensionCase
     Normative,
 
     // Lower-case spellings used by the declension proposal handler; same values as above.
-    nominative = Nominative,
     genitive = Genitive,
     dative = Dative,
     accusative = Accusative,

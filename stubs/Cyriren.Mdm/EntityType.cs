@@ -11,6 +11,4 @@ public interface IMdmEntityTypeResolver
 {
     /// <summary>Null when the resolver does not know the type.</summary>
     EntityType GetEntityType(Type objectType);
-
-    Type GetObjectType(string entityType);
 }

@@ -30,8 +30,6 @@ public interface IDocumentApiService
 
 	Task<List<DocumentCommandApiDTO>> GetExecutableCommands(Guid documentId);
 
-	Task<DocumentDetailsApiDTO> GetDetails(string documentNumber, bool checkAccess);
-
 	Task ExecuteCommand(DocumentCommandApiDTO apiDTO);
 
 	string ReserveNumber();

@@ -14,5 +14,4 @@ public interface IRequestPipeline
 /// <summary>A pipeline for the requests of one type (and the types derived from it).</summary>
 public interface IRequestPipeline<in TRequest> where TRequest : IRequestDTO
 {
-	Task<object> HandleAsync(TRequest request, RequestHandlerDelegate<object> next, CancellationToken ct);
 }

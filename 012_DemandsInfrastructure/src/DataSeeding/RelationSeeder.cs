@@ -5,9 +5,8 @@ using Microsoft.Extensions.Logging;
 namespace Demands.Infrastructure.DataSeeding;
 
 /// <summary>
-/// Makes sure fixed relations exist in the org structure. Seed loaders add the relations
-/// (<see cref="Add(IOrgRelation)"/>), then <see cref="Seed"/> stores, in one update, those the
-/// structure does not have yet: a relation is there when one with its id, or one of its type between
+/// Makes sure fixed relations exist in the org structure: <see cref="Seed"/> stores, in one update,
+/// those of its seeds the structure does not have yet: a relation is there when one with its id, or one of its type between
 /// the same two objects, exists. Existing relations are neither changed nor removed.
 /// </summary>
 public class RelationSeeder
@@ -21,10 +20,6 @@ public class RelationSeeder
         _orgRelationService = orgRelationService;
         _logger = logger;
     }
-
-    public void Add(IOrgRelation relation) => _seeds.Add(relation);
-
-    public void Add(IEnumerable<IOrgRelation> relations) => _seeds.AddRange(relations);
 
     public async Task Seed(CancellationToken ct)
     {

@@ -6,7 +6,7 @@ namespace Demands.Infrastructure.DataSeeding;
 
 /// <summary>
 /// Makes sure the relation types the program knows by id exist in the org structure. Seed loaders add
-/// the types (<see cref="Add(OrgRelationType)"/>), then <see cref="Seed"/> creates the missing ones; an
+/// the types (<see cref="Add(IEnumerable{OrgRelationType})"/>), then <see cref="Seed"/> creates the missing ones; an
 /// existing type is left as it is (its name and description are not rewritten).
 /// </summary>
 public class RelationTypeSeeder
@@ -20,8 +20,6 @@ public class RelationTypeSeeder
         _orgRelationService = orgRelationService;
         _logger = logger;
     }
-
-    public void Add(OrgRelationType relationType) => _seeds.Add(relationType);
 
     public void Add(IEnumerable<OrgRelationType> relationTypes) => _seeds.AddRange(relationTypes);
 

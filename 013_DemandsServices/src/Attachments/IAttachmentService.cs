@@ -6,8 +6,6 @@ namespace Demands.Services.Attachments;
 /// <summary>Stores and serves attachment files and the files derived from them.</summary>
 public interface IAttachmentService
 {
-    Task<Attachment[]> GetAttachments(IEnumerable<Guid> ids, CancellationToken ct = default);
-
     Task<Attachment> GetAttachment(Guid id, CancellationToken ct = default);
 
     /// <summary>The attachment, or null when no file is stored under the id.</summary>
@@ -16,11 +14,6 @@ public interface IAttachmentService
     Task<AttachmentFile> Upload(string fileName, Stream fileStream, CancellationToken ct = default);
 
     Task<AttachmentFile> Upload(AttachmentFile fileInfo, CancellationToken ct = default);
-
-    /// <summary>A new attachment with the same content under a new id.</summary>
-    Task<Attachment> Copy(Attachment attachment, CancellationToken ct = default);
-
-    Task BanAttachment(Guid attachmentId, CancellationToken ct = default);
 
     /// <summary>The stored file as it is.</summary>
     Task<AttachmentFile> Download(Guid attachmentId, CancellationToken ct);

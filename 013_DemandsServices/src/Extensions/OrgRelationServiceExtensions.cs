@@ -40,10 +40,6 @@ public static class OrgRelationServiceExtensions
     public static List<EmployeeOrgUnitRelation> GetRoleEditorRelations(this IOrgRelationService self, Employee employee) =>
         self.GetEmployeeOrgUnitRelations(employee).Where(x => x.Type?.Id == OrgRelationTypeProvider.RoleEditorTypeId).ToList();
 
-    /// <summary>The org units the employee coordinates.</summary>
-    public static List<CoordinatorRelation> GetCoordinatorRelations(this IOrgRelationService self, Employee employee) =>
-        self.GetEmployeeOrgUnitRelations(employee).OfType<CoordinatorRelation>().ToList();
-
     private static bool IsActual(AssistanceRelation relation) =>
         relation.Appointment is { IsActive: true } && relation.Assistant is { IsFired: false };
 }

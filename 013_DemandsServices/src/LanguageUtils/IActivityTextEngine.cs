@@ -1,15 +1,10 @@
 using Demands.Core.Model.Organization;
-using Demands.Core.Model.Profiles;
 
 namespace Demands.Services.LanguageUtils;
 
 /// <summary>Fills the templates of history, print and notification texts with the people they name.</summary>
 public interface IActivityTextEngine
 {
-    string ProcessHistoryTemplate(string template, Employee realAuthor, Employee author, Employee receiver);
-
-    string ProcessHistoryTemplate(string template, Profile authorProfile, Employee receiver);
-
     string ProcessPrintTemplate(string template, Employee employee);
 
     /// <summary>The template with its placeholders replaced by the actors.</summary>

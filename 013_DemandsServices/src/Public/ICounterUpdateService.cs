@@ -16,10 +16,6 @@ public interface ICounterUpdateService
 
     void OnAfterUpdateDocument(DocumentDataDTO document);
 
-    void OnDiscussionChanged(Guid documentId, IEnumerable<DiscussionMessageInfoDataDTO> beforeUpdate, IEnumerable<DiscussionMessageInfoDataDTO> afterUpdate);
-
-    void OnTagsChanged(Guid documentId, IEnumerable<TagDataDTO> beforeUpdate, IEnumerable<TagDataDTO> afterUpdate);
-
     void OnNewProfileHistoryItem(ProfileHistoryItem historyItem);
 
     void OnReadProfileHistoryItems(Employee receiverEmployee, IEnumerable<Guid> itemIds);

@@ -29,8 +29,6 @@ public class DocumentTypeActionListBuilder
         return this;
     }
 
-    public IReadOnlyList<IDocumentAction> Actions => _actions;
-
     /// <summary>Forgets what was added, for building the type again.</summary>
     public void Clear() => _actions.Clear();
 

@@ -24,14 +24,6 @@ public class AttachmentFile : IAttachment, IAsyncDisposable
         FileStream = fileStream;
     }
 
-    public AttachmentFile(string fileName, byte[] content) : this(fileName, new MemoryStream(content))
-    {
-    }
-
-    public AttachmentFile(Guid id, string fileName, byte[] content) : this(id, fileName, new MemoryStream(content))
-    {
-    }
-
     public Guid Id { get; set; }
 
     public string FileName { get; set; }

@@ -30,7 +30,4 @@ public class DocumentDetails
     public List<DocumentAccessHistoryItem> AccessHistory { get; set; } = new();
 
     public List<DocumentNotificationSettings> NotificationSettings { get; set; } = new();
-
-    /// <summary>Files with the results of the work on the document; null while there are none.</summary>
-    public List<Attachment> Results { get; set; }
 }

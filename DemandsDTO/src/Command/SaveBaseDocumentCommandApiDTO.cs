@@ -5,5 +5,4 @@ namespace Demands.DTO.Command;
 /// </summary>
 public abstract class SaveBaseDocumentCommandApiDTO : DocumentCommandApiDTO
 {
-    public string Comment { get; set; }
 }

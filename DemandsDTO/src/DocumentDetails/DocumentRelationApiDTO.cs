@@ -1,5 +1,3 @@
-using Demands.Core.Model;
-
 namespace Demands.DTO.DocumentDetails;
 
 /// <summary>
@@ -7,9 +5,4 @@ namespace Demands.DTO.DocumentDetails;
 /// </summary>
 public class DocumentRelationApiDTO : ApiDTO
 {
-    public Guid Id { get; set; }
-
-    public DocumentInfoApiDTO Source { get; set; }
-
-    public DocumentRelationType Type { get; set; }
 }

@@ -1,5 +1,3 @@
-using Demands.DTO.Employee;
-
 namespace Demands.DTO.DocumentDetails;
 
 /// <summary>
@@ -7,13 +5,4 @@ namespace Demands.DTO.DocumentDetails;
 /// </summary>
 public class ScratchListApiDTO : ApiDTO
 {
-    public Guid Id { get; set; }
-
-    public EmployeeApiDTO Author { get; set; }
-
-    public DateTime CreateTime { get; set; }
-
-    public DateTime? PublishTime { get; set; }
-
-    public List<ScratchApiDTO> Scratches { get; set; } = new();
 }

@@ -1,5 +1,3 @@
-using Demands.Core.Model.Profiles;
-
 namespace Demands.DTO.Employee;
 
 /// <summary>
@@ -7,10 +5,6 @@ namespace Demands.DTO.Employee;
 /// </summary>
 public class ProfileApiDTO : ApiDTO
 {
-    public Guid Id { get; set; }
-
-    public ProfileType Type { get; set; }
-
     public EmployeeApiDTO RealEmployee { get; set; }
 
     public AppointmentApiDTO Appointment { get; set; }

@@ -16,7 +16,5 @@ public class AcquaintanceSlotApiDTO : ApiDTO
 
     public AcquaintanceState AcquaintanceState { get; set; }
 
-    public DateTime? Deadline { get; set; }
-
     public SignatureApiDTO Signature { get; set; }
 }

@@ -16,7 +16,5 @@ public class PreapprovementSlotApiDTO : ApiDTO
 
     public DateTime? StartDate { get; set; }
 
-    public DateTime? Deadline { get; set; }
-
     public SignatureApiDTO Signature { get; set; }
 }

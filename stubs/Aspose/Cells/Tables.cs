@@ -4,8 +4,7 @@ namespace Aspose.Cells.Tables;
 public enum TableStyleType
 {
     None,
-    TableStyleMedium2,
-    Custom
+    TableStyleMedium2
 }
 
 public class ListObject

@@ -8,8 +8,6 @@ namespace Aspose.Email;
 
 public enum HtmlFormatOptions
 {
-    None,
-    WriteHeader,
     RenderCalendarEvent
 }
 

@@ -90,8 +90,7 @@ public enum HorizontalAlignment
     None,
     Left,
     Center,
-    Right,
-    Justify
+    Right
 }
 
 public enum VerticalAlignment
@@ -109,21 +108,16 @@ public enum SaveFormat
 
 public enum PdfFormat
 {
-    PDF_A_1A,
-    PDF_A_1B
+    PDF_A_1A
 }
 
 public enum ConvertErrorAction
 {
-    Delete,
-    None
+    Delete
 }
 
 public enum CryptoAlgorithm
 {
-    RC4x40,
-    RC4x128,
-    AESx128,
     AESx256
 }
 

@@ -5,7 +5,6 @@ namespace Aspose.Words.Markup;
 
 public enum SdtType
 {
-    None,
     RichText,
     PlainText,
     Date,
@@ -42,8 +41,6 @@ public class StructuredDocumentTag : CompositeNode
     }
 
     public string Title => Properties?.Element(W + "alias")?.Attribute(W + "val")?.Value ?? string.Empty;
-
-    public string Tag => Properties?.Element(W + "tag")?.Attribute(W + "val")?.Value ?? string.Empty;
 
     /// <summary>A control that names no kind is rich text, as Word reads it.</summary>
     public SdtType SdtType

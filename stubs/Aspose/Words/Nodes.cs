@@ -126,9 +126,6 @@ public class NodeCollection : IEnumerable<Node>
         _nodes = nodes.ToList();
     }
 
-    public int Count => _nodes.Count;
-    public Node this[int index] => _nodes[index];
-    public int IndexOf(Node node) => _nodes.IndexOf(node);
     public IEnumerator<Node> GetEnumerator() => _nodes.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 }
@@ -155,8 +152,6 @@ public class Paragraph : CompositeNode
     public override NodeType NodeType => NodeType.Paragraph;
 
     public RunCollection Runs => new(this);
-
-    internal string Text => string.Concat(Element.Descendants(W + "r").Select(x => new Run(Document, x).Text));
 }
 
 public class RunCollection : IEnumerable<Run>
@@ -170,7 +165,6 @@ public class RunCollection : IEnumerable<Run>
 
     private List<Run> Items => _paragraph.Element.Elements(Node.W + "r").Select(x => new Run(_paragraph.Document, x)).ToList();
 
-    public int Count => Items.Count;
     public Run this[int index] => Items[index];
 
     public void Add(Run run) => _paragraph.AppendChild(run);

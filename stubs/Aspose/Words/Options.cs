@@ -39,18 +39,14 @@ namespace Aspose.Words.Layout
     {
         Auto,
         Black,
-        Pink,
-        Red,
-        Blue
+        Pink
     }
 
     public enum RevisionTextEffect
     {
-        None,
         Color,
         StrikeThrough,
-        Underline,
-        Bold
+        Underline
     }
 
     public class RevisionOptions
@@ -73,7 +69,6 @@ namespace Aspose.Words.Comparing
 {
     public enum Granularity
     {
-        WordLevel,
         CharLevel
     }
 

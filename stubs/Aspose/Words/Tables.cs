@@ -53,7 +53,6 @@ public class RowCollection : IEnumerable<Row>
         _rows = rows.ToList();
     }
 
-    public int Count => _rows.Count;
     public Row this[int index] => _rows[index];
     public IEnumerator<Row> GetEnumerator() => _rows.GetEnumerator();
     System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
@@ -68,7 +67,6 @@ public class CellCollection : IEnumerable<Cell>
         _cells = cells.ToList();
     }
 
-    public int Count => _cells.Count;
     public Cell this[int index] => _cells[index];
     public int IndexOf(Cell cell) => _cells.IndexOf(cell);
     public IEnumerator<Cell> GetEnumerator() => _cells.GetEnumerator();

@@ -11,5 +11,4 @@ public interface ITools
 
 public interface IConverter
 {
-    byte[] Convert(IDocument document);
 }

@@ -8,6 +8,4 @@ namespace OrgStructure.Model;
 public interface IOrgEntity
 {
     Guid Id { get; }
-
-    Organization Organization { get; }
 }

@@ -66,11 +66,6 @@ public class Person : IOrgEntity
         get { lock (_sync) return Proxies.ToList(); }
     }
 
-    public IReadOnlyList<Procuration> GranterProcurations
-    {
-        get { lock (_sync) return Grants.ToList(); }
-    }
-
     public IReadOnlyList<DigitalSignature> DigitalSignatures
     {
         get { lock (_sync) return Signatures.ToList(); }

@@ -7,6 +7,4 @@ namespace Solo.Butler.Options;
 public class ButlerServiceAccountCredentials
 {
     public string ClientId { get; set; }
-
-    public string ClientSecret { get; set; }
 }

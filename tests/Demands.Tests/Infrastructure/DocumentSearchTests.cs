@@ -31,7 +31,8 @@ public class DocumentSearchTests(DemandsApp app)
 
         var archive = Demand(SidorovId, "Передача дел в архив", "Опись дел за 2025 год");
         var purchase = Demand(SidorovId, "Закупка канцтоваров", "Бумага и папки");
-        await searchEngine.Upsert([new DocumentDetails(archive), new DocumentDetails(purchase)]);
+        await searchEngine.Update(new DocumentDetails(archive));
+        await searchEngine.Update(new DocumentDetails(purchase));
         try
         {
             await Search(archive, purchase);
@@ -39,8 +40,8 @@ public class DocumentSearchTests(DemandsApp app)
         finally
         {
             // The index is shared by the whole program: other tests' searches must not see these.
-            await searchEngine.Delete(archive.Id);
-            await searchEngine.Delete(purchase.Id);
+            await Unindex(archive);
+            await Unindex(purchase);
         }
     }
 
@@ -50,7 +51,7 @@ public class DocumentSearchTests(DemandsApp app)
         await app.StartedAsync();
         var searchEngine = app.Services.GetRequiredService<ISearchEngine>();
         var reconciliation = Demand(SidorovId, "Акт сверки с поставщиком", null);
-        await searchEngine.Upsert([new DocumentDetails(reconciliation)]);
+        await searchEngine.Update(new DocumentDetails(reconciliation));
         try
         {
             async Task<List<Guid>> Search(string login)
@@ -72,7 +73,7 @@ public class DocumentSearchTests(DemandsApp app)
         }
         finally
         {
-            await searchEngine.Delete(reconciliation.Id);
+            await Unindex(reconciliation);
         }
     }
 
@@ -106,6 +107,13 @@ public class DocumentSearchTests(DemandsApp app)
         Assert.Single(await Find(SidorovId, "канцтоваров"));
     }
 
+    /// <summary>An archived document leaves the index.</summary>
+    private Task Unindex(Document document)
+    {
+        document.State = DocumentState.Archived;
+        return app.Services.GetRequiredService<ISearchEngine>().Update(new DocumentDetails(document));
+    }
+
     private IEnumerable<Guid> Holders(Guid employeeId)
     {
         var employee = app.Services.GetRequiredService<IEmployeeService>().GetEmployee(employeeId);
@@ -119,7 +127,7 @@ public class DocumentSearchTests(DemandsApp app)
         var document = type.CreateEmptyDocument();
         document.Id = Guid.NewGuid();
         document.Type = type;
-        document.Number = new DocumentNumber(DateTime.Today, Random.Shared.Next(1, 100000));
+        document.Number = new DocumentNumber(DateTime.Today.ToString("yyMM"), Random.Shared.Next(1, 100000));
         document.Title = title;
         document.Text = text;
         document.State = DocumentState.Active;

@@ -52,9 +52,9 @@ public class EdocXmlExportTests(DemandsApp app)
         await using var stream = await exporter.ExportAsync(new EdocXmlExportRequest
         {
             Document = document,
-            DocumentFile = new AttachmentFile("order.pdf", new byte[1234]),
-            ProofFileByProcuration = new Dictionary<Procuration, AttachmentFile> { [ratification.Procuration] = new("proof.xml", new byte[10]) },
-            SignatureFileBySignature = new Dictionary<DigitalSignature, AttachmentFile> { [ratification.Digital] = new("order.pdf.sig", new byte[3]) }
+            DocumentFile = new AttachmentFile("order.pdf", new MemoryStream(new byte[1234])),
+            ProofFileByProcuration = new Dictionary<Procuration, AttachmentFile> { [ratification.Procuration] = new("proof.xml", new MemoryStream(new byte[10])) },
+            SignatureFileBySignature = new Dictionary<DigitalSignature, AttachmentFile> { [ratification.Digital] = new("order.pdf.sig", new MemoryStream(new byte[3])) }
         }, CancellationToken.None);
 
         var content = XDocument.Load(stream).Root!.Element("content")!;
@@ -81,7 +81,7 @@ public class EdocXmlExportTests(DemandsApp app)
     private static EdocXmlExportRequest Request(Document document) => new()
     {
         Document = document,
-        DocumentFile = new AttachmentFile("order.pdf", new byte[1234]),
+        DocumentFile = new AttachmentFile("order.pdf", new MemoryStream(new byte[1234])),
         ProofFileByProcuration = new Dictionary<Procuration, AttachmentFile>(),
         SignatureFileBySignature = new Dictionary<DigitalSignature, AttachmentFile>()
     };
@@ -92,7 +92,7 @@ public class EdocXmlExportTests(DemandsApp app)
         var document = type.CreateEmptyDocument();
         document.Id = Guid.NewGuid();
         document.Type = type;
-        document.Number = new DocumentNumber(new DateTime(2026, 12, 1), 42);
+        document.Number = new DocumentNumber("2612", 42);
         document.Title = title;
         document.State = DocumentState.Draft;
         document.AuthorProfile = Profile(services, authorId);

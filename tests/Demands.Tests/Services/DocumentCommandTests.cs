@@ -83,44 +83,23 @@ public class DocumentCommandTests(DemandsApp app)
     }
 
     [Fact]
-    public async Task ValidateCommand_ChecksTheCommandAndWhoSendsIt_WithoutRunningIt()
+    public async Task Sending_NeedsATitle_AndIsTheAuthorsOnly()
     {
-        await app.StartedAsync();
-        var draft = await ServiceContext.As(app, Kuznetsova, async services =>
-        {
-            var type = services.GetRequiredService<IDocumentTypeProvider>().GetType(DemandTypeFactory.DocumentTypeId);
-            var draft = type.SafeCreateDraft(services.GetRequiredService<IUserService>().User.Profile);
-            var error = await Assert.ThrowsAsync<ValidationException>(() => Validate<SendToApprovementDocumentCommand>(services, draft));
-            Assert.Contains("заголовок", error.Message);
+        var id = await CreateDraft();
 
-            draft.Title = "Подготовить архив";
-            draft.AddReceiverApprovementSlot(AppointmentOf(SmirnovAppointment));
-            await Validate<SendToApprovementDocumentCommand>(services, draft);
-            return draft;
-        });
-
-        // Only the author sends his draft.
-        var refused = await Assert.ThrowsAsync<ValidationException>(() =>
-            ServiceContext.As(app, Sidorov, async services => { await Validate<SendToApprovementDocumentCommand>(services, draft); return 0; }));
+        var error = await Assert.ThrowsAsync<ValidationException>(() => Run<SendToApprovementDocumentCommand>(Kuznetsova, id));
+        Assert.Contains("заголовок", error.Message);
+        var refused = await Assert.ThrowsAsync<ValidationException>(() => Run<SendToApprovementDocumentCommand>(Sidorov, id));
         Assert.Contains("недоступно", refused.Message);
-        Assert.Equal(DocumentState.Draft, draft.State);
-        Assert.Null(draft.Number);
-    }
 
-    private static Task Validate<TCommand>(IServiceProvider services, Document document) where TCommand : Demands.Core.Model.Commands.DocumentCommand, new() =>
-        services.GetRequiredService<IDocumentService>().ValidateCommand(new TCommand { Document = document });
+        var document = await Get(id);
+        Assert.Equal(DocumentState.Draft, document.State);
+    }
 
     /// <summary>kuznetsova writes a demand to smirnov and sends it: her chief sidorov approves first.</summary>
     private async Task<Guid> CreateAndSend()
     {
-        await app.StartedAsync();
-        var id = await ServiceContext.As(app, Kuznetsova, async services =>
-        {
-            var type = services.GetRequiredService<IDocumentTypeProvider>().GetType(DemandTypeFactory.DocumentTypeId);
-            var documents = services.GetRequiredService<IDocumentService>();
-            var draft = await documents.CreateNewDocument(type, services.GetRequiredService<IUserService>().User.Profile);
-            return draft.Id;
-        });
+        var id = await CreateDraft();
 
         await Run<EditDocumentCommand>(Kuznetsova, id, c =>
         {
@@ -136,6 +115,18 @@ public class DocumentCommandTests(DemandsApp app)
         Assert.Equal(ApprovementState.Waiting, chiefSlot.ApprovementState);
         Assert.Equal(ApprovementState.None, document.GetReceiverApprovementSlots().Single().ApprovementState);
         return id;
+    }
+
+    private async Task<Guid> CreateDraft()
+    {
+        await app.StartedAsync();
+        return await ServiceContext.As(app, Kuznetsova, async services =>
+        {
+            var type = services.GetRequiredService<IDocumentTypeProvider>().GetType(DemandTypeFactory.DocumentTypeId);
+            var documents = services.GetRequiredService<IDocumentService>();
+            var draft = await documents.CreateNewDocument(type, services.GetRequiredService<IUserService>().User.Profile);
+            return draft.Id;
+        });
     }
 
     private Demands.Core.Model.Organization.Appointment AppointmentOf(Guid id) =>

@@ -13,14 +13,11 @@ namespace Demands.Tests.Services;
 public class OrgStructureTests(DemandsApp app)
 {
     private static readonly Guid Root = Guid.Parse("0a000000-0000-4000-8000-000000000001");
-    private static readonly Guid Directorate = Guid.Parse("0a000000-0000-4000-8000-000000000002");
     private static readonly Guid Department = Guid.Parse("0a000000-0000-4000-8000-000000000003");
-    private static readonly Guid Archive = Guid.Parse("0a000000-0000-4000-8000-000000000004");
     private static readonly Guid Ivanov = Guid.Parse("0a000000-0000-4000-8000-0000000000c9");
     private static readonly Guid Petrova = Guid.Parse("0a000000-0000-4000-8000-0000000000ca");
     private static readonly Guid Sidorov = Guid.Parse("0a000000-0000-4000-8000-0000000000cb");
     private static readonly Guid Kuznetsova = Guid.Parse("0a000000-0000-4000-8000-0000000000cc");
-    private static readonly Guid Smirnov = Guid.Parse("0a000000-0000-4000-8000-0000000000cd");
 
     [Fact]
     public async Task OrgUnits_FormTheTreeOfTheFile()
@@ -29,11 +26,7 @@ public class OrgStructureTests(DemandsApp app)
         var orgUnits = app.Services.GetRequiredService<IOrgUnitService>();
 
         Assert.Equal(Root, orgUnits.GetRoot().Id);
-        Assert.Null(orgUnits.GetParent(Root));
         Assert.Equal(Root, orgUnits.GetOrganization("7700000001").Id);
-        Assert.Equal([Department, Directorate, Root], orgUnits.GetAncestors(Archive).Select(x => x.Id));
-        Assert.Equal([Directorate, Department, Archive], orgUnits.GetDescendants(Root).Select(x => x.Id).Order());
-        Assert.Equal(Sidorov, orgUnits.GetRequiredBoss(Department).Employee.Id);
     }
 
     [Fact]
@@ -45,14 +38,9 @@ public class OrgStructureTests(DemandsApp app)
 
         var kuznetsova = employees.GetEmployee(Kuznetsova);
         Assert.Equal(Department, kuznetsova.MainAppointment.OrgUnit.Id);
-        Assert.Equal(Sidorov, employees.GetBossByEmployee(Kuznetsova).Id);
         Assert.Equal([Sidorov, Petrova, Ivanov],
             appointments.GetSupervisors(kuznetsova.MainAppointment.Id).Select(x => x.Employee.Id));
 
-        // A department counts the people of the units under it.
-        Assert.Equal([Sidorov, Kuznetsova, Smirnov], employees.GetByOrgUnit(Department).Select(x => x.Id).Order());
         Assert.Equal([Ivanov, Petrova], appointments.GetTopManagement().Select(x => x.Employee.Id).Order());
-        // Every lookup gives the one employee of the view.
-        Assert.Same(kuznetsova, employees.GetByEmail("kuznetsova@example.org"));
     }
 }

@@ -1,6 +1,5 @@
 using Demands.Application.View.DTO.Command;
 using Demands.Application.View.DTO.Queries;
-using Demands.Application.View.DTO.User;
 
 namespace Demands.Application.Public.View;
 
@@ -9,8 +8,6 @@ public interface IUserViewService
 {
 	/// <summary>"full" or "readonly" for impersonators; null otherwise.</summary>
 	string GetImpersonationMode();
-
-	Task<UserViewDTO> Get(CancellationToken ct);
 
 	Task<object> ExecuteQuery(QueryViewDTO dto, CancellationToken ct);
 

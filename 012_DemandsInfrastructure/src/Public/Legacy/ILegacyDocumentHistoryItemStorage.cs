@@ -1,5 +1,3 @@
-using Demands.Core.Data.DTO;
-
 namespace Demands.Infrastructure.Public.Legacy;
 
 /// <summary>
@@ -7,9 +5,4 @@ namespace Demands.Infrastructure.Public.Legacy;
 /// </summary>
 public interface ILegacyDocumentHistoryItemStorage
 {
-    /// <summary>Replaces the stored command JSON of the item.</summary>
-    void UpdateCommandJson(DocumentHistoryItemDataDTO item);
-
-    /// <summary>Deletes the document's history items of the old control commands.</summary>
-    void DeleteOldItems(Guid documentId);
 }

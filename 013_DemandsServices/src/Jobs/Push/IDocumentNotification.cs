@@ -1,9 +1,6 @@
-using Demands.Core.Model.Documents;
-
 namespace Demands.Services.Jobs.Push;
 
 /// <summary>A notification about one document.</summary>
 public interface IDocumentNotification
 {
-    Document Document { get; }
 }

@@ -63,17 +63,6 @@ public class DeclensionService(IDeclensionEngine engine, DeclensionCache cache, 
         return !string.IsNullOrEmpty(corrected) ? corrected : ShortName(shortName, declensionCase, employee.Gender);
     }
 
-    public string FullName(Employee employee, DeclensionCase declensionCase)
-    {
-        if (employee == null)
-            return null;
-        var fullName = employee.GetFullName();
-        if (declensionCase == DeclensionCase.Nominative)
-            return fullName;
-        var corrected = cache.GetDeclension(fullName, declensionCase, TextType.Person);
-        return !string.IsNullOrEmpty(corrected) ? corrected : Person(fullName, declensionCase, employee.Gender);
-    }
-
     public List<DeclensionCorrectionDataDTO> GetAllCacheRecords(TextType textType) => cache.GetAllCacheRecords(textType);
 
     /// <summary>

@@ -17,9 +17,6 @@ public interface IDeclensionService
     /// <summary>"Иванова И.И." for the genitive: the last name declined, the initials kept.</summary>
     string LastNameWithInitials(Employee employee, DeclensionCase declensionCase);
 
-    /// <summary>"Иванова Ивана Ивановича" for the genitive.</summary>
-    string FullName(Employee employee, DeclensionCase declensionCase);
-
     /// <summary>The stored corrections of the text type.</summary>
     List<DeclensionCorrectionDataDTO> GetAllCacheRecords(TextType textType);
 }

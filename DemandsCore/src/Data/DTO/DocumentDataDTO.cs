@@ -26,9 +26,6 @@ public class DocumentDataDTO : EntityDataDTO
     public Guid AuthorProfileRealEmployeeId { get; set; }
     public Guid AuthorProfileAppointmentId { get; set; }
     public DocumentInfoDataDTO Request { get; set; }
-    public List<DocumentInfoDataDTO> References { get; set; } = new();
-    /// <summary>The document created from this one, if any.</summary>
-    public Guid? ChildDocumentId { get; set; }
     /// <summary>Custom fields by key, each value in the data form its field converter gives.</summary>
     public Dictionary<string, string> CustomFields { get; set; } = new();
     /// <summary>Patch group id to the date (yyyy.MM.dd) of the last migration patch applied.</summary>

@@ -7,7 +7,6 @@ public class DocumentDiffSnapshotDataDTO : EntityDataDTO
 {
     public DateTime Time { get; set; }
     public int Version { get; set; }
-    public string Title { get; set; }
     public string Text { get; set; }
     public DateTime? Deadline { get; set; }
     public List<AttachmentDataDTO> Attachments { get; set; } = new();

@@ -14,8 +14,6 @@ public interface IDocumentDataService
     /// <summary>The document with this number, unless marked for deletion; null when not found.</summary>
     Task<DocumentDataDTO> GetByNumber(string documentNumber);
     Task<Guid?> GetIdByNumber(string documentNumber);
-    /// <summary>The registered document answering the given outgoing reference; null when none.</summary>
-    Task<DocumentInfoDataDTO> GetCorrespondence(string referenceNumber, DateTime referenceDate);
     Task<List<DocumentInfoDataDTO>> GetInfosByNumbers(IEnumerable<string> documentNumbers);
     /// <summary>The document as stored in the snapshot with this id.</summary>
     Task<DocumentDataDTO> GetSnapshot(Guid snapshotId);

@@ -8,5 +8,4 @@ public interface IProfileHistoryDataService
     Task<List<ProfileHistoryItemDataDTO>> Search(Guid employeeId, bool unreadOnly, int? skip = null, int? count = null, CancellationToken ct = default);
     /// <summary>Ids of the unread feed items of the employee, of one document when given.</summary>
     Task<List<Guid>> GetUnreadIds(Guid receiverEmployeeId, Guid? documentId = null);
-    Task<int> CountOfUnread(Guid employeeId);
 }

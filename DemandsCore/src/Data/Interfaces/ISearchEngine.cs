@@ -22,8 +22,5 @@ public interface ISearchEngine
     Task<List<TokenGroup>> GetSuggestedTokens(IEnumerable<Guid> holderScope, IEnumerable<IToken> filterTokens, IEnumerable<TokenDefinition> definitions, int perGroupCount, CancellationToken ct = default);
     Task<List<DocumentListItem>> SearchDocuments(SearchOptions options, CancellationToken ct = default);
     Task<List<DocumentListItem>> GetDocumentsWithTasks(SearchOptions options, CancellationToken ct = default);
-    /// <summary>Adds or replaces the documents in the index.</summary>
-    Task Upsert(IEnumerable<DocumentDetails> documents);
     Task Update(DocumentDetails details);
-    Task Delete(Guid documentId);
 }

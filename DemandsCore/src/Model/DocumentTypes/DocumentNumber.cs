@@ -35,11 +35,6 @@ public sealed class DocumentNumber : IEquatable<DocumentNumber>
     /// <summary>The number as written, leading zeros of the sequence included.</summary>
     private readonly string _text;
 
-    /// <summary>Builds a number of the given date's year and month: 14 December 2024, 345 gives "2412.345".</summary>
-    public DocumentNumber(DateTime date, int value) : this(date.ToString("yyMM"), value)
-    {
-    }
-
     /// <summary>Year and month part, before the dot.</summary>
     public string Prefix { get; }
 
@@ -55,12 +50,6 @@ public sealed class DocumentNumber : IEquatable<DocumentNumber>
             throw new FormatException($"'{text}' is not a document number");
         var dot = text.IndexOf('.');
         return new DocumentNumber(text, text[..dot], int.Parse(text[(dot + 1)..]));
-    }
-
-    public static bool TryParseExact(string text, out DocumentNumber number)
-    {
-        number = !string.IsNullOrEmpty(text) && ExactRegex.IsMatch(text) ? ParseExact(text) : null;
-        return number != null;
     }
 
     /// <summary>All document numbers found in the text, in order of appearance.</summary>

@@ -14,8 +14,4 @@ public class DocumentTypePartProvider
     }
 
     public IReadOnlyCollection<Type> PartTypes => _partTypes;
-
-    /// <summary>Part types that implement or derive from the given contract type.</summary>
-    public IEnumerable<Type> GetPartTypes(Type contractType)
-        => _partTypes.Where(contractType.IsAssignableFrom);
 }

@@ -13,8 +13,6 @@ public class DocumentDiffSnapshot
 
     public DateTime Time { get; set; }
 
-    public string Title { get; set; }
-
     public string Text { get; set; }
 
     public DateTime? Deadline { get; set; }

@@ -68,7 +68,6 @@ public static class FileTypeExtensions
     public static bool IsPdfDocument(this Attachment self) => self.FileName.IsPdfDocument();
     public static bool IsImage(this Attachment self) => self.FileName.IsImage();
     public static bool IsEmail(this Attachment self) => self.FileName.IsEmail();
-    public static bool IsExcelDocument(this Attachment self) => self.FileName.IsExcelDocument();
 
     /// <summary>
     /// A file is a PDF when its name says so or when its content starts with the PDF signature, as

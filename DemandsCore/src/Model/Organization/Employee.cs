@@ -51,9 +51,6 @@ public class Employee : Entity, IPerson
         }
     }
 
-    /// <summary>Appointments in force today.</summary>
-    public IReadOnlyList<Appointment> ActiveAppointments => Appointments.Where(x => x.IsActive).ToList();
-
     /// <summary>
     /// The person left the organisation (as the org structure says). A person may also be not
     /// fired and hold no appointment.

@@ -5,9 +5,7 @@ namespace Demands.Core.Model.Organization;
 /// </summary>
 public interface IPerson
 {
-    string FirstName { get; }
     string MiddleName { get; }
-    string LastName { get; }
 
     /// <summary>"Last First Middle", empty parts skipped.</summary>
     string GetFullName();

@@ -1,5 +1,3 @@
-using Demands.Common;
-
 namespace Demands.Core.Model.Organization;
 
 /// <summary>
@@ -42,12 +40,6 @@ public class Substitution
 
     /// <summary>The substitute may see documents with a security classification.</summary>
     public bool CanAccessSecurityClassificationDocuments { get; set; }
-
-    /// <summary>The given day lies within the substitution period.</summary>
-    public bool IsActiveOn(DateTime date) => From.Date <= date.Date && date.Date <= To.Date;
-
-    /// <summary>In force today.</summary>
-    public bool IsActive => IsActiveOn(SystemTime.Today);
 
     public override string ToString()
         => $"{Substitute?.GetLastNameWithInitials()} -> {Appointment?.Employee?.GetLastNameWithInitials()} ({Appointment?.PostName}) {From:dd.MM.yyyy}-{To:dd.MM.yyyy} [{Id}]";

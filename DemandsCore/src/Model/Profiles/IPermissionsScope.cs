@@ -5,5 +5,4 @@ namespace Demands.Core.Model.Profiles;
 /// </summary>
 public interface IPermissionsScope : IReadOnlyCollection<Guid>
 {
-    bool Contains(Guid id);
 }

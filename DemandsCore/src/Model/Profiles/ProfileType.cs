@@ -18,7 +18,6 @@ public enum ProfileType
     Personal = 0,
     User = Personal,
     Employee = Personal,
-    RealEmployee = Personal,
     Real = Personal,
     Default = Personal,
     Gov = Personal,

@@ -13,8 +13,6 @@ public class AcquaintanceSlot : SignatureSlot
     /// <summary>The approval slot from which the document was sent for acquaintance; null when sent otherwise.</summary>
     public ApprovementSlot ParentSlot { get; set; }
 
-    public DateTime? Deadline { get; set; }
-
     /// <summary>The sender's comment to the reader.</summary>
     public string Comment { get; set; }
 

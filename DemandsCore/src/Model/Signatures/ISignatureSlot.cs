@@ -5,8 +5,4 @@ namespace Demands.Core.Model.Signatures;
 /// </summary>
 public interface ISignatureSlot
 {
-    Guid Id { get; }
-
-    /// <summary>Null until the slot is signed (or rejected, which is also recorded as a signature).</summary>
-    Signature Signature { get; }
 }

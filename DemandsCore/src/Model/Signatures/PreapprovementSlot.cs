@@ -16,11 +16,6 @@ public class PreapprovementSlot : SignatureSlot
 
     public DateTime? StartDate { get; set; }
 
-    public DateTime? Deadline { get; set; }
-
     /// <summary>The approver's comment to the pre-approver.</summary>
     public string Comment { get; set; }
-
-    public IEnumerable<PreapprovementSlot> GetChildren() =>
-        ApprovementSlot == null ? Enumerable.Empty<PreapprovementSlot>() : ApprovementSlot.Preapprovement.Where(x => x.Parent == this);
 }

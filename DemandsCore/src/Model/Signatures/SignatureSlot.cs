@@ -15,9 +15,6 @@ public abstract class SignatureSlot : ISignatureSlot
     public static class Purposes
     {
         public const string ReceiverApproving = "ReceiverApproving";
-        public const string InnerEmployeeApproving = "InnerEmployeeApproving";
-        public const string Registration = "Registration";
-        public const string WetSignatureRatificationCollection = "WetSignatureRatificationCollection";
     }
 
     protected SignatureSlot()

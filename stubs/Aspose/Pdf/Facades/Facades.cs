@@ -8,7 +8,6 @@ namespace Aspose.Pdf.Facades;
 
 public enum FontStyle
 {
-    Helvetica,
     HelveticaBold,
     TimesRoman,
     TimesBold,
@@ -18,10 +17,7 @@ public enum FontStyle
 
 public enum EncodingType
 {
-    Winansi,
-    Cp1251,
-    Cp1252,
-    Identity_h
+    Cp1251
 }
 
 public class FormattedText
@@ -163,8 +159,6 @@ public class PdfFileInfo
         using var pdf = PdfReader.Open(buffer, PdfDocumentOpenMode.Import);
         foreach (var page in pdf.Pages) _pages.Add((page.Width.Point, page.Height.Point));
     }
-
-    public int NumberOfPages => _pages.Count;
 
     public double GetPageWidth(int pageNumber) => _pages[pageNumber - 1].Width;
 

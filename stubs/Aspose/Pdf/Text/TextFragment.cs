@@ -39,8 +39,6 @@ public class TextFragmentCollection : IEnumerable<TextFragment>
 {
     private readonly List<TextFragment> _items = new();
 
-    public int Count => _items.Count;
-
     internal void Add(TextFragment fragment) => _items.Add(fragment);
 
     public IEnumerator<TextFragment> GetEnumerator() => _items.GetEnumerator();

@@ -8,6 +8,5 @@ public class AcquaintanceSlotDataDTO : SignatureSlotDataDTO
     /// <summary>The approvement slot the acquaintance was sent from; empty when none.</summary>
     public Guid ParentSlotId { get; set; }
     public AcquaintanceState AcquaintanceState { get; set; }
-    public DateTime? Deadline { get; set; }
     public string Comment { get; set; }
 }

@@ -8,6 +8,5 @@ public class PreapprovementSlotDataDTO : SignatureSlotDataDTO
     public Guid? ParentId { get; set; }
     public PreapprovementState PreapprovementState { get; set; }
     public DateTime? StartDate { get; set; }
-    public DateTime? Deadline { get; set; }
     public string Comment { get; set; }
 }

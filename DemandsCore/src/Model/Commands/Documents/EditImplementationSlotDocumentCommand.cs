@@ -8,6 +8,4 @@ public class EditImplementationSlotDocumentCommand : DocumentCommand
     public ImplementationSlot Slot { get; set; }
 
     public DateTime? Deadline { get; set; }
-
-    public string Comment { get; set; }
 }

@@ -3,5 +3,4 @@ namespace Demands.Core.Model.Commands.Documents;
 /// <summary>Registers the document (gives it a number).</summary>
 public class RegisterDocumentCommand : DocumentCommand
 {
-    public string Comment { get; set; }
 }

@@ -3,5 +3,4 @@ namespace Demands.Core.Model.Commands.Documents;
 /// <summary>Undoes the last edit of a document's card.</summary>
 public class RevertEditDocumentCommand : DocumentCommand
 {
-    public string Comment { get; set; }
 }

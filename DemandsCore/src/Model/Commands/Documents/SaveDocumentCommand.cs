@@ -3,5 +3,4 @@ namespace Demands.Core.Model.Commands.Documents;
 /// <summary>Saves (files) a finished document.</summary>
 public class SaveDocumentCommand : DocumentCommand
 {
-    public string Comment { get; set; }
 }

@@ -5,6 +5,4 @@ namespace Demands.Core.Data.DTO.Commands.Documents;
 /// </summary>
 public class RequestDeadlinePostponementDocumentCommandDataDTO : EntityDataDTO
 {
-    public DateTime? NewDeadline { get; set; }
-    public string Comment { get; set; }
 }
