@@ -5,6 +5,8 @@ namespace Demands.DTO.Employee;
 /// </summary>
 public class ProfileApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
     public EmployeeApiDTO RealEmployee { get; set; }
 
     public AppointmentApiDTO Appointment { get; set; }
