@@ -112,9 +112,6 @@ public class MobileConvertersModule : IModule
 
         //Полномочия
         batch.RegisterMobileAutomapping<Procuration, ProcurationInfoMobileDTO>(new ProcurationInfoMobileDTOConverter());
-        // This pair with this converter type is already registered in the approval-sheet section
-        // above.
-        // batch.RegisterMobileAutomapping<EmpowermentSlot, EmpowermentSlotMobileDTO>(new EmpowermentSlotMobileDTOConverter());
 
         //Задачи на реализацию
         batch.RegisterMobileAutomapping<ImplementationDelegation, SignatureSlotMobileDTO>(new ImplementationDelegationSignatureSlotMobileDTOConverter());

@@ -58,9 +58,6 @@ public class SectionCache
         }
     }
 
-    /// <summary>Drops the profile's sections, so they are loaded again on the next use.</summary>
-    public void Invalidate(AggregatedProfile profile) => _entries.TryRemove(profile.Id, out _);
-
     private async Task<Entry> GetEntry(AggregatedProfile profile, CancellationToken ct)
     {
         if (_entries.TryGetValue(profile.Id, out var entry))

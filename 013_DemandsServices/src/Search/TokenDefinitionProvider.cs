@@ -130,9 +130,6 @@ public class TokenDefinitionProvider
 
     public TokenDefinition TaskListItemImplementedTime { get; } = new("TaskListItemImplementedTime", "Время исполнения задачи");
 
-    /// <summary>All definitions.</summary>
-    public IReadOnlyCollection<TokenDefinition> GetAll() => _byName.Values;
-
     /// <summary>The definition with the name; null for a null or unknown name.</summary>
     public TokenDefinition Get(string name) =>
         name != null && _byName.TryGetValue(name, out var definition) ? definition : null;

@@ -5,8 +5,6 @@ namespace Demands.Core.Model;
 /// <summary>An entry of a document's history: something a profile did with the document at a time.</summary>
 public interface IHistoryItem
 {
-    Guid Id { get; }
-
     Profile Profile { get; }
 
     DateTime Time { get; }

@@ -6,8 +6,4 @@ namespace Demands.DTO.Search;
 public class TokenDefinitionApiDTO : ApiDTO
 {
     public string Name { get; set; }
-
-    public string DisplayName { get; set; }
-
-    public string Description { get; set; }
 }

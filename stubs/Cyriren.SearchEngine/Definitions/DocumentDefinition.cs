@@ -63,8 +63,6 @@ public abstract class DocumentDefinition<T> : IDocumentShape
         ((IDocumentShape)this).EnsureBuilt();
         return _infos.TryGetValue(name, out var info) ? info : null;
     }
-
-    internal TokenInfo GetTokenInfo(string name) => (TokenInfo)((IDocumentShape)this).GetToken(name);
 }
 
 public interface IDocumentDefinitionBuilder<T> : ITokenDefinitionsBuilder<T>

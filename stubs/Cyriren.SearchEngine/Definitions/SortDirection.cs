@@ -23,6 +23,5 @@ public enum RangeLimitsInclusion
     Start = 1,
     End = 2,
     Both = Start | End,
-    IncludeStart = Start,
-    IncludeEnd = End
+    IncludeStart = Start
 }

@@ -158,8 +158,6 @@ public static class DataDTOConverterExtensions
     /// <summary>The command as a saved draft: its data form serialized with the command type name.</summary>
     public static CommandDraftDataDTO ToDraftDataDTO(this DocumentCommand self) => ToDTO<DocumentCommand, CommandDraftDataDTO>(self);
 
-    public static DocumentCommand FromDataDTO(this CommandDraftDataDTO self) => FromDTO<DocumentCommand, CommandDraftDataDTO>(self);
-
     #endregion
 
     #region Periodic documents

@@ -8,10 +8,6 @@ namespace Demands.Core.Data.Interfaces;
 /// </summary>
 public interface IOrgTokenFactory
 {
-    OrgToken Create<T>(TokenDefinition definition, T? value, bool isNegative, string text) where T : struct, Enum;
     OrgToken Create<T>(TokenDefinition definition, T value, bool isNegative, string text) where T : struct, Enum;
-    OrgToken Create(TokenDefinition definition, string value, bool isNegative, string text);
     OrgToken Create(TokenDefinition definition, bool? value, bool isNegative, string text);
-    OrgToken Create(TokenDefinition definition, Guid? value, bool isNegative, string text);
-    OrgToken Create(TokenDefinition definition, DateTime? value, bool isNegative, string text);
 }

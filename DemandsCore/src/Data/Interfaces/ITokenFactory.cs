@@ -7,11 +7,8 @@ namespace Demands.Core.Data.Interfaces;
 /// </summary>
 public interface ITokenFactory
 {
-    Token Create<T>(TokenDefinition definition, T? value, bool isNegative, string text) where T : struct, Enum;
     Token Create<T>(TokenDefinition definition, T value, bool isNegative = false, string text = null) where T : struct, Enum;
     Token Create(TokenDefinition definition, string value, bool isNegative, string text);
-    Token Create(TokenDefinition definition, Guid? value, bool isNegative, string text);
-    Token Create(TokenDefinition definition, DateTime value, bool isNegative = false, string text = null);
     /// <summary>Text tokens for a search term; empty for a blank term.</summary>
     List<Token> CreateTextTokens(string term);
 }

@@ -82,9 +82,6 @@ public class Document
     /// <summary>Links from other documents to this one.</summary>
     public List<DocumentRelationInfo> Relations { get; set; } = new();
 
-    /// <summary>Set on a document that was split off into a child: discussion settings are kept on the child.</summary>
-    public Guid? ChildDocumentId { get; set; }
-
     public List<ApprovementSlot> Approvement { get; set; } = new();
 
     public List<ImplementationSlot> Implementation { get; set; } = new();

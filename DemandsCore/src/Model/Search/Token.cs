@@ -42,12 +42,6 @@ public class Token : IToken, IEquatable<Token>
     {
     }
 
-    /// <summary>A token given by definition name and value id.</summary>
-    public Token(string definition, long value)
-        : this(definition, (value, false, value.ToString(CultureInfo.InvariantCulture)))
-    {
-    }
-
     private Token(string definition, (long Id, bool IsNegative, string Text) value)
         : this(value.Id, string.IsNullOrEmpty(definition) ? null : new TokenDefinition(definition, definition), value.IsNegative, value.Text)
     {
