@@ -5,5 +5,7 @@ namespace Demands.DTO.Discussion;
 /// </summary>
 public class DiscussionMessageApiDTO : ApiDTO
 {
+    public Guid DocumentId { get; set; }
+
     public string Text { get; set; }
 }

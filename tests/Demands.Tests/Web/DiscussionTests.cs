@@ -65,7 +65,8 @@ public class DiscussionTests(DemandsApp app)
             new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = memo }.ToString());
 
         var first = Guid.NewGuid();
-        await kuznetsova.Post($"{Public}DiscussionClientApiService/Send", new { id = first, documentId = memo, text = "Прошу согласовать" });
+        var sent = await kuznetsova.Post($"{Public}DiscussionClientApiService/Send", new { id = first, documentId = memo, text = "Прошу согласовать" });
+        Assert.Equal(memo, (Guid)sent["documentId"]);
         var sidorov = await Mobile("sidorov");
         var profileId = (await sidorov.Users.Get()).AggregatedProfiles.Single().Id;
         var second = await sidorov.Discussions.SendMessage(new DiscussionMessageMobileDTO { Id = Guid.NewGuid(), DocumentId = memo, ProfileId = profileId, Text = "Согласовано" });
