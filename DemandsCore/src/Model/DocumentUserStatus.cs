@@ -4,6 +4,7 @@ namespace Demands.Core.Model;
 /// Status of a document for the user who looks at it (search token DocumentUserStatus). The values
 /// are their places in this list, as the search customizer reads them (Discusted is 11); the
 /// Outdated | OutdatedApproved the «Рассмотренные» tabs ask for is OutdatedApproved (36 | 37 = 37).
+/// ExpiredDocuments, the overdue search an overdue notice links to, is Expired.
 /// </summary>
 public enum DocumentUserStatus : long
 {
@@ -41,8 +42,8 @@ public enum DocumentUserStatus : long
     InWork,
     InWorkDelegated,
     Expired,
-    ExpiredDocuments,
-    WillExpiredSoon,
+    ExpiredDocuments = Expired,
+    WillExpiredSoon = Expired + 2,
     Outdated,
     OutdatedApproved,
     UnreadDiscussion

@@ -63,6 +63,11 @@ public class SectionTabTests(DemandsApp app)
         await Accept(ivanov, id);
         Assert.True(await Lists("ivanov", "В работе", id));
         Assert.True(await Lists("ivanov", "Просроченные", id));
+        // The overdue notice links to the expired documents search: it finds them too.
+        var web = await ApplicationClient.SignIn(app, "ivanov");
+        var overdue = await web.Get("api/v2/section/GetSearchDocumentOptionsByAlias?alias=expiredDocuments");
+        Assert.Contains(await web.Post("api/v2/section/SearchDocuments",
+            new { tabId = (Guid)overdue["tabId"], skip = 0, count = 100, tokens = Json(overdue["tokens"]) }), x => (Guid)x["id"] == id);
         Assert.True(await Lists("ivanov", "Рассмотренные", id));
         Assert.False(await Lists("sidorov", "В работе", id, false));
 
