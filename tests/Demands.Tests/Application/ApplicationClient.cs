@@ -10,11 +10,12 @@ internal sealed class ApplicationClient(HttpClient http)
 {
     public HttpClient Http => http;
 
-    public static async Task<ApplicationClient> SignIn(DemandsApp app, string login)
+    /// <summary>Signed in as the user (password = login) at the sign-in route: host (web) or public.</summary>
+    public static async Task<ApplicationClient> SignIn(DemandsApp app, string login, string route = "host")
     {
         await app.StartedAsync();
         var http = app.CreateClient();
-        (await http.PostAsJsonAsync("butler/host/login", new { login, password = login })).EnsureSuccessStatusCode();
+        (await http.PostAsJsonAsync($"butler/{route}/login", new { login, password = login })).EnsureSuccessStatusCode();
         return new ApplicationClient(http);
     }
 

@@ -1,8 +1,6 @@
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Autocompletes;
 using Demands.Mobile.DTO.Documents;
-using Demands.Mobile.DTO.User;
 using Demands.Tests.Web;
 
 namespace Demands.Tests.Application;
@@ -32,9 +30,7 @@ public class AutocompleteTests(DemandsApp app)
         Assert.Equal("Служебная записка", (string)item["title"]);
         Assert.Equal("Служебная записка", (string)item["value"]!["name"]);
 
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+        var mobile = await app.Mobile("sidorov");
         var result = await mobile.Autocompletes.Get<DocumentTypeMobileDTO>(new DocumentTypeAutocompleteQueryMobileDTO { Term = "записка" });
         Assert.Equal("Служебная записка", result.Items.Single().Value.Name);
     }

@@ -1,4 +1,3 @@
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.User;
 using Demands.Services.Types.Factories;
@@ -44,9 +43,7 @@ public class DocumentCommandsTests(DemandsApp app)
     public async Task NewDocument_IsListedAndCounted_InTheAuthorsOutgoingSection()
     {
         var web = await ApplicationClient.SignIn(app, "sidorov");
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+        var mobile = await app.Mobile("sidorov");
         async Task<SectionMobileDTO> Outgoing()
             => (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.Single(x => x.Name == "Исходящие");
         var before = await Outgoing();

@@ -1,5 +1,6 @@
 using System.Net.Http.Json;
 using Demands.Services.Types.Factories;
+using Demands.Tests.Application;
 using Demands.Tests.Web;
 using Newtonsoft.Json.Linq;
 
@@ -14,9 +15,7 @@ public class PublicCommandApiTests(DemandsApp app)
     [Fact]
     public async Task Document_IsCreatedFromItsBlank_AndReadBackWithItsHistory()
     {
-        await app.StartedAsync();
-        var http = app.CreateClient();
-        (await http.PostAsJsonAsync("butler/public/login", new { login = "sidorov", password = "sidorov" })).EnsureSuccessStatusCode();
+        var http = (await ApplicationClient.SignIn(app, "sidorov", "public")).Http;
 
         var blank = await Read(await http.GetAsync($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
         Assert.Equal("CreateDemandCommandApiDTO", (string)blank["type"]);

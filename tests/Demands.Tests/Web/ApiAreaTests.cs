@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Http.Json;
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.User;
 using Demands.Tablet;
@@ -68,9 +67,7 @@ public class ApiAreaTests(DemandsApp app)
     public async Task Mobile_OrganizationStamp_NamesTheRootUnit()
     {
         await app.StartedAsync();
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+        var mobile = await app.Mobile("sidorov");
 
         var stamp = await mobile.OrgStructure.GetOrganizationStamp();
 
@@ -81,9 +78,7 @@ public class ApiAreaTests(DemandsApp app)
     public async Task Tablet_Employees_AreEveryoneAppointed_ByFullName()
     {
         await app.StartedAsync();
-        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient()));
-        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+        var tablet = await app.Tablet("sidorov");
 
         var employees = await tablet.OrgStructure.GetEmployees();
 

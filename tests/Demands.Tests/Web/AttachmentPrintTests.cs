@@ -1,7 +1,6 @@
 using System.Net.Http.Json;
 using Demands.Core.Configurations;
 using Demands.Services.Types.Factories;
-using Demands.Tablet;
 using Demands.Tablet.DTO;
 using Demands.Tests.Application;
 using Microsoft.Extensions.DependencyInjection;
@@ -70,10 +69,8 @@ public class AttachmentPrintTests(DemandsApp app)
     [Fact]
     public async Task Document_IsPrintedOnTheTablet_WithItsTextAuthorAndApprovers()
     {
-        await app.StartedAsync();
         // kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.
-        var http = app.CreateClient();
-        (await http.PostAsJsonAsync("butler/public/login", new { login = "kuznetsova", password = "kuznetsova" })).EnsureSuccessStatusCode();
+        var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
         var blank = JObject.Parse(await http.GetStringAsync($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
         blank["title"] = "О замене окон";
         blank["text"] = "Прошу заменить окна в кабинете 7.";
@@ -81,8 +78,7 @@ public class AttachmentPrintTests(DemandsApp app)
         var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
         (await http.PostAsync("public/api/v3/DocumentApiService/ExecuteCommand", JsonContent.Create(send.ToString()))).EnsureSuccessStatusCode();
 
-        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString()).SetHttpClient(app.CreateClient()));
-        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+        var tablet = await app.Tablet("sidorov");
         var print = await tablet.Scratches.DownloadDocumentWithSignatureRegions((Guid)blank["documentId"]);
 
         var text = Text(print.Value);

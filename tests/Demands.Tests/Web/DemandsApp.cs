@@ -1,4 +1,9 @@
 using System.Net;
+using Demands.Mobile;
+using Demands.Mobile.Common.Extensions;
+using Demands.Mobile.DTO.User;
+using Demands.Tablet;
+using Demands.Tablet.DTO;
 using Demands.Web;
 using Demands.Web.Common.Startup;
 using Microsoft.AspNetCore.Builder;
@@ -42,6 +47,25 @@ public class DemandsApp : WebApplicationFactory<Program>
         using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(2));
         await state.ObserveBefore(true, timeout.Token);
         return this;
+    }
+
+    /// <summary>The mobile client library, signed in as the user (password = login).</summary>
+    public async Task<DemandsClientMobileService> Mobile(string login)
+    {
+        await StartedAsync();
+        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(Server.BaseAddress.ToString())
+            .SetHttpClient(CreateClient(), new DefaultHttpClientConfigurator()));
+        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
+        return mobile;
+    }
+
+    /// <summary>The tablet client library, signed in as the user (password = login).</summary>
+    public async Task<DemandsClientTabletService> Tablet(string login)
+    {
+        await StartedAsync();
+        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(Server.BaseAddress.ToString()).SetHttpClient(CreateClient()));
+        await tablet.Auth.Login(new UserLoginTabletDTO { Login = login, Password = login });
+        return tablet;
     }
 }
 

@@ -1,8 +1,5 @@
-using System.Net.Http.Json;
 using Demands.Mobile;
-using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Discussion;
-using Demands.Mobile.DTO.User;
 using Demands.Services.Types.Factories;
 using Demands.Tests.Application;
 using Newtonsoft.Json.Linq;
@@ -42,7 +39,7 @@ public class DiscussionTests(DemandsApp app)
         await web.Post($"api/v2/user/ExecuteCommand?requestName={markAsRead}", new { requestName = markAsRead, documentId = memo, profileId, messagesIds = messages });
         Assert.Equal(0, (int)await web.Get(unread));
 
-        var kuznetsova = await Mobile("kuznetsova");
+        var kuznetsova = await app.Mobile("kuznetsova");
         await kuznetsova.Discussions.MarkAsRead(new MarkDiscussionMessagesAsReadMobileDTO { DocumentId = memo, MessagesIds = messages });
         var read = (await kuznetsova.Discussions.Search(new DiscussionSearchOptionsMobileDTO { DocumentId = memo, Count = 10 })).Messages;
         Assert.All(read, x => Assert.True(x.IsReadByMyself));
@@ -52,9 +49,7 @@ public class DiscussionTests(DemandsApp app)
     /// <summary>The sent memo with a message of each, kuznetsova's public client, sidorov's mobile one, the messages' ids.</summary>
     private async Task<(Guid, ApplicationClient, DemandsClientMobileService, List<Guid>)> DiscussedMemo()
     {
-        await app.StartedAsync();
-        var kuznetsova = new ApplicationClient(app.CreateClient());
-        (await kuznetsova.Http.PostAsJsonAsync("butler/public/login", new { login = "kuznetsova", password = "kuznetsova" })).EnsureSuccessStatusCode();
+        var kuznetsova = await ApplicationClient.SignIn(app, "kuznetsova", "public");
         var blank = await kuznetsova.Get($"{Public}DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
         blank["title"] = "О графике отпусков";
         blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" }); // smirnov
@@ -67,17 +62,9 @@ public class DiscussionTests(DemandsApp app)
         var first = Guid.NewGuid();
         var sent = await kuznetsova.Post($"{Public}DiscussionClientApiService/Send", new { id = first, documentId = memo, text = "Прошу согласовать" });
         Assert.Equal(memo, (Guid)sent["documentId"]);
-        var sidorov = await Mobile("sidorov");
+        var sidorov = await app.Mobile("sidorov");
         var profileId = (await sidorov.Users.Get()).AggregatedProfiles.Single().Id;
         var second = await sidorov.Discussions.SendMessage(new DiscussionMessageMobileDTO { Id = Guid.NewGuid(), DocumentId = memo, ProfileId = profileId, Text = "Согласовано" });
         return (memo, kuznetsova, sidorov, [first, second.Id]);
-    }
-
-    private async Task<DemandsClientMobileService> Mobile(string login)
-    {
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
-        return mobile;
     }
 }

@@ -5,10 +5,8 @@ using System.Threading.Channels;
 using Demands.Core.Data.API;
 using Demands.Core.Data.DTO.Changes;
 using Demands.Mobile;
-using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Command.Document;
 using Demands.Mobile.DTO.Search;
-using Demands.Mobile.DTO.User;
 using Demands.Services.Types.Factories;
 using Demands.Tests.Application;
 using Demands.Tests.Services;
@@ -47,16 +45,17 @@ public class DocumentApprovalTests(DemandsApp app)
         var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = id, ["profileId"] = blank["profileId"] };
         await kuznetsova.Post($"{Api}ExecuteCommand", send.ToString());
 
+        // Counter pushes (with no document) come on the same hub.
         using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(30));
-        var push = await pushes.Reader.ReadAllAsync(timeout.Token).FirstAsync(x => Guid.Parse(x.GetProperty("documentId").GetString()!) == id, timeout.Token);
+        var push = await pushes.Reader.ReadAllAsync(timeout.Token).FirstAsync(x => x.TryGetProperty("documentId", out var document) && Guid.TryParse(document.GetString(), out var documentId) && documentId == id, timeout.Token);
         // sidorov has no domain login: the notification center knows him by his e-mail.
         Assert.Equal("sidorov@example.org", push.GetProperty("receiverLogin").GetString());
 
-        var author = await Mobile("kuznetsova");
-        Assert.Contains(id, await Eventually(() => Tab(author, "Отправленные"), ids => ids.Contains(id)));
+        var author = await app.Mobile("kuznetsova");
+        Assert.Contains(id, await SectionTabTests.Eventually(() => Tab(author, "Отправленные"), ids => ids.Contains(id)));
         Assert.DoesNotContain(id, await Tab(author, "Черновики"));
-        var chief = await Mobile("sidorov");
-        Assert.Contains(id, await Eventually(() => Tab(chief, "На рассмотрении"), ids => ids.Contains(id)));
+        var chief = await app.Mobile("sidorov");
+        Assert.Contains(id, await SectionTabTests.Eventually(() => Tab(chief, "На рассмотрении"), ids => ids.Contains(id)));
         await chief.DocumentDetails.ExecuteCommand((await chief.DocumentDetails.GetDetails(id)).Commands.OfType<AcceptDocumentCommandMobileDTO>().Single());
     }
 
@@ -104,29 +103,9 @@ public class DocumentApprovalTests(DemandsApp app)
         return hub;
     }
 
-    private async Task<DemandsClientMobileService> Mobile(string login)
-    {
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
-        return mobile;
-    }
-
     private static async Task<List<Guid>> Tab(DemandsClientMobileService mobile, string name)
     {
         var tab = (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.SelectMany(x => x.Tabs).Single(x => x.Name == name);
         return (await mobile.Sections.SearchDocuments(new ListSearchOptionsMobileDTO { TabId = tab.Id, Count = 100 })).Select(x => x.Id).ToList();
-    }
-
-    /// <summary>The search index is brought up to date by a background job: the lists catch up soon after a command.</summary>
-    private static async Task<List<Guid>> Eventually(Func<Task<List<Guid>>> read, Func<List<Guid>, bool> done)
-    {
-        var ids = await read();
-        for (var i = 0; i < 100 && !done(ids); i++)
-        {
-            await Task.Delay(100);
-            ids = await read();
-        }
-        return ids;
     }
 }

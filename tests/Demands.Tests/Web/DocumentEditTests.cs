@@ -1,11 +1,8 @@
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Command.Document;
-using Demands.Mobile.DTO.User;
 using Demands.Services.Types.Factories;
 using Demands.Tablet;
-using Demands.Tablet.DTO;
 using Demands.Tablet.DTO.Command.Document;
 using Demands.Tests.Application;
 using Newtonsoft.Json.Linq;
@@ -60,8 +57,7 @@ public class DocumentEditTests(DemandsApp app)
     public async Task ScratchList_SetOnTheTablet_IsReadBack()
     {
         var id = await Create(await ApplicationClient.SignIn(app, "sidorov"), DemandTypeFactory.DocumentTypeId, "О графике отпусков", Ivanov, Kuznetsova);
-        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString()).SetHttpClient(app.CreateClient()));
-        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+        var tablet = await app.Tablet("sidorov");
 
         var command = (await tablet.Documents.Get(id)).Commands.OfType<SetScratchListDocumentCommandTabletDTO>().Single();
         command.ListId = Guid.NewGuid();
@@ -77,7 +73,7 @@ public class DocumentEditTests(DemandsApp app)
     public async Task UploadedFiles_AttachedOnMobile_AreListed_AndAFileNotUploadedIsRefused()
     {
         var id = await Create(await ApplicationClient.SignIn(app, "sidorov"), DemandTypeFactory.DocumentTypeId, "О смете", Ivanov, Kuznetsova);
-        var mobile = await Mobile(app, "sidorov");
+        var mobile = await app.Mobile("sidorov");
         var add = (await mobile.DocumentDetails.GetDetails(id)).Commands.OfType<AddAttachmentsDocumentCommandMobileDTO>().Single();
         foreach (var name in new[] { "смета", "план" })
         {
@@ -96,7 +92,7 @@ public class DocumentEditTests(DemandsApp app)
     public async Task SentMemo_MobileDetails_AreGivenToItsAuthor()
     {
         var id = await Create(await ApplicationClient.SignIn(app, "sidorov"), DemandTypeFactory.DocumentTypeId, "О пропусках", Ivanov, Kuznetsova);
-        var mobile = await Mobile(app, "sidorov");
+        var mobile = await app.Mobile("sidorov");
         await mobile.DocumentDetails.ExecuteCommand((await mobile.DocumentDetails.GetDetails(id)).Commands.OfType<SendToApprovementDocumentCommandMobileDTO>().Single());
 
         var details = await mobile.DocumentDetails.GetDetails(id);
@@ -114,13 +110,5 @@ public class DocumentEditTests(DemandsApp app)
             blank["outerApprovers"] = new JArray(new JObject { ["appointment"] = new JObject { ["id"] = approver } });
         await web.Execute(blank);
         return (Guid)blank["documentId"];
-    }
-
-    internal static async Task<DemandsClientMobileService> Mobile(DemandsApp app, string login)
-    {
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
-        return mobile;
     }
 }

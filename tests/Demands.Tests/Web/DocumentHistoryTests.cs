@@ -1,9 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Command.Document;
-using Demands.Mobile.DTO.User;
 using Demands.Tests.Application;
 using Newtonsoft.Json.Linq;
 
@@ -41,9 +39,7 @@ public class DocumentHistoryTests(DemandsApp app)
         Assert.Contains("AcceptDocumentCommandApiDTO", chiefCommands);
         Assert.Contains("RejectDocumentCommandApiDTO", chiefCommands);
 
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "sidorov", Password = "sidorov" });
+        var mobile = await app.Mobile("sidorov");
         var accept = (await mobile.DocumentDetails.GetDetails(id)).Commands.OfType<AcceptDocumentCommandMobileDTO>().Single();
         accept.Comment = "Согласовано";
         await mobile.DocumentDetails.ExecuteCommand(accept);

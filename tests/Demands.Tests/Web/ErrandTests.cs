@@ -14,10 +14,10 @@ public class ErrandTests(DemandsApp app)
     {
         var id = await DocumentEditTests.Create(await ApplicationClient.SignIn(app, "sidorov"), ErrandTypeFactory.DocumentTypeId,
             "Подготовить отчёт", DocumentEditTests.Kuznetsova);
-        var author = await DocumentEditTests.Mobile(app, "sidorov");
+        var author = await app.Mobile("sidorov");
         await author.DocumentDetails.ExecuteCommand((await author.DocumentDetails.GetDetails(id)).Commands.OfType<SendToApprovementDocumentCommandMobileDTO>().Single());
 
-        var receiver = await DocumentEditTests.Mobile(app, "kuznetsova");
+        var receiver = await app.Mobile("kuznetsova");
         var details = await receiver.DocumentDetails.GetDetails(id);
         Assert.IsType<ErrandMobileDTO>(details.Document);
         await receiver.DocumentDetails.ExecuteCommand(details.Commands.OfType<AcceptDocumentCommandMobileDTO>().Single());

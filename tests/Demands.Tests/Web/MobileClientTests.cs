@@ -1,12 +1,10 @@
 using Demands.Application.Mobile;
 using Demands.Core.Model.Signatures;
-using Demands.Mobile;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Autocompletes;
 using Demands.Mobile.DTO.Employee;
 using Demands.Mobile.DTO.Signatures;
-using Demands.Mobile.DTO.User;
 using Demands.Services;
 using Demands.Tests.Application;
 using Demands.Tests.Services;
@@ -29,7 +27,7 @@ public class MobileClientTests(DemandsApp app)
     {
         var web = await ApplicationClient.SignIn(app, "kuznetsova");
         var id = await web.CreateDocument("Мобильная карточка");
-        var mobile = await Mobile();
+        var mobile = await app.Mobile("kuznetsova");
 
         Assert.Equal(MobileDocumentState.Draft, (await mobile.DocumentDetails.GetDetails(id)).Document.State);
         var lists = await mobile.DocumentDetails.GetSignatureSlotLists(new GetSignatureSlotListsMobileDTO
@@ -50,7 +48,7 @@ public class MobileClientTests(DemandsApp app)
     {
         var web = await ApplicationClient.SignIn(app, "kuznetsova");
         var id = await web.CreateDocument("Ознакомление");
-        var mobile = await Mobile();
+        var mobile = await app.Mobile("kuznetsova");
 
         AutocompleteQueryMobileDTO[] queries =
         [
@@ -82,13 +80,5 @@ public class MobileClientTests(DemandsApp app)
 
         Assert.Equal((MobileApprovementState.Approved, MobileApprovementState.Rejected), (states.Item1, states.Item2));
         Assert.NotEqual(MobileApprovementState.Rejected, states.Item3);
-    }
-
-    private async Task<DemandsClientMobileService> Mobile()
-    {
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = "kuznetsova", Password = "kuznetsova" });
-        return mobile;
     }
 }

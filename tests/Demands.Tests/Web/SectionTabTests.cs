@@ -4,7 +4,6 @@ using Demands.Core.Data.Interfaces;
 using Demands.Core.Model;
 using Demands.Core.Model.Discussion;
 using Demands.Mobile;
-using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Command.Document;
 using Demands.Mobile.DTO.Employee;
 using Demands.Mobile.DTO.Search;
@@ -13,7 +12,6 @@ using Demands.Services;
 using Demands.Services.Extensions;
 using Demands.Services.Search;
 using Demands.Services.Types.Factories;
-using Demands.Tablet;
 using Demands.Tablet.DTO;
 using Demands.Tablet.DTO.Search;
 using Demands.Tests.Application;
@@ -40,7 +38,7 @@ public class SectionTabTests(DemandsApp app)
     [Fact]
     public async Task Memo_MovesThroughItsApproversTabs_OnWebMobileAndTablet()
     {
-        var sidorov = await Mobile("sidorov");
+        var sidorov = await app.Mobile("sidorov");
         var countedBefore = (await Tab(sidorov, "На рассмотрении")).Counter;
         // Due today: overdue as soon as it is in work.
         var id = await SendMemo("О ремонте кондиционера", DateTime.Today);
@@ -49,8 +47,7 @@ public class SectionTabTests(DemandsApp app)
         Assert.Equal(countedBefore + 1, consideration.Counter);
         Assert.True(await Lists("sidorov", "На рассмотрении", id));
         Assert.Contains(await sidorov.Sections.SearchDocuments(new ListSearchOptionsMobileDTO { TabId = consideration.Id, Count = 100 }), x => x.Id == id);
-        var tablet = new DemandsClientTabletService(c => c.ConnectToHost(app.Server.BaseAddress.ToString()).SetHttpClient(app.CreateClient()));
-        await tablet.Auth.Login(new UserLoginTabletDTO { Login = "sidorov", Password = "sidorov" });
+        var tablet = await app.Tablet("sidorov");
         var onSign = (await tablet.Users.Get()).Tabs.Single(x => x.Name == "На подписи").Id;
         Assert.Contains(await tablet.Documents.Search(new DocumentSearchOptionsTabletDTO { TabId = onSign, Count = 100 }), x => x.Id == id);
 
@@ -59,7 +56,7 @@ public class SectionTabTests(DemandsApp app)
         Assert.False(await Lists("sidorov", "На рассмотрении", id, false));
         Assert.True(await Lists("ivanov", "На рассмотрении", id));
 
-        var ivanov = await Mobile("ivanov");
+        var ivanov = await app.Mobile("ivanov");
         await Accept(ivanov, id);
         Assert.True(await Lists("ivanov", "В работе", id));
         Assert.True(await Lists("ivanov", "Просроченные", id));
@@ -124,22 +121,13 @@ public class SectionTabTests(DemandsApp app)
     /// <summary>A JSON body of the web client as the HTTP extensions send it.</summary>
     internal static JsonElement Json(JToken token) => JsonDocument.Parse(token.ToString()).RootElement;
 
-    private async Task<DemandsClientMobileService> Mobile(string login)
-    {
-        await app.StartedAsync();
-        var mobile = new DemandsClientMobileService(c => c.ConnectToHost(app.Server.BaseAddress.ToString())
-            .SetHttpClient(app.CreateClient(), new DefaultHttpClientConfigurator()));
-        await mobile.Auth.Login(new UserLoginMobileDTO { Login = login, Password = login });
-        return mobile;
-    }
-
     private static async Task<TabMobileDTO> Tab(DemandsClientMobileService mobile, string name)
         => (await mobile.Users.Get()).AggregatedProfiles.Single().Sections.SelectMany(x => x.Tabs).Single(x => x.Name == name);
 
     /// <summary>Whether the web lists the document in the user's tab of that name, once it does as expected.</summary>
     private async Task<bool> Lists(string login, string tab, Guid id, bool expected = true)
     {
-        var tabId = (await Tab(await Mobile(login), tab)).Id;
+        var tabId = (await Tab(await app.Mobile(login), tab)).Id;
         var web = await ApplicationClient.SignIn(app, login);
         return await Eventually(async () => (await web.Post("api/v2/section/SearchDocuments",
             new { tabId, skip = 0, count = 100, tokens = Array.Empty<object>() })).Any(x => (Guid)x["id"] == id), x => x == expected);
@@ -169,9 +157,7 @@ public class SectionTabTests(DemandsApp app)
     /// <summary>kuznetsova writes a memo to ivanov through the public API and sends it.</summary>
     private async Task<Guid> SendMemo(string title, DateTime deadline)
     {
-        await app.StartedAsync();
-        var http = app.CreateClient();
-        (await http.PostAsJsonAsync("butler/public/login", new { login = "kuznetsova", password = "kuznetsova" })).EnsureSuccessStatusCode();
+        var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
         var blank = JObject.Parse(await http.GetStringAsync($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
         blank["title"] = title;
         blank["deadline"] = deadline;
