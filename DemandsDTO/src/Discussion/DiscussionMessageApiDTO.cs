@@ -1,3 +1,6 @@
+using Demands.DTO.DocumentDetails;
+using Demands.DTO.Employee;
+
 namespace Demands.DTO.Discussion;
 
 /// <summary>
@@ -5,7 +8,19 @@ namespace Demands.DTO.Discussion;
 /// </summary>
 public class DiscussionMessageApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
     public Guid DocumentId { get; set; }
 
     public string Text { get; set; }
+
+    public DateTime CreateTime { get; set; }
+
+    public DateTime? UpdateTime { get; set; }
+
+    public ProfileApiDTO SenderProfile { get; set; }
+
+    public List<DiscussionMessageReceiverApiDTO> Receivers { get; set; } = new();
+
+    public List<AttachmentApiDTO> Attachments { get; set; } = new();
 }

@@ -1,3 +1,5 @@
+using Demands.Core.Model;
+
 namespace Demands.DTO.DocumentDetails;
 
 /// <summary>
@@ -5,4 +7,9 @@ namespace Demands.DTO.DocumentDetails;
 /// </summary>
 public class DocumentRelationApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
+    public DocumentInfoApiDTO Source { get; set; }
+
+    public DocumentRelationType Type { get; set; }
 }

@@ -5,5 +5,7 @@ namespace Demands.DTO.DocumentDetails;
 /// </summary>
 public class ScratchApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
     public Guid? AttachmentId { get; set; }
 }

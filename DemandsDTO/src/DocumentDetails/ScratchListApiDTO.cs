@@ -1,3 +1,5 @@
+using Demands.DTO.Employee;
+
 namespace Demands.DTO.DocumentDetails;
 
 /// <summary>
@@ -5,4 +7,13 @@ namespace Demands.DTO.DocumentDetails;
 /// </summary>
 public class ScratchListApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
+    public EmployeeApiDTO Author { get; set; }
+
+    public DateTime CreateTime { get; set; }
+
+    public DateTime? PublishTime { get; set; }
+
+    public List<ScratchApiDTO> Scratches { get; set; } = new();
 }

@@ -1,3 +1,5 @@
+using Demands.Core.Model.Profiles;
+
 namespace Demands.DTO.Employee;
 
 /// <summary>
@@ -6,6 +8,8 @@ namespace Demands.DTO.Employee;
 public class ProfileApiDTO : ApiDTO
 {
     public Guid Id { get; set; }
+
+    public ProfileType Type { get; set; }
 
     public EmployeeApiDTO RealEmployee { get; set; }
 

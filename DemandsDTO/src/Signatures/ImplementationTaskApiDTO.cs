@@ -1,3 +1,5 @@
+using Demands.DTO.DocumentDetails;
+
 namespace Demands.DTO.Signatures;
 
 /// <summary>
@@ -5,4 +7,15 @@ namespace Demands.DTO.Signatures;
 /// </summary>
 public class ImplementationTaskApiDTO : ApiDTO
 {
+    public Guid Id { get; set; }
+
+    public string Number { get; set; }
+
+    public string Title { get; set; }
+
+    public string Text { get; set; }
+
+    public DateTime? Deadline { get; set; }
+
+    public List<AttachmentApiDTO> Attachments { get; set; } = new();
 }
