@@ -116,11 +116,12 @@ internal sealed partial class PDFService : IFileConverter
             {
                 // The shared document is created only when the first text or image attachment
                 // arrives.
+                var created = pdf is null;
                 pdf ??= CreateEmptyPdf();
 
-                // An extension that is neither text nor image drops the whole shared document,
-                // including pages added by earlier attachments.
-                if (!pdf.TryAddFileContentPage(fileExtension, attachment.FileStream.ReadFully(), documentNumber))
+                // An extension that is neither text nor image adds no page: that attachment is
+                // left out, and a shared document made for it alone is dropped.
+                if (!pdf.TryAddFileContentPage(fileExtension, attachment.FileStream.ReadFully(), documentNumber) && created)
                     pdf = null;
             }
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
+using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.DocumentDetails;
 using Demands.Application.View.DTO.Search;
 using Demands.Core.Model;
@@ -30,9 +31,8 @@ namespace Demands.Application.View
 			// At most 50 suggestions are requested.
 			var result = await _documentSearchService.GetSuggestedTokens(filterTokens, suggestedDefinitions, limit: 50, ct);
 
-			// Groups keep their names, but each value becomes an empty TokenViewDTO, so the count
-			// of values is kept and their content is not.
-			return result.Select(t => new TokenGroupViewDTO() { GroupName = t.GroupName, Values = t.Values.Select(v => new TokenViewDTO()).ToList() }).ToList();
+			// Groups keep their names, and each value becomes its TokenViewDTO.
+			return result.Select(t => new TokenGroupViewDTO() { GroupName = t.GroupName, Values = t.Values.Select(v => v.ToViewDTO()).ToList() }).ToList();
 		}
 	}
 }

@@ -23,9 +23,12 @@ namespace Demands.Core.Converters.Mobile
         {
             var commandType = entity.Command.GetType();
             // The command is converted by the first mobile converter registered for its runtime
-            // type; First throws when none exists, and the result must be a
+            // type; a command with none has no mobile form (null), and the result must be a
             // DocumentCommandMobileDTO or the cast throws.
-            var commandMobileDTO = (DocumentCommandMobileDTO)Service<DTOConverter>.GetInstance().GetByObjectType(DTOConverterMark.Mobile, commandType).First().ConvertToDTO(entity.Command);
+            var converter = Service<DTOConverter>.GetInstance().GetByObjectType(DTOConverterMark.Mobile, commandType).FirstOrDefault();
+            if (converter == null)
+                return null;
+            var commandMobileDTO = (DocumentCommandMobileDTO)converter.ConvertToDTO(entity.Command);
 
             return new CommandDocumentHistoryItemMobileDTO
             {

@@ -1,5 +1,8 @@
 using System.Net.Http.Json;
 using Demands.Core.Configurations;
+using Demands.Mobile.DTO;
+using Demands.Mobile.DTO.Command.Document;
+using Demands.Mobile.DTO.Queries;
 using Demands.Services.Types.Factories;
 using Demands.Tablet.DTO;
 using Demands.Tests.Application;
@@ -69,21 +72,45 @@ public class AttachmentPrintTests(DemandsApp app)
     [Fact]
     public async Task Document_IsPrintedOnTheTablet_WithItsTextAuthorAndApprovers()
     {
-        // kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.
-        var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
-        var blank = JObject.Parse(await http.GetStringAsync($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
-        blank["title"] = "О замене окон";
-        blank["text"] = "Прошу заменить окна в кабинете 7.";
-        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" });
-        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
-        (await http.PostAsync("public/api/v3/DocumentApiService/ExecuteCommand", JsonContent.Create(send.ToString()))).EnsureSuccessStatusCode();
+        var id = await SendDemand("О замене окон", "Прошу заменить окна в кабинете 7.");
 
         var tablet = await app.Tablet("sidorov");
-        var print = await tablet.Scratches.DownloadDocumentWithSignatureRegions((Guid)blank["documentId"]);
+        var print = await tablet.Scratches.DownloadDocumentWithSignatureRegions(id);
 
         var text = Text(print.Value);
         Assert.All(["О замене окон", "Прошу заменить окна в кабинете 7.", "Кузнецова", "Сидоров", "Смирнов"], x => Assert.Contains(x, text));
         Assert.Equal(2, print.SignatureRegions.Length);
+    }
+
+    /// <summary>An attachment that is neither text nor image (a .zip) is left out of the print; the others keep their pages.</summary>
+    [Fact]
+    public async Task Document_DownloadedOnMobileWithAttachments_KeepsTheTextAndImagePages_PastAZip()
+    {
+        var id = await SendDemand("О поверке счётчиков", "Прошу поверить счётчики.");
+        var mobile = await app.Mobile("kuznetsova");
+        var add = (await mobile.DocumentDetails.GetDetails(id)).Commands.OfType<AddAttachmentsDocumentCommandMobileDTO>().Single();
+        foreach (var (name, content) in new[] { ("a.txt", "Текст вложения"u8.ToArray()), ("b.zip", "PK"u8.ToArray()), ("c.png", Png) })
+            add.Attachments.Add(new AttachmentMobileDTO { Id = await mobile.Attachments.Upload(name, new MemoryStream(content)), Name = name });
+        await mobile.DocumentDetails.ExecuteCommand(add);
+
+        var download = (await mobile.DocumentDetails.GetDetails(id)).Queries.OfType<DownloadDocumentQueryMobileDTO>().Single();
+        download.AddAttachments = true;
+        using var pdf = PdfDocument.Open(await mobile.DocumentDetails.ExecuteQueryDownload(download));
+        Assert.Contains("Текст вложения", string.Concat(pdf.GetPages().SelectMany(x => x.Letters).Select(x => x.Value)));
+        Assert.NotEmpty(pdf.GetPage(pdf.NumberOfPages).GetImages());
+    }
+
+    /// <summary>kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.</summary>
+    private async Task<Guid> SendDemand(string title, string text)
+    {
+        var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
+        var blank = JObject.Parse(await http.GetStringAsync($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
+        blank["title"] = title;
+        blank["text"] = text;
+        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" });
+        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
+        (await http.PostAsync("public/api/v3/DocumentApiService/ExecuteCommand", JsonContent.Create(send.ToString()))).EnsureSuccessStatusCode();
+        return (Guid)blank["documentId"];
     }
 
     private static async Task<Guid> Upload(HttpClient http, string api, string name, byte[] content)

@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Http.Json;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Command.Document;
+using Demands.Services.Types.Factories;
 using Demands.Tests.Application;
 using Newtonsoft.Json.Linq;
 
@@ -61,6 +62,27 @@ public class DocumentHistoryTests(DemandsApp app)
             Assert.Equal(id, (Guid)x["commandApiDTO"]!["documentId"]);
             Assert.Equal((Guid)x["profile"]!["id"], (Guid)x["commandApiDTO"]!["profileId"]);
         });
+    }
+
+    /// <summary>A deadline set on the web has no mobile form: the mobile history leaves it out.</summary>
+    [Fact]
+    public async Task MobileHistory_AfterAWebSetDeadline_ListsTheSend()
+    {
+        var author = await SignIn("kuznetsova", "public");
+        var blank = await author.Get($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
+        blank["title"] = "О продлении пропуска";
+        blank["receivers"] = new JArray(new JObject { ["id"] = SmirnovAppointment });
+        await author.Post($"{Api}ExecuteCommand", blank.ToString());
+        var id = (Guid)blank["documentId"];
+        await author.Post($"{Api}ExecuteCommand", new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = id }.ToString());
+
+        var web = await ApplicationClient.SignIn(app, "kuznetsova");
+        var setDeadline = (await web.Get($"api/v2/documents/GetDetails?id={id}"))["commands"]!.Single(x => (string)x["requestName"] == "SetDeadlineDocumentCommandViewDTO");
+        setDeadline["newDeadline"] = "2027-03-01T12:00:00Z";
+        await web.Execute(setDeadline);
+
+        var history = await (await app.Mobile("kuznetsova")).DocumentDetails.GetHistory(id);
+        Assert.Equal(["SendToApprovementDocumentCommand"], history.Select(x => x.CommandItem?.CommandType));
     }
 
     [Fact]

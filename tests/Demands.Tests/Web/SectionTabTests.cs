@@ -13,6 +13,7 @@ using Demands.Services.Extensions;
 using Demands.Services.Search;
 using Demands.Services.Types.Factories;
 using Demands.Tablet.DTO;
+using Demands.Tablet.DTO.Command.Document;
 using Demands.Tablet.DTO.Search;
 using Demands.Tests.Application;
 using Demands.Tests.Services;
@@ -74,6 +75,43 @@ public class SectionTabTests(DemandsApp app)
         await ivanov.DocumentDetails.ExecuteCommand(give);
         Assert.True(await Lists("ivanov", "Поручено", id));
         Assert.True(await Lists("sidorov", "В работе", id));
+    }
+
+    [Fact]
+    public async Task DraftsTabFilter_SuggestsTokensWithTheirTexts_ThatFilterTheTab()
+    {
+        var undated = await (await ApplicationClient.SignIn(app, "kuznetsova")).CreateDocument("О замене ламп");
+        var (_, dueToday) = await Draft("О замене штор", DateTime.Today);
+        var section = (await (await app.Mobile("kuznetsova")).Users.Get()).AggregatedProfiles.Single().Sections.Single(x => x.Name == "Исходящие");
+        var tabId = section.Tabs.Single(x => x.Name == "Черновики").Id;
+        var web = await ApplicationClient.SignIn(app, "kuznetsova");
+
+        var filter = await web.Get($"api/v2/section/GetTabFilter?sectionId={section.Id}&tabId={tabId}");
+        var today = filter["suggestedTokens"]!.SelectMany(x => x["values"]!).Single(x => (string)x["text"] == "Сегодня");
+        var found = await Eventually(async () => (await web.Post("api/v2/section/SearchDocuments",
+            new { tabId, skip = 0, count = 100, tokens = Json(new JArray(today)) })).Select(x => (Guid)x["id"]).ToList(), x => x.Contains(dueToday));
+        Assert.Contains(dueToday, found);
+        Assert.DoesNotContain(undated, found);
+    }
+
+    /// <summary>«Рассмотренные» lists what the approver decided, accepted or rejected.</summary>
+    [Fact]
+    public async Task ConsideredTab_ListsAcceptedAndRejectedMemos_OnTabletAndWeb()
+    {
+        var accepted = await SendMemo("О покраске стен", DateTime.Today.AddDays(7));
+        var rejected = await SendMemo("О покраске потолка", DateTime.Today.AddDays(7));
+        var tablet = await app.Tablet("sidorov");
+        await tablet.Documents.ExecuteCommand((await tablet.Documents.Get(accepted)).Commands.OfType<AcceptDemandCommandTabletDTO>().Single());
+        var reject = (await tablet.Documents.Get(rejected)).Commands.OfType<RejectDemandCommandTabletDTO>().Single();
+        reject.Comment = "Не в этом году";
+        await tablet.Documents.ExecuteCommand(reject);
+
+        var considered = (await tablet.Users.Get()).Tabs.Single(x => x.Name == "Рассмотренные").Id;
+        var listed = await Eventually(async () => (await tablet.Documents.Search(new DocumentSearchOptionsTabletDTO { TabId = considered, Count = 100 })).Select(x => x.Id).ToList(),
+            x => x.Contains(accepted) && x.Contains(rejected));
+        Assert.Superset(new HashSet<Guid> { accepted, rejected }, listed.ToHashSet());
+        Assert.True(await Lists("sidorov", "Рассмотренные", rejected));
+        Assert.True(await Lists("sidorov", "Рассмотренные", accepted));
     }
 
     /// <summary>The discussed status is indexed as the number the unread filter reads (11).</summary>
@@ -157,15 +195,22 @@ public class SectionTabTests(DemandsApp app)
     /// <summary>kuznetsova writes a memo to ivanov through the public API and sends it.</summary>
     private async Task<Guid> SendMemo(string title, DateTime deadline)
     {
+        var (http, id) = await Draft(title, deadline);
+        var details = JObject.Parse(await http.GetStringAsync($"{Api}DocumentDetails?documentId={id}"));
+        await Execute(http, details["commands"]!.Single(x => (string)x["type"] == "SendToApprovementDemandCommandApiDTO"));
+        return id;
+    }
+
+    /// <summary>kuznetsova's memo to ivanov, written through the public API: her client and its id.</summary>
+    private async Task<(HttpClient, Guid)> Draft(string title, DateTime deadline)
+    {
         var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
         var blank = JObject.Parse(await http.GetStringAsync($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
         blank["title"] = title;
         blank["deadline"] = deadline;
         blank["receivers"] = new JArray(new JObject { ["id"] = IvanovAppointment });
         await Execute(http, blank);
-        var details = JObject.Parse(await http.GetStringAsync($"{Api}DocumentDetails?documentId={blank["documentId"]}"));
-        await Execute(http, details["commands"]!.Single(x => (string)x["type"] == "SendToApprovementDemandCommandApiDTO"));
-        return (Guid)blank["documentId"];
+        return (http, (Guid)blank["documentId"]);
     }
 
     private static async Task Execute(HttpClient http, JToken command)

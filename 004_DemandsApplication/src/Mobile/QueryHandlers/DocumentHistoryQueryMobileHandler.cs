@@ -100,8 +100,8 @@ namespace Demands.Application.Mobile.QueryHandlers
         }
 
         /// <summary>
-        /// Returns false for skipped command types, skipped access events and any other
-        /// IHistoryItem kind, and in all of these cases dto stays null.
+        /// Returns false for skipped command types, commands with no mobile form, skipped access
+        /// events and any other IHistoryItem kind, and in all of these cases dto stays null.
         /// </summary>
         private bool TryConvert(out DocumentHistoryItemMobileDTO dto, IHistoryItem historyItem)
         {
@@ -113,7 +113,7 @@ namespace Demands.Application.Mobile.QueryHandlers
                     return false;
 
                 dto = Convert(documentHistoryItem);
-                return true;
+                return dto != null;
             }
 
             if (historyItem is DocumentAccessHistoryItem documentAccessHistoryItem)
@@ -130,9 +130,10 @@ namespace Demands.Application.Mobile.QueryHandlers
 
         private DocumentHistoryItemMobileDTO Convert(DocumentHistoryItem item)
         {
-            return new DocumentHistoryItemMobileDTO
+            var commandItem = item.ToMobileDTO();
+            return commandItem == null ? null : new DocumentHistoryItemMobileDTO
             {
-                CommandItem = item.ToMobileDTO()
+                CommandItem = commandItem
             };
         }
 

@@ -68,7 +68,8 @@ namespace Demands.Infrastructure.Search.Documents.Components
 
         /// <summary>
         /// The statuses the section tabs list: on consideration (who must sign now), in work and
-        /// given in work to others, and considered (approvers who decided; those who approved).
+        /// given in work to others, and considered (approvers who decided: approved, rejected or
+        /// refused), under the value the «Рассмотренные» tabs ask for.
         /// </summary>
         private IEnumerable<ValueWithHolders<DocumentUserStatus>> GetListStatuses(DocumentDetails details)
         {
@@ -80,10 +81,9 @@ namespace Demands.Infrastructure.Search.Documents.Components
                 new() { Value = DocumentUserStatus.InWorkDelegated, Holders = document.GetInWorkDelegatedListHolders().Select(h => h.Id).ToArray() },
                 new()
                 {
-                    Value = DocumentUserStatus.Outdated,
+                    Value = DocumentUserStatus.Outdated | DocumentUserStatus.OutdatedApproved,
                     Holders = GetApprovementHolders(details, x => x.ApprovementState is ApprovementState.Approved or ApprovementState.Rejected or ApprovementState.Refused)
-                },
-                new() { Value = DocumentUserStatus.OutdatedApproved, Holders = GetApprovementHolders(details, x => x.IsApproved()) }
+                }
             };
         }
 

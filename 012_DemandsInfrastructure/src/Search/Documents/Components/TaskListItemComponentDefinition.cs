@@ -78,11 +78,10 @@ namespace Demands.Infrastructure.Search.Documents.Components
                 .Guid(x => x.Id)
                 .String(x => (x.Task?.Id ?? x.Id).ToString());
             // Only completed delegations get a completion time, so in-progress ones carry no value
-            // for this token. The entry is keyed by the slot's id, not the delegation's, which
-            // puts the time under the slot's identifier.
+            // for this token.
             yield return builder.Token(TokenDefinitions.TaskListItemImplementedTime)
                 .ValuesWithHolders(GetCompletedDelegations)
-                .Guid(x => x.Slot.Id)
+                .Guid(x => x.Id)
                 .DateTime(x => x.Slot.Signature?.Time);
             
             
