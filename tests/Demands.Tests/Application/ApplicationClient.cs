@@ -40,6 +40,22 @@ internal sealed class ApplicationClient(HttpClient http)
         return (Guid)blank["documentId"];
     }
 
+    /// <summary>
+    /// Through the public API (a client signed in at «public»): a memo to smirnov, written and sent
+    /// in one command (the author's chief approves first); returns its id.
+    /// </summary>
+    public async Task<Guid> SendDemand(string title, string text = null)
+    {
+        var blank = await Get($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
+        blank["title"] = title;
+        blank["text"] = text;
+        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" });
+        // The endpoint takes the command as a JSON string.
+        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
+        await Post("public/api/v3/DocumentApiService/ExecuteCommand", send.ToString());
+        return (Guid)blank["documentId"];
+    }
+
     /// <summary>The edit form of a new document of the type, under the profile the user creates it with.</summary>
     public async Task<JToken> Blank(Guid typeId)
     {

@@ -1,13 +1,10 @@
-using System.Net.Http.Json;
 using Demands.Core.Configurations;
 using Demands.Mobile.DTO;
 using Demands.Mobile.DTO.Command.Document;
 using Demands.Mobile.DTO.Queries;
-using Demands.Services.Types.Factories;
 using Demands.Tablet.DTO;
 using Demands.Tests.Application;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json.Linq;
 using UglyToad.PdfPig.Content;
 using UglyToad.PdfPig.Core;
 using UglyToad.PdfPig.Fonts.Standard14Fonts;
@@ -72,7 +69,8 @@ public class AttachmentPrintTests(DemandsApp app)
     [Fact]
     public async Task Document_IsPrintedOnTheTablet_WithItsTextAuthorAndApprovers()
     {
-        var id = await SendDemand("О замене окон", "Прошу заменить окна в кабинете 7.");
+        // kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.
+        var id = await (await ApplicationClient.SignIn(app, "kuznetsova", "public")).SendDemand("О замене окон", "Прошу заменить окна в кабинете 7.");
 
         var tablet = await app.Tablet("sidorov");
         var print = await tablet.Scratches.DownloadDocumentWithSignatureRegions(id);
@@ -86,7 +84,7 @@ public class AttachmentPrintTests(DemandsApp app)
     [Fact]
     public async Task Document_DownloadedOnMobileWithAttachments_KeepsTheTextAndImagePages_PastAZip()
     {
-        var id = await SendDemand("О поверке счётчиков", "Прошу поверить счётчики.");
+        var id = await (await ApplicationClient.SignIn(app, "kuznetsova", "public")).SendDemand("О поверке счётчиков", "Прошу поверить счётчики.");
         var mobile = await app.Mobile("kuznetsova");
         var add = (await mobile.DocumentDetails.GetDetails(id)).Commands.OfType<AddAttachmentsDocumentCommandMobileDTO>().Single();
         foreach (var (name, content) in new[] { ("a.txt", "Текст вложения"u8.ToArray()), ("b.zip", "PK"u8.ToArray()), ("c.png", Png) })
@@ -98,19 +96,6 @@ public class AttachmentPrintTests(DemandsApp app)
         using var pdf = PdfDocument.Open(await mobile.DocumentDetails.ExecuteQueryDownload(download));
         Assert.Contains("Текст вложения", string.Concat(pdf.GetPages().SelectMany(x => x.Letters).Select(x => x.Value)));
         Assert.NotEmpty(pdf.GetPage(pdf.NumberOfPages).GetImages());
-    }
-
-    /// <summary>kuznetsova sends a demand to smirnov through the public API; her chief sidorov approves first.</summary>
-    private async Task<Guid> SendDemand(string title, string text)
-    {
-        var http = (await ApplicationClient.SignIn(app, "kuznetsova", "public")).Http;
-        var blank = JObject.Parse(await http.GetStringAsync($"public/api/v3/DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}"));
-        blank["title"] = title;
-        blank["text"] = text;
-        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" });
-        var send = new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = blank["documentId"], ["profileId"] = blank["profileId"], ["createCommand"] = blank };
-        (await http.PostAsync("public/api/v3/DocumentApiService/ExecuteCommand", JsonContent.Create(send.ToString()))).EnsureSuccessStatusCode();
-        return (Guid)blank["documentId"];
     }
 
     private static async Task<Guid> Upload(HttpClient http, string api, string name, byte[] content)

@@ -1,8 +1,6 @@
 using Demands.Mobile;
 using Demands.Mobile.DTO.Discussion;
-using Demands.Services.Types.Factories;
 using Demands.Tests.Application;
-using Newtonsoft.Json.Linq;
 
 namespace Demands.Tests.Web;
 
@@ -50,14 +48,7 @@ public class DiscussionTests(DemandsApp app)
     private async Task<(Guid, ApplicationClient, DemandsClientMobileService, List<Guid>)> DiscussedMemo()
     {
         var kuznetsova = await ApplicationClient.SignIn(app, "kuznetsova", "public");
-        var blank = await kuznetsova.Get($"{Public}DocumentApiService/GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
-        blank["title"] = "О графике отпусков";
-        blank["receivers"] = new JArray(new JObject { ["id"] = "0a000000-0000-4000-8000-000000000131" }); // smirnov
-        // The command endpoint takes the command as a JSON string.
-        await kuznetsova.Post($"{Public}DocumentApiService/ExecuteCommand", blank.ToString());
-        var memo = (Guid)blank["documentId"];
-        await kuznetsova.Post($"{Public}DocumentApiService/ExecuteCommand",
-            new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = memo }.ToString());
+        var memo = await kuznetsova.SendDemand("О графике отпусков");
 
         var first = Guid.NewGuid();
         var sent = await kuznetsova.Post($"{Public}DiscussionClientApiService/Send", new { id = first, documentId = memo, text = "Прошу согласовать" });

@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Http.Json;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO.Command.Document;
-using Demands.Services.Types.Factories;
 using Demands.Tests.Application;
 using Newtonsoft.Json.Linq;
 
@@ -68,13 +67,7 @@ public class DocumentHistoryTests(DemandsApp app)
     [Fact]
     public async Task MobileHistory_AfterAWebSetDeadline_ListsTheSend()
     {
-        var author = await SignIn("kuznetsova", "public");
-        var blank = await author.Get($"{Api}GetBlank?documentTypeId={DemandTypeFactory.DocumentTypeId}");
-        blank["title"] = "О продлении пропуска";
-        blank["receivers"] = new JArray(new JObject { ["id"] = SmirnovAppointment });
-        await author.Post($"{Api}ExecuteCommand", blank.ToString());
-        var id = (Guid)blank["documentId"];
-        await author.Post($"{Api}ExecuteCommand", new JObject { ["type"] = "SendToApprovementDemandCommandApiDTO", ["documentId"] = id }.ToString());
+        var id = await (await SignIn("kuznetsova", "public")).SendDemand("О продлении пропуска");
 
         var web = await ApplicationClient.SignIn(app, "kuznetsova");
         var setDeadline = (await web.Get($"api/v2/documents/GetDetails?id={id}"))["commands"]!.Single(x => (string)x["requestName"] == "SetDeadlineDocumentCommandViewDTO");
