@@ -47,6 +47,8 @@ public class DocumentTypeConfigurationConverter : JsonConverter<BaseDocumentType
         return typeToken.Value<string>();
     }
 
+    public override bool CanWrite => false;
+
     public override void WriteJson(JsonWriter writer, BaseDocumentTypeConfigurationViewDTO? value, JsonSerializer serializer)
     {
         serializer.Serialize(writer, value);
