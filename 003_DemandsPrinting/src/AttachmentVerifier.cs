@@ -254,7 +254,7 @@ namespace Demands.Printing
                 Witness = Core.Service<Services.IUserService>.GetInstance().User.RealEmployee.ToPrintDTO(),
                 WitnessTime = SystemTime.Now,
                 AttachmentName = attachment.FileName,
-                AttachmentHashCode = Convert.ToBase64String(attachment.Hash).ToLower()
+                AttachmentHashCode = Convert.ToBase64String(attachment.Hash)
             };
             return confDoc;
         }
