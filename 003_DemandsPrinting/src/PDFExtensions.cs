@@ -63,6 +63,12 @@ internal static class PDFExtensions
 			// A result wider than tall gets a landscape A4 page; any other gets a portrait one.
 			float pageWidth = ((width > height) ? PageSize.A4.Height : PageSize.A4.Width);
 			float pageHeight = ((width > height) ? PageSize.A4.Width : PageSize.A4.Height);
+			float fit = Math.Min((pageWidth - 40f) / width, (pageHeight - 40f) / height);
+			if (fit < 1f)
+			{
+				width *= fit;
+				height *= fit;
+			}
 			Page page = pdf.Pages.Add();
 			page.PageInfo = new PageInfo
 			{
@@ -71,6 +77,7 @@ internal static class PDFExtensions
 				Margin = new MarginInfo(20.0, 20.0, 20.0, 20.0)
 			};
 			Aspose.Pdf.Image image2 = new Aspose.Pdf.Image();
+			memoryStream.Position = 0;
 			image2.ImageStream = memoryStream;
 			image2.FixWidth = width;
 			image2.FixHeight = height;
