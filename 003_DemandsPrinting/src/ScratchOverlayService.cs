@@ -100,11 +100,11 @@ namespace Demands.Printing
             }
           }
 
-          // The result stream is left at the end of the written data and is not rewound before it
-          // is returned.
+          // The result stream is rewound to the start of the written data before it is returned.
           var resultStream = new MemoryStream();
 
           pdfDocument.Save(resultStream);
+          resultStream.Position = 0;
 
           return (Stream) resultStream;
         }
