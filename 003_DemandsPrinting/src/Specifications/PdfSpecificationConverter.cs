@@ -26,6 +26,7 @@ internal class PdfSpecificationConverter : IPdfSpecificationConverter
         // stream.
         MemoryStream memoryStream2 = new MemoryStream();
         document.Save(memoryStream2);
+        memoryStream2.Seek(0L, SeekOrigin.Begin);
         return memoryStream2;
     }
 }
