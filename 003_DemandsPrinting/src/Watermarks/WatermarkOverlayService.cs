@@ -14,19 +14,27 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
 
     public async Task<Stream> OverlayWatermarkAsync(Stream pdfStream, WatermarkText text, CancellationToken ct)
     {
-        using Document pdf = new Document(pdfStream);
+        // Disposed by the overlay action itself, which may outlive this call after a timeout.
+        Document pdf = new Document(pdfStream);
         // The caller owns the returned stream; Save leaves its position at the end, so it is
         // rewound before it is returned.
         MemoryStream outputPdf = new MemoryStream();
         await ExecuteSafely(() =>
         {
-            foreach (Page page in pdf.Pages)
+            try
             {
-                CreateWatermarkPatternStamps(page, text)
-                    .ForEach(x => page.AddStamp((Stamp)x));
+                foreach (Page page in pdf.Pages)
+                {
+                    CreateWatermarkPatternStamps(page, text)
+                        .ForEach(x => page.AddStamp((Stamp)x));
+                }
+                // Saving inside the timed action means slow saves also count toward the timeout.
+                pdf.Save((Stream)outputPdf);
             }
-            // Saving inside the timed action means slow saves also count toward the timeout.
-            pdf.Save((Stream)outputPdf);
+            finally
+            {
+                pdf.Dispose();
+            }
         }, ct);
         outputPdf.Seek(0, SeekOrigin.Begin);
         return (Stream)outputPdf;
@@ -37,7 +45,14 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
         Task overlayTask = Task.Run(action, ct);
         // WaitAsync throws TimeoutException when time runs out, so the IsCompleted check below is
         // only a fallback; the task may keep running.
-        await overlayTask.WaitAsync(TimeSpan.FromMilliseconds(_config.FileConversionTimeout), ct);
+        try
+        {
+            await overlayTask.WaitAsync(TimeSpan.FromMilliseconds(_config.FileConversionTimeout), ct);
+        }
+        catch (TimeoutException)
+        {
+            throw new FileConversionException($"File watermark timeout exceeds ({_config.FileConversionTimeout} ms)", _config.FileConversionTimeout);
+        }
         if (!overlayTask.IsCompleted)
             throw new FileConversionException($"File watermark timeout exceeds ({_config.FileConversionTimeout} ms)", _config.FileConversionTimeout);
     }
