@@ -85,9 +85,9 @@ internal sealed class TableFiller
 
         var cellsWithChildTags = table.FirstRow.Cells
             .Where(x=>!childCells.Contains(x))
-            .Where(x => ((Cell)x).FirstChild is StructuredDocumentTag);
+            .Where(x => ((Cell)x).FirstChild is StructuredDocumentTag tag && !tag.Title.IsNullOrWhiteSpace());
 
-        // The title of a cell-level tag is taken as it stands, even when it is empty or null.
+        // Only cell-level tags that carry a title are mapped; untitled ones are skipped.
         mapCellByName.AddRange(cellsWithChildTags.ToDictionary(
             x => ((StructuredDocumentTag)((Cell)x).FirstChild).Title,
             x => (Cell)x));
@@ -97,7 +97,7 @@ internal sealed class TableFiller
             .Where(x =>
             {
                 var c = (Cell)x;
-                return c.FirstChild is Paragraph { FirstChild: StructuredDocumentTag };
+                return c.FirstChild is Paragraph { FirstChild: StructuredDocumentTag tag } && !tag.Title.IsNullOrWhiteSpace();
             });
 
         mapCellByName.AddRange(cellsWithParagraphsOnly.ToDictionary(
