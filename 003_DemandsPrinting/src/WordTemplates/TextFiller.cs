@@ -110,10 +110,9 @@ internal class TextFiller
 
                 // When no highlight colour is given, Color.Empty resets any highlight that came
                 // from the inserted HTML.
-                richTextTag.ChildNodes.Cast<Paragraph>()
-                    .ForEach(par => par.Runs
-                        .ForEach(node =>
-                            ((Run)node).Font.HighlightColor = textHighlightColor ?? Color.Empty));
+                richTextTag.GetChildNodes(NodeType.Run, true)
+                    .ForEach(node =>
+                        ((Run)node).Font.HighlightColor = textHighlightColor ?? Color.Empty);
             }
         }
     }
