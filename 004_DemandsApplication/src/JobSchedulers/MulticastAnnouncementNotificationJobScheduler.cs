@@ -45,8 +45,7 @@ namespace Demands.Application.JobSchedulers
                 foreach (var message in batched)
                 {
                     // External services are called directly here, not as separate per-service jobs
-                    // as the base class does, so one failing send faults the batch and stops any
-                    // later batches.
+                    // as the base class does; a failing send is logged and later batches still go out.
                     tasks.Add(Broadcaster.Send(message));
 
                     if (message.NotifyViaExternalServices)
@@ -57,7 +56,17 @@ namespace Demands.Application.JobSchedulers
                         }
                     }
                 }
-                await Task.WhenAll(tasks);
+                try
+                {
+                    await Task.WhenAll(tasks);
+                }
+                catch (Exception)
+                {
+                    foreach (var failed in tasks.Where(t => t.IsFaulted))
+                    {
+                        Logger.LogError(failed.Exception, "Sending an announcement notification failed.");
+                    }
+                }
             }
         }
 
