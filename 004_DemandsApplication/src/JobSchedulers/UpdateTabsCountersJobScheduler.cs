@@ -187,13 +187,13 @@ namespace Demands.Application.JobSchedulers {
             }
 
             // This covers every profile in scope after the update, including ones newly added, for
-            // which the before check may well be true even though their cache never held the id.
+            // which the before check is taken as false because their cache never held the id.
             foreach(AggregatedProfile profile in afterUpdateDocumentScopeProfiles) {
                 HashSet<Guid> holders = profile.GetHolders();
 
                 tasksToWhenAll.Add(sectionCache.Update(profile, sections => {
                     foreach(TabDataDTO tab in sections.SelectMany(x => x.Tabs).Where(x => x.Content == TabContent.Attention).Where(x => x.CounterStrategy == TabCounterStrategy.Real)) {
-                        var attentionCheckResult = searchEngine.Check(beforeUpdate, tab.Tokens, holders);
+                        var attentionCheckResult = beforeUpdateDocumentScopeProfiles.Contains(profile) && searchEngine.Check(beforeUpdate, tab.Tokens, holders);
                         var afterUpdateCheckResult = searchEngine.Check(afterUpdate, tab.Tokens, holders);
                         // Checking the document before and after the update against the same tab
                         // tokens means only tabs whose inclusion actually changed are touched; an
