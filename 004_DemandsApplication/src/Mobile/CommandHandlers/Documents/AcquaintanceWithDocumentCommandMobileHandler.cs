@@ -93,7 +93,7 @@ namespace Demands.Application.Mobile.CommandHandlers.Documents
             // Anyone also chosen as a responsible is dropped from the acknowledgement list so one
             // person does not get the document both ways.
             if (MobileDTO.SetResponsiblesCommand != null)
-                command.AcquaintanceAppointments = command.AcquaintanceAppointments.Where(x => MobileDTO.SetResponsiblesCommand.Responsibles.All(r => r.Appointment.Id != x.Id)).ToList();
+                command.AcquaintanceAppointments = command.AcquaintanceAppointments.Where(x => MobileDTO.SetResponsiblesCommand.Responsibles.All(r => r.Appointment == null || r.Appointment.Id != x.Id)).ToList();
             // The document action then has the final say on who is acknowledged; it replaces the
             // filtered list, so it must receive the filtered command.
             command.AcquaintanceAppointments = (this.DocumentService.GetActionFor<SendToAcquaintanceDocumentCommand>(document, command.Profile) as ISendToAcquaintanceDocumentAction).GetAppointmentsToAcquaint(command);
