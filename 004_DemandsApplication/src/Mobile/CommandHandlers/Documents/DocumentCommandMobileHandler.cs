@@ -29,7 +29,9 @@ namespace Demands.Application.Mobile.CommandHandlers.Documents
 		{
 			var command = commandDTO.FromMobileDTO(document);
 			await CommandDraftService.SaveDraft(command);
-			return command.ToMobileDTO<TDocumentCommandMobileDTO>();
+			var (draft, typedCommand) = ToDraftAndCommand(command);
+			FillDraft(draft, typedCommand);
+			return draft;
 		}
 
 		/// <summary>
