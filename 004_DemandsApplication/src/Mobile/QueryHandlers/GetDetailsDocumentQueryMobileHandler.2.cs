@@ -214,14 +214,13 @@ namespace Demands.Application.Mobile.QueryHandlers
                 .ToList();
 
             // The checks run in order and the first match wins. With no slots and no delegations,
-            // All is true on an empty list, so the result is SlotAndDelegationsDone. A set
-            // containing only SlotAssigned also matches here, which means the SlotAssigned branch
-            // below is never reached.
+            // All is true on an empty list, so the result is SlotAndDelegationsDone. A non-empty
+            // set containing only SlotAssigned gives SlotAssigned.
+            if (slotsStates.Count > 0 && slotsStates.All(x => x == ImplementationState.SlotAssigned))
+                return ImplementationState.SlotAssigned;
+
             if (slotsStates.All(x => x.In(ImplementationState.SlotAndDelegationsDone, ImplementationState.SlotAssigned)))
                 return ImplementationState.SlotAndDelegationsDone;
-
-            if (slotsStates.All(x => x == ImplementationState.SlotAssigned))
-                return ImplementationState.SlotAssigned;
 
             // A single returned slot outranks a completed delegation. For example,
             // {DelegationDone, SlotAssignedTaskReturn} gives SlotAssignedTaskReturn.
