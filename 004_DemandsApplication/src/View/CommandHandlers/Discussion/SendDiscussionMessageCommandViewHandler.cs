@@ -79,7 +79,7 @@ namespace Demands.Application.View.CommandHandlers.Discussion
             // after sending.
             await discussionService.Send(message, document);
 
-            DiscussionMessageViewDTO result = message.ToViewDTOWithDownloadAttachmentQueries(downloadDiscussionAttachmentQueryHandler, document,  userService.User.Profile);
+            DiscussionMessageViewDTO result = message.ToViewDTOWithDownloadAttachmentQueries(downloadDiscussionAttachmentQueryHandler, document,  profile);
             result.EditDiscussionMessageCommand = editDiscussionMessageCommandViewHandler.GetDraft(message, profile);
             result.DeleteDiscussionMessageCommand = deleteDiscussionMessageCommandViewHandler.GetDraft(message, profile);
             return result;
