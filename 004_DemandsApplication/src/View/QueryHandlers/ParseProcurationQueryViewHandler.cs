@@ -102,7 +102,7 @@ namespace Demands.Application.View.QueryHandlers
             }
             
             var nonExpiredProcurations = parsedProcurationsWithOrganizationStructure
-                .Where(x => SystemTime.Today <= x.ExpirationDate.Value).ToList();
+                .Where(x => x.ExpirationDate.HasValue && SystemTime.Today <= x.ExpirationDate.Value).ToList();
 
             if (nonExpiredProcurations.IsEmpty())
             {
