@@ -29,8 +29,8 @@ namespace Demands.Application.View
 			// Only tags whose holder is in the current user's holder scope are shown.
 			var tagScope = _userService.GetHolders();
 
-			// HolderId.Value throws if a tag has no holder.
-			var availableTags = details.Tags.Where(x => tagScope.Contains(x.HolderId.Value))
+			// Tags with no holder are skipped.
+			var availableTags = details.Tags.Where(x => x.HolderId.HasValue && tagScope.Contains(x.HolderId.Value))
 				.ToList();
 
 			// Command handlers are resolved per call from the service locator rather than
