@@ -18,7 +18,11 @@ namespace Demands.Mobile.Converters
         /// <returns> request </returns>
         public override DocumentMobileDTO ReadJson(JsonReader reader, Type objectType, DocumentMobileDTO existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
-            // Unlike the command converter, a JSON null is not checked here before loading.
+            // As in the command converter, a JSON null is checked here before loading.
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
             JObject jo = JObject.Load(reader);
             if (!jo.ContainsKey("documentType"))
             {
