@@ -15,6 +15,6 @@ namespace Demands.Mobile.DTO.Command.Document
 
         public string? Comment { get; set; }
 
-        public override string CommandTypeName => "ImplementDocumentCommand";
+        public override string CommandTypeName => "PreapproveDocumentCommand";
     }
 }
