@@ -14,7 +14,7 @@ namespace Demands.Mobile.DTO.Command.Document
         /// </summary>
         public Guid? TaskId => Delegation?.TaskId ?? Slot?.TaskId;
 
-        public ImplementationSlotMobileDTO Slot { get; }
+        public ImplementationSlotMobileDTO Slot { get; set; }
 
         public ImplementationDelegationMobileDTO Delegation { get; set; }
 
