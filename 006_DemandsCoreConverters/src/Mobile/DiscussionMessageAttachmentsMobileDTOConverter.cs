@@ -42,6 +42,9 @@ namespace Demands.Core.Converters.Mobile
                 var document = RunSync(async () => await DocumentApi.Get(message.DocumentId));
                 foreach (var messageAttachment in message.Attachments)
                 {
+                    // Attachments not saved yet have no Id and cannot be matched to a DTO attachment.
+                    if (messageAttachment.Id == default)
+                        continue;
                     // Single requires exactly one DTO attachment with this Id; missing or
                     // duplicate Ids throw.
                     var dtoAttachment = dto.Attachments.Single(x => x.Id == messageAttachment.Id);
