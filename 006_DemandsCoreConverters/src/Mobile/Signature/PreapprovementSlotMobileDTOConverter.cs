@@ -17,7 +17,7 @@ namespace Demands.Core.Converters.Mobile.Signature
 
             // Reverse maps need the owning Document in the context items under "Document".
             config.CreateMap<PreapprovementSlotMobileDTO, PreapprovementSlot>()
-              .ConvertUsing((dto, x, c) => Get((Document)c.Items["Document"], dto.Id));
+              .ConvertUsing((dto, x, c) => dto == null ? null : Get((Document)c.Items["Document"], dto.Id));
 
             config.CreateMap<Guid, PreapprovementSlot>().ConvertUsing((dto, x, c) => Get((Document)c.Items["Document"], dto));
         }
