@@ -62,7 +62,7 @@ public class ImplementationDelegationPrintDTOConverter : AutomapperPrintDTOConve
 		// compared with the signer's employee.
 		return (signature.SignerProfile.Type.In(Core.Model.Profiles.ProfileType.Secretary)
 			? signature.SignerProfile.Employee
-			: signature.SignerProfile.RealEmployee) ==
+			: signature.SignerProfile.RealEmployee) !=
 		       signer.Employee;
 	}
 
