@@ -13,9 +13,9 @@ namespace Demands.Core.Converters.PublicApi.Employees
 		{
 			config.CreateMap<Employee, EmployeeApiDTO>()
 						.ForMember(x => x.PostName, x => x.MapFrom((y, _) => y.MainAppointment?.PostName));
-			// Only the Id is used, to load the stored employee. A null incoming object is not
-			// checked here.
-			config.CreateMap<EmployeeApiDTO, Employee>().ConvertUsing((x, _) => Convert(x.Id));
+			// Only the Id is used, to load the stored employee. A null incoming object
+			// yields a null employee.
+			config.CreateMap<EmployeeApiDTO, Employee>().ConvertUsing((x, _) => x == null ? null : Convert(x.Id));
 			config.CreateMap<Guid, Employee>().ConvertUsing((x, _) => Convert(x));
 		}
 		Employee Convert(Guid id)
