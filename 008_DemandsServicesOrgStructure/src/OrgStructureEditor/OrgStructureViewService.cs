@@ -136,9 +136,9 @@ public class OrgStructureViewService(OrgStructureConfiguration config) : IOrgStr
         orgUnits.Remove(staffPosition.OrgUnit);
         orgUnits.RemoveRange(staffPosition.OrgUnit.GetAllParentOrgUnits());
 
-        // Subordinate positions are sorted by appointed person's name, so a subordinate without
-        // one would throw here.
-        return staffUnits.OrderByDescending(x => x.IsChief).ThenBy(x => x.GetAppointedPerson().GetFullName())
+        // Subordinate positions are sorted by appointed person's name; a subordinate without
+        // one sorts ahead of named ones.
+        return staffUnits.OrderByDescending(x => x.IsChief).ThenBy(x => x.GetAppointedPerson()?.GetFullName())
             .Select(x => x.ToTreeItemDTO(SubordinationType.Functional)).Union(orgUnits.Where(x => !x.IsDeleted).OrderByDefault(config.OrganizationSortingMode).Select(x => x.ToTreeItemDTO()))
             .ToList();
     }
