@@ -29,7 +29,7 @@ public partial class OrgStructureSearchViewService
 
         private global::Cyriren.SearchEngine.Query GetDefinitionGroupQuery(string definition, IEnumerable<IToken> tokens)
         {
-            using (IEnumerator<IToken> enumerator = tokens.GetEnumerator())
+            using (IEnumerator<IToken> enumerator = tokens.OrderBy((IToken t) => t.IsNegative).GetEnumerator())
             {
                 if (!enumerator.MoveNext())
                 {
@@ -43,10 +43,10 @@ public partial class OrgStructureSearchViewService
                     IToken current2 = enumerator.Current;
                     global::Cyriren.SearchEngine.Query query2 = GetTokenQuery(current2);
                     // Within one definition, positive chips are ORed, such as two phones matching
-                    // either. The operator is picked by the previous chip: after a negative chip
-                    // it is AND, so "not A, B" becomes "not A and B". Text chips are always ANDed,
+                    // either. Positive chips come first; each negative chip is then ANDed, so
+                    // "A, not B" becomes "A and not B". Text chips are always ANDed,
                     // so every term must match.
-                    query = ((flag || definition == _tokenDefinitions.Text) ? (query & query2) : (query | query2));
+                    query = ((flag || current2.IsNegative || definition == _tokenDefinitions.Text) ? (query & query2) : (query | query2));
                     flag = current2.IsNegative;
                 }
                 return query;

@@ -51,6 +51,13 @@ public class OrgStructureAndSettingsTests(DemandsApp app)
         var found = await Send(web, "api/v2/org/Search", new JObject { ["tokens"] = new JArray(token) });
         Assert.Equal("Сидоров Пётр Олегович", (string)found.Single()["plateRow"]![0]!["title"]);
 
+        // A person left out by a chip of the same definition: «Сидоров, not Кузнецова» is still Сидоров alone.
+        var kuznetsova = (await web.Post("api/v2/org/SearchTokens", new { term = "Кузнецова" }))
+            .Single(x => (string)x["definition"]["name"] == "Person.Name")["tokens"]!.First();
+        kuznetsova["isNegative"] = true;
+        found = await Send(web, "api/v2/org/Search", new JObject { ["tokens"] = new JArray(token, kuznetsova) });
+        Assert.Equal("Сидоров Пётр Олегович", (string)found.Single()["plateRow"]![0]!["title"]);
+
         var all = (await Send(web, "api/v2/org/Search", new JObject()))
             .Select(x => (string)x["plateRow"]![0]!["title"]).ToList();
         Assert.Contains("Отдел документооборота", all);
