@@ -106,7 +106,7 @@ public partial class OrgStructureSearchService : BaseService, IOrgStructureSearc
     public async Task<List<Entity>> SearchOrgUnitsOrEmployees(string term, Model.Appointment holder)
     {
         var query = Query.Build(doc =>
-            doc[nameof(OrgStructureItem)].ValueInRange(2, 1) &
+            doc[nameof(OrgStructureItem)].ValueInRange(1, 2) &
             (doc.PersonMeetsTerm(term) | doc.OrgUnitMeetsTerm(term)) &
             (GetOrgUnitOrEmployeesQuery(holder) | doc.Any));
 
