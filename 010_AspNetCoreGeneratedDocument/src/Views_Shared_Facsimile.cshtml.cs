@@ -30,7 +30,7 @@ using Demands.Templates.Extensions;
 #line 3 "/Views/Shared/Facsimile.cshtml"
       
         var c = "rgb(80, 80, 255)";
-        var pxPerMm = 911 / 210; // ширина А4 на 96 dpi и при масштабе 90% (см. событие "PAGE_WEB_PRINT_SCALE:100" в patch-page.js)
+        var pxPerMm = 911.0 / 210; // ширина А4 на 96 dpi и при масштабе 90% (см. событие "PAGE_WEB_PRINT_SCALE:100" в patch-page.js)
         var width = Math.Ceiling(Model.Facsimile.Width * pxPerMm);
         var height = Math.Ceiling(Model.Facsimile.Height * pxPerMm);
         var bottom = Math.Ceiling((Model.Facsimile.Baseline - Model.Facsimile.Height) * pxPerMm);
