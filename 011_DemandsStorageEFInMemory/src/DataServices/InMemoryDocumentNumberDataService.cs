@@ -109,15 +109,23 @@ namespace Demands.Storage.EF.InMemory.DataServices
         private record ReservationKey(string Context, DateTime Date);
 
         /// <summary>
-        /// This read does not take the lock, unlike the writers.
+        /// This read takes the same lock as the writers.
         /// </summary>
         public int? GetLastRegistrationNumber(string context, DateTime date)
         {
             var key = new ReservationKey(context, date);
 
-            ReservedRegistrations.TryGetValue(key, out var reservation);
+            ReservationLock.Wait();
+            try
+            {
+                ReservedRegistrations.TryGetValue(key, out var reservation);
 
-            return reservation is null ? null : reservation.Value;
+                return reservation is null ? null : reservation.Value;
+            }
+            finally
+            {
+                ReservationLock.Release();
+            }
 
         }
 
