@@ -64,9 +64,10 @@ public static class ExternalModuleLoader
     {
         if (_loadContext is not null)
         {
-            // The context was created as non-collectible, so Unload throws here before the state
-            // is reset.
-            _loadContext.Unload();
+            // A non-collectible context cannot be unloaded, so Unload is only called when the
+            // context is collectible.
+            if (_loadContext.IsCollectible)
+                _loadContext.Unload();
             _loadContext = null;
             AppDomain.CurrentDomain.SetData("ExternalModuleLoader.Context", null);
 
