@@ -45,7 +45,7 @@ internal class EdocDocumentXmlConverter
         {
             DocName = request.Document.Title,
             DocNumber = request.Document.Number.ToString() ?? string.Empty,
-            Date = signatures.MaxBy(x => x.Date).Date,
+            Date = signatures.MaxBy(x => x.Date)?.Date ?? employeeInfo.Signature.Date,
             DocType = options.XmlDocumentType,
             Annotation = null,
             File = request.DocumentFile.FileName,
