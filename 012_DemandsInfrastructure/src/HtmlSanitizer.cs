@@ -18,6 +18,7 @@ public class HtmlSanitizer : Demands.Services.IHtmlSanitizer
         _htmlRemover = new global::Ganss.Xss.HtmlSanitizer();
         // With no allowed tags, all markup is dropped and only text content remains.
         _htmlRemover.AllowedTags.Clear();
+        _htmlRemover.KeepChildNodes = true;
     }
 
     public string Sanitize(string html) => _htmlSanitizer.Sanitize(html);
