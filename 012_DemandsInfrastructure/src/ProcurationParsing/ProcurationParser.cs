@@ -55,7 +55,7 @@ namespace Demands.Infrastructure.ProcurationParsing
           Snils     = i.Attributes["СНИЛС"].Value,
           LastName  = xmlName.Attributes["Фамилия"].Value,
           FirstName = xmlName.Attributes["Имя"].Value,
-          MiddleName= xmlName.Attributes["Отчество"].Value
+          MiddleName= xmlName.Attributes["Отчество"]?.Value
         };
         dto.Proxies.Add(proxy);
       }
