@@ -110,6 +110,7 @@ namespace Demands.Infrastructure.Search.DocumentRelations
                     // Removes only the document's own node; its former neighbours keep their graph
                     // id.
                     await _searchIndex.RemoveDocument(documentNode.Id);
+                    nodesMap.Remove(documentNode.Id);
                 }
 
                 // Получаем список пар Id документа - Ищем в Map существующую ноду.
