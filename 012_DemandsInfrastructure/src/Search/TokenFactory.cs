@@ -81,7 +81,7 @@ public class TokenFactory : ITokenFactory
         // produced twice.
         if (trimmed.Length > 3)
         {
-            var rt = _romanizer.Romanize(term);
+            var rt = _romanizer.Romanize(trimmed);
             if (trimmed != rt)
             {
                 var romanized = new Token(
