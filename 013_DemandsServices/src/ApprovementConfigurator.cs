@@ -50,7 +50,7 @@ namespace Demands.Services
             // kept.
             configApprovers
                 .Union(args.OuterApprovers
-                    .Where(x => !configApprovers.Select(a => a.Item2.Id).Contains(x.Appointment.Id))
+                    .Where(x => !configApprovers.Where(a => a.Item2 != null).Select(a => a.Item2.Id).Contains(x.Appointment.Id))
                     .Select(x => (new Approver { Order = x.Order }, x.Appointment)))
                 .OrderBy(x => x.Item1.Order)
                 .ForEach(x =>
@@ -68,6 +68,7 @@ namespace Demands.Services
             // the flags, which avoids a duplicate-key failure in ToDictionary.
             var approverByAppointment = approvers
                 .Select(x => (appointment: GetAppointment(x, args.Document), approver: x))
+                .Where(x => x.appointment != null)
                 .DistinctBy(x => x.appointment)
                 .ToDictionary(x => x.appointment, x => x.approver);
 
