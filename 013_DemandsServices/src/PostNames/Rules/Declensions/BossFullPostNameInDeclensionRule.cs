@@ -38,7 +38,7 @@ public class BossFullPostNameInDeclensionRule : FullPostNameInDeclensionRuleBase
             fullPostName = appointment.PostName;
         else if (TryJoinDepartmentBossPostNameAndOrgUnit(out fullPostName, appointment, postName, appointment.OrgUnit, orgUnitName, declensionCase))
             return true;
-        else if (postName.StartsWith("начальник управления ", DefaultComparison) || postName.StartsWith("заместитель начальника управления ", DefaultComparison) && orgUnitName.StartsWith("управление", DefaultComparison))
+        else if ((postName.StartsWith("начальник управления ", DefaultComparison) || postName.StartsWith("заместитель начальника управления ", DefaultComparison)) && orgUnitName.StartsWith("управление", DefaultComparison))
             fullPostName = ruleHelper.MergePostNameAndOrgUnitName(appointment.PostName, orgUnitName, ExcludedAdditions, DefaultComparison);
         else if ((postName.Equals("начальник бюро", DefaultComparison) || postName.Equals("начальник конструкторского бюро", DefaultComparison)) && orgUnitName.StartsWith("бюро", DefaultComparison))
             fullPostName = appointment.PostName + orgUnitName.Replace("бюро", "", DefaultComparison);
