@@ -56,7 +56,7 @@ namespace Demands.Services.Profiles.Providers
                 .Where(x => x != appointment)
                 .Where(x => x.Employee != appointment.Employee)
                 .Where(x => x.Employee != myProfile.RealEmployee)
-                .Where(x => appointment.To == null || x.To < appointment.To)
+                .Where(x => x.To != null && (appointment.To == null || x.To < appointment.To))
                 .Select(x => Profile.CreateSuccessor(myProfile.RealEmployee, x))
                 .ToList();
         }
