@@ -102,7 +102,8 @@ internal sealed class NotificationCenterWebApi : INotificationCenterApi
             var requestUrl = "api/v2/notifications/publish";
             // CancellationToken.None is used so that one caller's cancellation cannot abort the
             // notifications of the others in the same batch.
-            await _httpClient.PostAsJsonAsync(requestUrl, apiRequest, CancellationToken.None);
+            var result = await _httpClient.PostAsJsonAsync(requestUrl, apiRequest, CancellationToken.None);
+            result.EnsureSuccessStatusCode();
             foreach (var request in tasks)
                 request.TaskCompletion.TrySetResult(true);
         }
