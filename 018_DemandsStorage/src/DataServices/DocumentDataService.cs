@@ -193,7 +193,7 @@ internal sealed class DocumentDataService : EFDataService, IDocumentDataService
         var id = await Context.Documents
             .WithHint("nolock")
             .Where(x => x.Number == documentNumber)
-            .Select(x => x.Id)
+            .Select(x => (Guid?)x.Id)
             .SingleOrDefaultAsync();
         return id;
     }
