@@ -24,10 +24,10 @@ namespace Demands.Storage.DataServices.Handlers
             else
             {
                 // A match requires the same document, appointment, real employee, profile type and
-                // event; attachment is not compared, and more than one match makes
-                // SingleOrDefaultAsync throw.
+                // event; attachment is not compared, and when more than one row matches only the
+                // first one found is updated.
                 var record = await context.DocumentAccessHistory.WithHint("nolock")
-                                          .SingleOrDefaultAsync(x => x.DocumentId == change.DocumentId
+                                          .FirstOrDefaultAsync(x => x.DocumentId == change.DocumentId
                                                                 && x.ProfileAppointmentId == change.HistoryItem.Profile.AppointmentId
                                                                 && x.ProfileRealEmployeeId == change.HistoryItem.Profile.RealEmployeeId
                                                                 && x.ProfileType == change.HistoryItem.Profile.Type
