@@ -29,6 +29,12 @@ namespace Demands.Storage
             }
 
             string[] parts = tag.Split("|", StringSplitOptions.None);
+
+            if (parts.Length < 3)
+            {
+                return false;
+            }
+
             // parts[1] keeps its brackets, so the search below matches "[Docs]" and not a bare
             // name.
             tableName = parts[1];
@@ -87,7 +93,7 @@ namespace Demands.Storage
 
                     // Finds the next ']' within 10 characters after the table name, such as the
                     // one closing its alias.
-                    tableNameIndex = command.CommandText.IndexOf(']', tableNameIndex + table.Length, 10);
+                    tableNameIndex = command.CommandText.IndexOf(']', tableNameIndex + table.Length, Math.Min(10, command.CommandText.Length - (tableNameIndex + table.Length)));
 
                     if (tableNameIndex == -1)
                     {
@@ -96,7 +102,7 @@ namespace Demands.Storage
 
                     // Skips the insert when "WITH" already follows within 5 characters, so the
                     // same hint is never added twice.
-                    if (command.CommandText.IndexOf("WITH", tableNameIndex + 1, 5, StringComparison.OrdinalIgnoreCase) == -1)
+                    if (command.CommandText.IndexOf("WITH", tableNameIndex + 1, Math.Min(5, command.CommandText.Length - (tableNameIndex + 1)), StringComparison.OrdinalIgnoreCase) == -1)
                     {
                         command.CommandText = command.CommandText.Insert(tableNameIndex + 2, $"WITH ({hint})");
                     }
