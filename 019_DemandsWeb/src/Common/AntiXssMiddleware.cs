@@ -33,8 +33,8 @@ namespace Demands.Web.Common
 
 		public async Task Invoke(HttpContext httpContext)
 		{
-			// The match is exact, so a content type with a charset parameter is not checked.
-			if (_contentTypesToCheck.Contains(httpContext.Request.ContentType))
+			// The match is on the media type alone, so parameters such as charset are ignored.
+			if (_contentTypesToCheck.Contains(httpContext.Request.ContentType?.Split(';')[0].Trim()))
 			{
 				// Buffering lets the body be read here and then read again by model binding.
 				httpContext.Request.EnableBuffering();
