@@ -15,7 +15,7 @@ public class RequestLoggingEnrichmentMiddleware
     public async Task Invoke(HttpContext context)
     {
         // Every log entry written while the request runs gets the caller's IP through this scope.
-        using var scope = _logger.BeginScope("IPAddress",
+        using var scope = _logger.BeginScope("{IPAddress}",
             context.Connection.RemoteIpAddress.ToString());
 
         await _next(context);
