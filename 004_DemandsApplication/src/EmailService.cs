@@ -93,7 +93,7 @@ public class EmailService : IEmailService
             return;
         }
 
-        using var scope = _logger.BeginScope("Email", receiver);
+        using var scope = _logger.BeginScope("{Email}", receiver);
         
         try
         {

@@ -23,7 +23,7 @@ namespace Demands.Application
 			// When webhooks are disabled in configuration, nothing is sent, logged or thrown.
 			if (_config.Disabled) return;
 
-			using var _ = _logger.BeginScope("@Message", dto);
+			using var _ = _logger.BeginScope("{@Message}", dto);
 
 			try
 			{

@@ -125,7 +125,7 @@ namespace Demands.Web.Controllers
         [Route("ExecuteQuery")]
         public async Task<IActionResult> ExecuteQuery([FromQuery][ModelBinder(BinderType = typeof(RequestModelBinder))] IRequestDTO request, CancellationToken ct)
         {
-            using (_logger.BeginScope("@Query", request))
+            using (_logger.BeginScope("{@Query}", request))
             {
                 _logger.LogInformation("Execute query {@QueryType}", request.RequestName);
 

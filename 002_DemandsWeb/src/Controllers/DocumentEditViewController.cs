@@ -90,7 +90,7 @@ namespace Demands.Web.Controllers
         /// </summary>
         private async Task<IActionResult> ExecuteQuery(IRequestDTO request, CancellationToken ct)
         {
-            using (_logger.BeginScope("@Query", request))
+            using (_logger.BeginScope("{@Query}", request))
             {
                 _logger.LogInformation("Execute query {@QueryType}", request.RequestName);
 

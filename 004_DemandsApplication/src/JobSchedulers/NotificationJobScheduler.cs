@@ -71,7 +71,7 @@ namespace Demands.Application.JobSchedulers
             where TDto : PushMessageViewDTO
         {
             // Each notification's log entries are scoped with its title.
-            using var _ = Logger.BeginScope("Title", messageDTO.NotificationTitle);
+            using var _ = Logger.BeginScope("{Title}", messageDTO.NotificationTitle);
 
             Logger.LogInformation("Start notifying employee {EmployeeLogin} about {MessageType} via {NotificationService}",
                 messageDTO.ReceiverLogin,

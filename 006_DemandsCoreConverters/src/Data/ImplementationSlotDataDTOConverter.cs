@@ -58,9 +58,9 @@ public class ImplementationSlotDataDTOConverter : SignatureSlotDataDTOConverter<
     /// </summary>
     private static void SetGranterDelegation(ImplementationSlot entity, ImplementationDelegationDataDTO delegationDTO)
     {
-        using (Logger.BeginScope("ImplementationSlotId", entity.Id))
-        using (Logger.BeginScope("ImplementationDelegationId", delegationDTO.Id))
-        using (Logger.BeginScope("GranterDelegationId", delegationDTO.GranterDelegationId.Value))
+        using (Logger.BeginScope("{ImplementationSlotId}", entity.Id))
+        using (Logger.BeginScope("{ImplementationDelegationId}", delegationDTO.Id))
+        using (Logger.BeginScope("{GranterDelegationId}", delegationDTO.GranterDelegationId.Value))
         {
             // SingleOrDefault throws if two delegations in the slot share this ID.
             var delegation = entity.Delegations.SingleOrDefault(x => x.Id == delegationDTO.Id);

@@ -139,7 +139,7 @@ public class AttachmentService : IAttachmentService
 
     public async Task BanAttachment(Guid attachmentId, CancellationToken ct = default)
     {
-        using var scope = logger.BeginScope("AttachmentId", attachmentId);
+        using var scope = logger.BeginScope("{AttachmentId}", attachmentId);
 
         await fileDataService.MarkAsDeleted(attachmentId, ct);
 
@@ -305,7 +305,7 @@ public class AttachmentService : IAttachmentService
                 return await fileDataService.Download(mailHtmlAttachment.Id, ct);
             }
 
-            using var scope = logger.BeginScope("AttachmentId", file.Id);
+            using var scope = logger.BeginScope("{AttachmentId}", file.Id);
             logger.LogInformation("Start converting {FileName}", file.FileName);
 
             var buffer = fileConverter.ConvertToPdf(file);

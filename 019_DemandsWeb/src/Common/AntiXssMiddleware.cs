@@ -45,7 +45,7 @@ namespace Demands.Web.Common
 					var sanitizedBody = _htmlSanitizer.Sanitize(body);
 					if (body != sanitizedBody)
 					{
-						using (_logger.BeginScope("HttpRequestBody", body))
+						using (_logger.BeginScope("{HttpRequestBody}", body))
 						{
 							_logger.LogWarning("XSS attack detected");
 							// The thrown exception ends the request before any later middleware

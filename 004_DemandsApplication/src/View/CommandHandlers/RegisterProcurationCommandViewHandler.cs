@@ -125,7 +125,7 @@ namespace Demands.Application.View.CommandHandlers
         /// </summary>
         private bool IsValidCertificate(Procuration procuration, CertificateInfo certificateInfo)
         {
-            using var _ = _logger.BeginScope("CertificateInfoPerson", certificateInfo.Person.FullName);
+            using var _ = _logger.BeginScope("{CertificateInfoPerson}", certificateInfo.Person.FullName);
 
             // Bounds are inclusive: a certificate valid from or until the issue date itself is
             // accepted.

@@ -31,7 +31,7 @@ namespace Demands.Web.Common.Security
 
         public async Task Invoke(HttpContext context)
         {
-            using var _ = _logger.BeginScope("IdentityUserName", context.User.Identity?.Name);
+            using var _ = _logger.BeginScope("{IdentityUserName}", context.User.Identity?.Name);
 
             // Initialised on every request, before any branch decides whether to authenticate.
             Services.OrgStructure.OrgStructureOrganization.Initialize();
@@ -76,8 +76,8 @@ namespace Demands.Web.Common.Security
                 // DemandsIdentity, and they stay open for the rest of the pipeline.
                 if (context.User.Identity is DemandsIdentity identity)
                 {
-                    using var __ = _logger.BeginScope("UserName", identity.Name);
-                    using var ___ = _logger.BeginScope("ClientApplication", identity.ClientApplication);
+                    using var __ = _logger.BeginScope("{UserName}", identity.Name);
+                    using var ___ = _logger.BeginScope("{ClientApplication}", identity.ClientApplication);
                     await _next(context);
                     return;
                 }

@@ -106,7 +106,7 @@ public sealed class DocumentDetailsMobileController : BaseMobileController
 	{
 		// The whole request is pushed as a logging scope, so every log line written during the
 		// query carries its fields.
-		using var loggerScope = _logger.BeginScope("@Query", request);
+		using var loggerScope = _logger.BeginScope("{@Query}", request);
 
 		_logger.LogInformation("Execute query {@QueryType}", request.RequestName);
 
