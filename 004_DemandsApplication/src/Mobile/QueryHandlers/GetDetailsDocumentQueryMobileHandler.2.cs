@@ -93,8 +93,8 @@ namespace Demands.Application.Mobile.QueryHandlers
        
             var tagScope = UserService.GetHolders();
             // Only tags whose holder is in the current user's holder scope are returned.
-            // HolderId.Value throws if a tag has no holder.
-            var tags = details.Tags.Where(x => tagScope.Contains(x.HolderId.Value)).ToList();
+            // Tags with no holder are skipped.
+            var tags = details.Tags.Where(x => x.HolderId.HasValue && tagScope.Contains(x.HolderId.Value)).ToList();
 
             var availableSlots = _signatureSlotListService.GetListTypes(document, User.Profile);
 
