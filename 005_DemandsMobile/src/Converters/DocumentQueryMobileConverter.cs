@@ -32,8 +32,11 @@ namespace Demands.Mobile.Converters
         /// <returns> request </returns>
         public override DocumentQueryMobileDTO ReadJson(JsonReader reader, Type objectType, DocumentQueryMobileDTO existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
-            // No null-token check is done here, so a JSON null does not yield null as it does for
-            // commands.
+            // As for commands, a JSON null yields null.
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
             JObject jo = JObject.Load(reader);
             if (!jo.ContainsKey("requestName"))
             {
