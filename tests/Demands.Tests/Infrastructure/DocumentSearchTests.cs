@@ -85,8 +85,9 @@ public class DocumentSearchTests(DemandsApp app)
         var definitions = app.Services.GetRequiredService<TokenDefinitionProvider>();
 
         // Other tests index documents too: only these two count here.
-        async Task<List<DocumentListItem>> Find(Guid employeeId, string term) => (await search.Search(
-            new SearchOptions(Holders(employeeId), tokens.CreateTextTokens(term), definitions.Number,
+        Task<List<DocumentListItem>> Find(Guid employeeId, string term) => FindBy(employeeId, tokens.CreateTextTokens(term));
+        async Task<List<DocumentListItem>> FindBy(Guid employeeId, IEnumerable<IToken> chips) => (await search.Search(
+            new SearchOptions(Holders(employeeId), chips, definitions.Number,
                 SortDirection.Descending, TokenSortField.DateCreate, 0, 100), CancellationToken.None))
             .Where(x => x.Id == archive.Id || x.Id == purchase.Id).ToList();
 
@@ -99,6 +100,10 @@ public class DocumentSearchTests(DemandsApp app)
         Assert.Empty(await Find(SidorovId, "отчёт"));
         // kuznetsova takes no part in either document.
         Assert.Empty(await Find(KuznetsovaId, "архив"));
+        // Chips of one definition: «active, not a draft» finds both, «archived, not a draft» neither.
+        var state = definitions.DocumentState;
+        Assert.Equal(2, (await FindBy(SidorovId, [tokens.Create(state, DocumentState.Active), tokens.Create(state, DocumentState.Draft, true)])).Count);
+        Assert.Empty(await FindBy(SidorovId, [tokens.Create(state, DocumentState.Archived), tokens.Create(state, DocumentState.Draft, true)]));
 
         // An archived document drops out of every search.
         archive.State = DocumentState.Archived;

@@ -6,8 +6,8 @@ using Cyriren.SearchEngine;
 namespace Demands.Infrastructure.Search.Documents;
 
 /// <summary>
-/// Tokens of different definitions must all match (AND). Tokens of one definition are ORed, except
-/// that after a negative token, and for definitions whose customizer asks for it, they are ANDed.
+/// Tokens of different definitions must all match (AND). Positive tokens of one definition are ORed,
+/// unless their customizer asks for AND; its negative tokens come after them and are ANDed.
 /// A definition with a customizer gets its token queries from it.
 /// </summary>
 internal class TokensToQueryConverter : ITokensToQueryConverter
@@ -24,7 +24,7 @@ internal class TokensToQueryConverter : ITokensToQueryConverter
 
         return list
             .GroupBy(x => x.Definition)
-            .Select(x => GetDefinitionGroupQuery(x.Key, x.ToList(), list))
+            .Select(x => GetDefinitionGroupQuery(x.Key, x.OrderBy(t => t.IsNegative).ToList(), list))
             .Aggregate((q1, q2) => q1 & q2);
     }
 
@@ -34,12 +34,10 @@ internal class TokensToQueryConverter : ITokensToQueryConverter
         var useAnd = customizer?.UseAndTokenQueryBehaviour == true;
 
         var query = GetTokenQuery(customizer, tokens[0], allTokens);
-        var previousIsNegative = tokens[0].IsNegative;
         foreach (var token in tokens.Skip(1))
         {
             var tokenQuery = GetTokenQuery(customizer, token, allTokens);
-            query = previousIsNegative || useAnd ? query & tokenQuery : query | tokenQuery;
-            previousIsNegative = token.IsNegative;
+            query = token.IsNegative || useAnd ? query & tokenQuery : query | tokenQuery;
         }
 
         return query;
