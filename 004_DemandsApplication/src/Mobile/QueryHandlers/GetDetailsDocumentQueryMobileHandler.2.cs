@@ -93,8 +93,8 @@ namespace Demands.Application.Mobile.QueryHandlers
        
             var tagScope = UserService.GetHolders();
             // Only tags whose holder is in the current user's holder scope are returned.
-            // HolderId.Value throws if a tag has no holder.
-            var tags = details.Tags.Where(x => tagScope.Contains(x.HolderId.Value)).ToList();
+            // Tags with no holder are skipped.
+            var tags = details.Tags.Where(x => x.HolderId.HasValue && tagScope.Contains(x.HolderId.Value)).ToList();
 
             var availableSlots = _signatureSlotListService.GetListTypes(document, User.Profile);
 
@@ -214,14 +214,13 @@ namespace Demands.Application.Mobile.QueryHandlers
                 .ToList();
 
             // The checks run in order and the first match wins. With no slots and no delegations,
-            // All is true on an empty list, so the result is SlotAndDelegationsDone. A set
-            // containing only SlotAssigned also matches here, which means the SlotAssigned branch
-            // below is never reached.
+            // All is true on an empty list, so the result is SlotAndDelegationsDone. A non-empty
+            // set containing only SlotAssigned gives SlotAssigned.
+            if (slotsStates.Count > 0 && slotsStates.All(x => x == ImplementationState.SlotAssigned))
+                return ImplementationState.SlotAssigned;
+
             if (slotsStates.All(x => x.In(ImplementationState.SlotAndDelegationsDone, ImplementationState.SlotAssigned)))
                 return ImplementationState.SlotAndDelegationsDone;
-
-            if (slotsStates.All(x => x == ImplementationState.SlotAssigned))
-                return ImplementationState.SlotAssigned;
 
             // A single returned slot outranks a completed delegation. For example,
             // {DelegationDone, SlotAssignedTaskReturn} gives SlotAssignedTaskReturn.
