@@ -65,7 +65,7 @@ namespace Demands.Storage
         {
             using StringReader reader = new(command.CommandText);
 
-            int holystart = 0;
+            int tagsLength = 0;
 
             while (true)
             {
@@ -83,8 +83,8 @@ namespace Demands.Storage
                         break;
                     }
 
-                    holystart += line.Length;
-                    int tableNameIndex = command.CommandText.IndexOf(table, holystart, StringComparison.OrdinalIgnoreCase);
+                    tagsLength += line.Length;
+                    int tableNameIndex = command.CommandText.IndexOf(table, tagsLength, StringComparison.OrdinalIgnoreCase);
 
                     if (tableNameIndex == -1)
                     {
