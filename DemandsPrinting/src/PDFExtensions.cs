@@ -83,8 +83,7 @@ internal static class PDFExtensions
 			image2.FixHeight = height;
 			image2.HorizontalAlignment = HorizontalAlignment.Center;
 			image2.VerticalAlignment = VerticalAlignment.Center;
-			Aspose.Pdf.Image image3 = image2;
-			page.Paragraphs.Add(image3);
+			page.Paragraphs.Add(image2);
 			if (!documentNumber.IsNullOrWhiteSpace())
 			{
 				AddFooter(page, documentNumber);
@@ -138,14 +137,12 @@ internal static class PDFExtensions
 	private static void AddFooter(Page page, string demandNumber)
 	{
 		string footerText = "приложение к служебной записке #" + demandNumber;
-		Page page2 = page;
 		HeaderFooter footerTemp = new HeaderFooter();
-		footerTemp.Margin = new MarginInfo(page.PageInfo.Width / 2.0 - (double)(footerText.Length * 3), 0.0, 0.0, 5.0);
-		HeaderFooter footerTemp2 = footerTemp;
+		footerTemp.Margin = new MarginInfo(page.PageInfo.Width / 2.0 - footerText.Length * 3, 0.0, 0.0, 5.0);
 		Paragraphs paragraphsTemp = new Paragraphs();
 		paragraphsTemp.Add(new TextFragment(footerText));
-		footerTemp2.Paragraphs = paragraphsTemp;
-		page2.Footer = footerTemp;
+		footerTemp.Paragraphs = paragraphsTemp;
+		page.Footer = footerTemp;
 	}
 
 	/// <summary>

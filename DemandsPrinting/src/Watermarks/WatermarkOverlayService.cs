@@ -26,10 +26,10 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
                 foreach (Page page in pdf.Pages)
                 {
                     CreateWatermarkPatternStamps(page, text)
-                        .ForEach(x => page.AddStamp((Stamp)x));
+                        .ForEach(x => page.AddStamp(x));
                 }
                 // Saving inside the timed action means slow saves also count toward the timeout.
-                pdf.Save((Stream)outputPdf);
+                pdf.Save(outputPdf);
             }
             finally
             {
@@ -37,7 +37,7 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
             }
         }, ct);
         outputPdf.Seek(0, SeekOrigin.Begin);
-        return (Stream)outputPdf;
+        return outputPdf;
     }
 
     private async Task ExecuteSafely(Action action, CancellationToken ct)
