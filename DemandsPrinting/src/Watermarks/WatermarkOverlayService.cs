@@ -43,8 +43,7 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
     private async Task ExecuteSafely(Action action, CancellationToken ct)
     {
         Task overlayTask = Task.Run(action, ct);
-        // WaitAsync throws TimeoutException when time runs out, so the IsCompleted check below is
-        // only a fallback; the task may keep running.
+        // WaitAsync throws TimeoutException when time runs out; the task may keep running.
         try
         {
             await overlayTask.WaitAsync(TimeSpan.FromMilliseconds(_config.FileConversionTimeout), ct);
@@ -53,8 +52,6 @@ internal class WatermarkOverlayService : IWatermarkOverlayService
         {
             throw new FileConversionException($"File watermark timeout exceeds ({_config.FileConversionTimeout} ms)", _config.FileConversionTimeout);
         }
-        if (!overlayTask.IsCompleted)
-            throw new FileConversionException($"File watermark timeout exceeds ({_config.FileConversionTimeout} ms)", _config.FileConversionTimeout);
     }
 
     private IReadOnlyCollection<TextStamp> CreateWatermarkPatternStamps(Aspose.Pdf.Page page, WatermarkText text)

@@ -25,11 +25,8 @@ public static class DocumentStorage
         => (await DataService.GetByNumber(documentNumber)).FromDataDTO();
 
     /// <summary>The id of the document with this number; null when there is none.</summary>
-    public static async Task<Guid?> GetIdByNumber(string documentNumber)
-    {
-        var id = await DataService.GetIdByNumber(documentNumber);
-        return id == null || id == Guid.Empty ? null : id;
-    }
+    public static Task<Guid?> GetIdByNumber(string documentNumber)
+        => DataService.GetIdByNumber(documentNumber);
 
     public static async Task<List<DocumentInfo>> GetInfosByNumbers(IEnumerable<string> documentNumbers)
         => (await DataService.GetInfosByNumbers(documentNumbers)).Select(x => x.FromDataDTO()).ToList();

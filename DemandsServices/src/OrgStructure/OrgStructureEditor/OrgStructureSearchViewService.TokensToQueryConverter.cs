@@ -37,7 +37,6 @@ public partial class OrgStructureSearchViewService
                 }
                 IToken current = enumerator.Current;
                 global::Cyriren.SearchEngine.Query query = GetTokenQuery(current);
-                bool flag = current.IsNegative;
                 while (enumerator.MoveNext())
                 {
                     IToken current2 = enumerator.Current;
@@ -46,8 +45,7 @@ public partial class OrgStructureSearchViewService
                     // either. Positive chips come first; each negative chip is then ANDed, so
                     // "A, not B" becomes "A and not B". Text chips are always ANDed,
                     // so every term must match.
-                    query = ((flag || current2.IsNegative || definition == _tokenDefinitions.Text) ? (query & query2) : (query | query2));
-                    flag = current2.IsNegative;
+                    query = ((current2.IsNegative || definition == _tokenDefinitions.Text) ? (query & query2) : (query | query2));
                 }
                 return query;
             }
