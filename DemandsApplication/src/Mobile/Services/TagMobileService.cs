@@ -35,6 +35,8 @@ namespace Demands.Application.Mobile.Services
 				throw new ValidationException();
 			}
 
+			(await documentService.Get(request.DocumentId)).GetProfileAndEnsureAccess(userService.User.AggregatedProfile);
+
 			// Trimming and lower-casing make "Foo " and "foo" the same tag.
 			var normalizedTagText = request.Text.Trim().ToLowerInvariant();
 			var existingTags = await TagStorage.GetByDocument(request.DocumentId, userService.GetHolders());

@@ -32,6 +32,7 @@ public class AddTagCommandViewHandler : CommandHandler<AddTagCommandViewDTO>
 		var normalizedTagText = Normalize(args.TagText);
 
 		var document = await _documentService.Get(args.DocumentId);
+		document.GetProfileAndEnsureAccess(_userService.User.AggregatedProfile);
 		var existingTag = document.Tags.Where(x => x.HolderId == _userService.User.RealEmployeeId)
 									   .FirstOrDefault(x => x.Text == normalizedTagText);
 		if (existingTag != null)
