@@ -42,6 +42,7 @@ public class ScratchApiService : BaseService
 		if (document == null || document.State == DocumentState.Deleted)
 			throw new KeyNotFoundException();
 
+		document.GetProfileAndEnsureAccess(User.AggregatedProfile);
 		var part = partProvider.ResolveDocumentTemplate(document);
 		var memoryStream = await documentTemplateService.GetPdfAsync(part, ct);
 		return new AttachmentFile
@@ -70,6 +71,7 @@ public class ScratchApiService : BaseService
 		if (document == null || document.State == DocumentState.Deleted)
 			throw new KeyNotFoundException();
 
+		document.GetProfileAndEnsureAccess(User.AggregatedProfile);
 		var attachment = document.GetAttachment(attachmentId);
 		if (attachment == null)
 			throw new KeyNotFoundException();
