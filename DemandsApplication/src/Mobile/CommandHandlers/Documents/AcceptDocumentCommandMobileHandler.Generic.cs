@@ -108,9 +108,9 @@ public abstract class AcceptDocumentCommandMobileHandler<TAcceptCommandMobileDTO
         if (!document.Type.AllowImplementation)
             return null;
 
-        // Take-in-work is offered only when more than one receiver-approving step has started;
-        // with one or none this returns null.
-        if (document.StartedApprovement().Count(x => x.Purpose == "ReceiverApproving") <= 1)
+        // Take-in-work is offered only when a single receiver-approving step has started; with
+        // several receivers this returns null.
+        if (document.StartedApprovement().Count(x => x.Purpose == "ReceiverApproving") > 1)
             return null;
 
         if (acceptCommand.Slot.Purpose != "ReceiverApproving")
