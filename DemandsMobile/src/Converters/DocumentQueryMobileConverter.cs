@@ -38,14 +38,14 @@ namespace Demands.Mobile.Converters
                 return null;
             }
             JObject jo = JObject.Load(reader);
-            if (!jo.ContainsKey("requestName"))
+            if (jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase) == null)
             {
                 throw new JsonSerializationException($"Missing type information.");
             }
 
             // The name must equal the short class name of a DocumentQueryMobileDTO subclass in the
             // contract assembly.
-            var requestName = jo["requestName"].Value<string>();
+            var requestName = jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase).Value<string>();
             var requestType = GetObject(requestName);
 
             serializer.Populate(jo.CreateReader(), requestType);
