@@ -4,6 +4,7 @@ using Demands.Services.Types.Factories;
 using Demands.Core.Data.API;
 using Demands.Core.Data.DTO;
 using Microsoft.Extensions.Logging;
+using System.Collections.Concurrent;
 using System.Globalization;
 
 namespace Demands.Storage.Patches
@@ -22,7 +23,7 @@ namespace Demands.Storage.Patches
         /// <summary>
         /// Коллекция ранее примененных ПРЕПАТЧЕЙ
         /// </summary>
-        private readonly Dictionary<Guid, List<IDocumentMigrationPatch>> _appliedPrepatchesByDocumentId;
+        private readonly ConcurrentDictionary<Guid, List<IDocumentMigrationPatch>> _appliedPrepatchesByDocumentId;
 
         private readonly DocumentPatchConfiguration _configuration;
         private readonly ILogger _logger;
@@ -42,7 +43,7 @@ namespace Demands.Storage.Patches
             _configuration = configuration;
             _logger = logger;
 
-            _appliedPrepatchesByDocumentId = new Dictionary<Guid, List<IDocumentMigrationPatch>>();
+            _appliedPrepatchesByDocumentId = new ConcurrentDictionary<Guid, List<IDocumentMigrationPatch>>();
 
             var validPatches = patches
                 .Where(p => p.Type != null && typeof(Document).IsAssignableFrom(p.Type))
@@ -84,7 +85,7 @@ namespace Demands.Storage.Patches
                 var assignedPrepatches = sortedPrepatches.Where(x => x.IsPrepatchRequired).ToList();
                 // Records which required prepatches ran, so that later their paired patches may
                 // run in ApplyPatches.
-                _appliedPrepatchesByDocumentId.Add(dataDTO.Id, assignedPrepatches);
+                _appliedPrepatchesByDocumentId[dataDTO.Id] = assignedPrepatches;
             }
 
             _logger.LogDebug("Применяемые патчи: {Patches}", string.Join(",", sortedPrepatches.Select(x => x.Type.Name)));
@@ -105,7 +106,7 @@ namespace Demands.Storage.Patches
             {
                 // Nothing will be patched, so the prepatch record for this document is dropped to
                 // stop it from leaking.
-                _appliedPrepatchesByDocumentId.Remove(document.Id);
+                _appliedPrepatchesByDocumentId.TryRemove(document.Id, out _);
                 return;
             }
 
@@ -133,7 +134,7 @@ namespace Demands.Storage.Patches
                         DocumentStorage.Update(document);
                     }
 
-                    _appliedPrepatchesByDocumentId.Remove(document.Id);
+                    _appliedPrepatchesByDocumentId.TryRemove(document.Id, out _);
                     return document;
                 });
             }
