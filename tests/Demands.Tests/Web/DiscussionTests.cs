@@ -44,6 +44,21 @@ public class DiscussionTests(DemandsApp app)
         Assert.All(read, x => Assert.Single(x.Receivers));
     }
 
+    [Fact]
+    public async Task DeletedMessage_OffersNoEdit()
+    {
+        var (memo, _, sidorov, messages) = await DiscussedMemo();
+        var web = await ApplicationClient.SignIn(app, "sidorov");
+        var profileId = (await sidorov.Users.Get()).AggregatedProfiles.Single().Id;
+
+        const string delete = "DeleteDiscussionMessageCommandViewDTO";
+        await web.Post($"api/v2/user/ExecuteCommand?requestName={delete}", new { requestName = delete, profileId, messageId = messages[1] });
+        const string search = "SearchDiscussionQueryViewDTO";
+        var found = await web.Post($"api/v2/user/ExecuteQuery?requestName={search}", new { requestName = search, profileId, documentId = memo, count = 10 });
+        var deleted = found["messages"]!.Single(x => (Guid)x["id"] == messages[1]);
+        Assert.Null(deleted["editDiscussionMessageCommand"]);
+    }
+
     /// <summary>The sent memo with a message of each, kuznetsova's public client, sidorov's mobile one, the messages' ids.</summary>
     private async Task<(Guid, ApplicationClient, DemandsClientMobileService, List<Guid>)> DiscussedMemo()
     {

@@ -70,6 +70,9 @@ namespace Demands.Application.View.CommandHandlers.Discussion
         }
         private static bool CanExecute(DiscussionMessage message, Profile profile)
         {
+            if (message.DeleteTime != null)
+                return false;
+
             return message.SenderProfile.RealEmployee == profile.RealEmployee;
         }
     }
