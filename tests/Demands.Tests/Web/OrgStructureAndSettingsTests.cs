@@ -104,6 +104,33 @@ public class OrgStructureAndSettingsTests(DemandsApp app)
         Assert.Equal("<svg>К</svg>", (string)(await Send(owner, "ExecuteQuery", settings["getFacsimileQuery"]))["value"]);
     }
 
+    [Fact]
+    public async Task OrgGroup_CreatedByAnAdmin_KeepsItsComponents()
+    {
+        var admin = await ApplicationClient.SignIn(app, "ivanov");
+        var adminProfile = (string)(await admin.Get("api/v2/user/Get"))["getSettingsQuery"]!["profileId"];
+        var found = await Send(admin, "ExecuteQuery", new JObject
+        {
+            ["requestName"] = "SearchOrgGroupComponentsQueryViewDTO", ["profileId"] = adminProfile, ["term"] = "Сидоров", ["type"] = "Employee"
+        });
+        var name = "Группа " + Guid.NewGuid().ToString("N")[..6];
+        await Send(admin, "ExecuteCommand", new JObject
+        {
+            ["requestName"] = "CreateOrgGroupCommandViewDTO", ["profileId"] = adminProfile,
+            ["orgGroup"] = new JObject
+            {
+                ["name"] = name, ["title"] = name,
+                ["components"] = new JArray(new JObject { ["type"] = "Employee", ["tokens"] = new JArray(found[0]!["tokens"]![0]) })
+            }
+        });
+
+        var group = (await Send(admin, "ExecuteQuery", new JObject
+        {
+            ["requestName"] = "SearchOrgGroupsQueryViewDTO", ["profileId"] = adminProfile, ["term"] = name, ["count"] = 10
+        })).Single();
+        Assert.Equal("Employee", (string)group["components"]!.Single()["type"]);
+    }
+
     /// <summary>
     /// A template the program does not have is a missing item (404, not 500); orlova's impersonator
     /// role gives her no impersonation mode while the licence is invalid.

@@ -1,7 +1,9 @@
+using Demands.Application.View.DTO;
 using Demands.Application.View.DTO.Command.OrgGroups;
 using Demands.Core.Model.Organization.OrgGroups;
 using Demands.Core.Model.Profiles;
 using Demands.Services;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -33,7 +35,8 @@ namespace Demands.Application.View.CommandHandlers.OrgGroups
             {
                 Title = request.OrgGroup.Title!,
                 ShortName = request.OrgGroup.ShortName,
-                Type = request.OrgGroup.IsMain ? OrgGroupType.Секция : OrgGroupType.НеСекция
+                Type = request.OrgGroup.IsMain ? OrgGroupType.Секция : OrgGroupType.НеСекция,
+                Components = request.OrgGroup.Components.Select(x => x.FromViewDTO()).ToList()
             };
             await _orgGroupService.Create(orgGroup);
 
