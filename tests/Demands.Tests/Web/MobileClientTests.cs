@@ -1,7 +1,13 @@
+using System.Net;
+using System.Net.Http.Json;
 using Demands.Application.Mobile;
 using Demands.Core.Model.Signatures;
+using Demands.Mobile;
+using Demands.Mobile.Common.Exceptions;
 using Demands.Mobile.Common.Extensions;
 using Demands.Mobile.DTO;
+using Demands.Mobile.DTO.Command;
+using Demands.Mobile.DTO.Command.Document;
 using Demands.Mobile.DTO.Autocompletes;
 using Demands.Mobile.DTO.Employee;
 using Demands.Mobile.DTO.Signatures;
@@ -9,6 +15,7 @@ using Demands.Services;
 using Demands.Tests.Application;
 using Demands.Tests.Services;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
 using MobileApprovementState = Demands.Mobile.DTO.Signatures.Approvements.ApprovementState;
 using MobileDocumentState = Demands.Mobile.DTO.Documents.DocumentState;
 
@@ -41,6 +48,15 @@ public class MobileClientTests(DemandsApp app)
 
         Assert.True((await mobile.Tags.Add(new TagMobileDTO { DocumentId = id, Text = "Срочно" })).CanEdit);
         Assert.True((await mobile.DocumentDetails.GetDetails(id)).Tags.Single().CanEdit);
+
+        // sidorov does not see her draft, so he can tag it neither on mobile nor on the web.
+        await Assert.ThrowsAsync<HttpException>(async () => await (await app.Mobile("sidorov")).Tags.Add(new TagMobileDTO { DocumentId = id, Text = "Чужой" }));
+        var sidorov = await ApplicationClient.SignIn(app, "sidorov");
+        var profileId = (Guid)(await sidorov.Get("api/v2/user/Get"))["aggregatedProfiles"]![0]!["id"]!;
+        var add = await sidorov.Http.PostAsJsonAsync("api/v2/user/ExecuteCommand?requestName=AddTagCommandViewDTO",
+            new { requestName = "AddTagCommandViewDTO", documentId = id, profileId, tagText = "Чужой" });
+        Assert.Equal(HttpStatusCode.Forbidden, add.StatusCode);
+        Assert.Equal("срочно", (await mobile.DocumentDetails.GetDetails(id)).Tags.Single().Text);
     }
 
     [Fact]
@@ -60,6 +76,17 @@ public class MobileClientTests(DemandsApp app)
             var item = (await mobile.Autocompletes.Get<AppointmentMobileDTO>(query)).Items.Single();
             Assert.Equal((SmirnovAppointment, true), (item.Value.Id, item.IsAvailable));
         }
+    }
+
+    [Fact]
+    public void Command_WrittenByTheLibrarysConverter_ReadsBack()
+    {
+        var converter = (JsonConverter)Activator.CreateInstance(
+            typeof(DemandsClientMobileService).Assembly.GetType("Demands.Mobile.Converters.DocumentCommandMobileConverter")!)!;
+        var command = new ImplementDocumentCommandMobileDTO { DocumentId = Guid.NewGuid(), Comment = "Сделано" };
+
+        var read = JsonConvert.DeserializeObject<DocumentCommandMobileDTO>(JsonConvert.SerializeObject(command, converter), converter);
+        Assert.Equal((command.DocumentId, "Сделано"), (read.DocumentId, Assert.IsType<ImplementDocumentCommandMobileDTO>(read).Comment));
     }
 
     [Fact]
