@@ -7,13 +7,18 @@ using Demands.Core.Data.DTO;
 using Demands.Core.Data.DTO.Changes;
 using Demands.Core.Data.Interfaces;
 using Demands.Core.Model;
+using Demands.Core.Model.Documents;
+using Demands.Services;
 using Demands.Services.Types;
+using Demands.Services.Types.Factories;
 using Demands.Storage;
 using Demands.Storage.EF.PostgreSql;
+using Demands.Storage.Patches;
 using Demands.Tests.Web;
 using Demands.Web.Common;
 using Demands.Web.Common.Startup.Tasks;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging.Abstractions;
 using Npgsql;
 
 namespace Demands.Tests.Storage;
@@ -108,6 +113,30 @@ public class DocumentRoundTripTests(DemandsApp app)
             NpgsqlConnection.ClearAllPools();
             await Execute(server, $"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)");
         }
+    }
+
+    [Fact]
+    public async Task RequiredPrepatch_RunsAgainOnTheNextLoad_AfterAFailedPatchTransaction()
+    {
+        await app.StartedAsync();
+        var prepatch = new RequiredPrepatch();
+        var provider = new DocumentMigrationPatchProvider([prepatch], app.Services.GetServices<IDocumentTypeFactory>(),
+            new DocumentPatchConfiguration(), NullLogger<IDocumentMigrationPatchProvider>.Instance);
+        var dto = new DocumentDataDTO { Id = Guid.NewGuid(), TypeId = DemandTypeFactory.DocumentTypeId };
+
+        // The first load's patches never ran (their transaction failed), so its record is still kept.
+        provider.ApplyPrepatches(dto);
+        provider.ApplyPrepatches(dto);
+        Assert.Equal(2, prepatch.Runs);
+    }
+
+    private sealed class RequiredPrepatch : DocumentMigrationPatch
+    {
+        public int Runs;
+        public override DateOnly PatchDate => new(2025, 1, 1);
+        public override bool IsPrepatchRequired => true;
+        public override void ApplyPrepatch(DocumentDataDTO dataDTO) => Runs++;
+        protected override void ApplyPatch(Document document, DocumentDataDTO dto) { }
     }
 
     private static DocumentDataDTO NewDocument(Guid typeId)
