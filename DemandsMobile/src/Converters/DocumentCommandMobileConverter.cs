@@ -44,12 +44,13 @@ namespace Demands.Mobile.Converters
             JObject jo = JObject.Load(reader);
             // Without requestName the concrete class is unknown, so reading stops with an
             // exception instead of creating the abstract base.
-            if (jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase) == null)
+            var requestNameToken = jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase);
+            if (requestNameToken == null)
             {
                 throw new JsonSerializationException($"Missing type information.");
             }
 
-            var requestName = jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase).Value<string>();
+            var requestName = requestNameToken.Value<string>();
             var requestType = GetObject(requestName);
 
             // The instance is created first and then filled from the same JSON, so every property,

@@ -38,14 +38,15 @@ namespace Demands.Mobile.Converters
                 return null;
             }
             JObject jo = JObject.Load(reader);
-            if (jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase) == null)
+            var requestNameToken = jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase);
+            if (requestNameToken == null)
             {
                 throw new JsonSerializationException($"Missing type information.");
             }
 
             // The name must equal the short class name of a DocumentQueryMobileDTO subclass in the
             // contract assembly.
-            var requestName = jo.GetValue("requestName", StringComparison.OrdinalIgnoreCase).Value<string>();
+            var requestName = requestNameToken.Value<string>();
             var requestType = GetObject(requestName);
 
             serializer.Populate(jo.CreateReader(), requestType);

@@ -35,7 +35,8 @@ namespace Demands.Application.Mobile.Services
 				throw new ValidationException();
 			}
 
-			(await documentService.Get(request.DocumentId)).GetProfileAndEnsureAccess(userService.User.AggregatedProfile);
+			var document = await documentService.Get(request.DocumentId);
+			document.GetProfileAndEnsureAccess(userService.User.AggregatedProfile);
 
 			// Trimming and lower-casing make "Foo " and "foo" the same tag.
 			var normalizedTagText = request.Text.Trim().ToLowerInvariant();
@@ -63,7 +64,7 @@ namespace Demands.Application.Mobile.Services
 
 			await documentCache.OnAddTag(tag);
 
-			PendingJobs.AddDocumentTokensChangedJob(await documentService.Get(request.DocumentId));
+			PendingJobs.AddDocumentTokensChangedJob(document);
 
 			return tag.ToMobileDTO();
 		}
